@@ -1,0 +1,619 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Security.Principal;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Xml;
+using System.Xml.Linq;
+
+using Core;
+using Core.Classes;
+using FastSearchLibrary;
+using Newtonsoft.Json;
+
+namespace CHEAT_CHECKER;
+
+public partial class MainWindow : Window
+{
+    private static readonly object lockObject = new object();
+
+    #region Process
+
+    #region Прогресс бар
+
+    // Пишем данные в Label (Какой файл открывается)
+    private void Update_ProgressBar(FileInfo file)
+    {
+        // Invoke blocks the calling thread until the UI thread has set the label, so this can be
+        // called from a worker thread.
+        Application.Current.Dispatcher.Invoke(() => B48AA2A5.Content = file.Name);
+    }
+
+    #endregion
+
+    #endregion
+
+    #region Export
+
+    #region Шаблон для экспорта
+
+    // Экспорт страницы "Checker"
+    private void ExportMessage()
+    {
+        // fu makes the export run at most once. Any later call, from either export method, does
+        // nothing until fu is reset elsewhere.
+        if (fu == false)
+        {
+            fu = true;
+            // Cancel the work and stop the stopwatch before exporting, so the table and the
+            // elapsed time shown in the message no longer change.
+            fv.Cancel();
+            fs.Stop();
+            Utilities.ExportDataToTxt(ih);
+            // The count shown is one less than ih.Items.Count, so 11 items are reported as 10.
+            ModernWindow.Message(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + (ih.Items.Count - 1) + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + ft.ToString(@"mm") + " мин. " + ft.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
+            io.Visibility = Visibility.Hidden;
+            ix.Visibility = Visibility.Hidden;
+            iv.Visibility = Visibility.Visible;
+            iq.Visibility = Visibility.Hidden;
+            iu.Visibility = Visibility.Hidden;
+            B48AA2A5.Visibility = Visibility.Hidden;
+            ir.Visibility = Visibility.Hidden;
+            D53763A3.Visibility = Visibility.Hidden;
+            it.Visibility = Visibility.Hidden;
+            EE044E25.Visibility = Visibility.Hidden;
+        }
+    }
+
+    // Экспорт страницы "File Searcher"
+    private void ExportMessage_Searcher()
+    {
+        if (fu == false)
+        {
+            fu = true;
+            fv.Cancel();
+            fs.Stop();
+            // Unlike the Checker export, this one also stops the running file search before the
+            // table is written out.
+            fr.StopSearch();
+
+            Utilities.ExportDataToTxt(ih);
+            ModernWindow.Message(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + (ih.Items.Count - 1) + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + ft.ToString(@"mm") + " мин. " + ft.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
+            io.Visibility = Visibility.Hidden;
+            ix.Visibility = Visibility.Hidden;
+            iv.Visibility = Visibility.Visible;
+            iq.Visibility = Visibility.Hidden;
+            iu.Visibility = Visibility.Hidden;
+            B48AA2A5.Visibility = Visibility.Hidden;
+            ir.Visibility = Visibility.Hidden;
+            D53763A3.Visibility = Visibility.Hidden;
+            it.Visibility = Visibility.Hidden;
+            EE044E25.Visibility = Visibility.Hidden;
+        }
+    }
+
+    #endregion
+
+    #endregion
+
+    #region DataGrid очистка
+
+    // Очистка Datagrid
+    private void ClearDataGrid()
+    {
+        ge.Items.Clear();
+        gh.IsChecked = false;
+        gj.IsChecked = false;
+        DE02B383.IsChecked = false;
+        B7B9581D.IsChecked = false;
+        gk.IsChecked = false;
+        gl.IsChecked = false;
+        // Resets the search box to its translated placeholder followed by "...".
+        gi.Text = Core.Translations.GetTranslationString("SearchInTablica") + "...";
+    }
+
+    #endregion
+
+    #region Parse Tools
+
+    // Парсинг LastActivityView
+    private void Parse_LastActivityView()
+    {
+        var exportFilePath = Path.Combine(AppForStrings.GetPath_Temp(), "LastActivityView_Export.xml");
+        var appPath = Path.Combine(AppForStrings.GetPath_Apps(), "LastActivityView.exe");
+
+        if (File.Exists(appPath))
+        {
+            var process = new Process
+            {
+                StartInfo = new ProcessStartInfo(appPath) { ArgumentList = { "/sxml", exportFilePath } }
+            };
+            process.Start();
+            // WaitForExit blocks until the tool has written its XML. If the exe is missing, the
+            // existence check below still runs, so an export left by an earlier run can be parsed.
+            process.WaitForExit();
+        }
+
+        if (File.Exists(exportFilePath))
+        {
+            // XDocument.Load is outside the per-item try, so a malformed or unreadable export
+            // throws to the caller.
+            var doc = XDocument.Load(exportFilePath);
+            var items = doc.Descendants("item");
+
+            // Each item has its own try, so a bad item is skipped without stopping the rest.
+            foreach (var item in items)
+                try
+                {
+                    var time = item.Element("action_time")?.Value ?? "";
+                    var filename = item.Element("filename")?.Value ?? "";
+                    var fullPath = item.Element("full_path")?.Value ?? "";
+                    Add_AD(filename, fullPath, time);
+                }
+                catch
+                {
+                    // ignored
+                }
+        }
+        else
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"XML file not found: {exportFilePath}");
+        }
+    }
+
+    // Парсинг ExecutedProgramsList
+    private void Parse_ExecutedProgramsList()
+    {
+        var exportFilePath = Path.Combine(AppForStrings.GetPath_Temp(), "ExecutedProgramsList_Export.xml");
+        var appPath = Path.Combine(AppForStrings.GetPath_Apps(), "ExecutedProgramsList.exe");
+
+        if (File.Exists(appPath))
+        {
+            var process = new Process
+            {
+                StartInfo = new ProcessStartInfo(appPath) { ArgumentList = { "/sxml", exportFilePath } }
+            };
+            process.Start();
+            process.WaitForExit();
+        }
+
+        if (File.Exists(exportFilePath))
+        {
+            var doc = XDocument.Load(exportFilePath);
+            var items = doc.Descendants("item");
+
+            foreach (var item in items)
+                try
+                {
+                    var fullPath = item.Element("executed_file")?.Value ?? "";
+                    var time = item.Element("last_executed_on")?.Value ?? "";
+                    // This tool gives no separate file name, so Add_AD gets null for it.
+                    Add_AD(null, fullPath, time);
+                }
+                catch
+                {
+                    // ignored
+                }
+        }
+        else
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"XML file not found: {exportFilePath}");
+        }
+    }
+
+    // Парсинг ShellBagsView
+    private void Parse_ShellBagsView()
+    {
+        var exportFilePath = Path.Combine(AppForStrings.GetPath_Temp(), "ShellBagsView_Export.xml");
+        var appPath = Path.Combine(AppForStrings.GetPath_Apps(), "ShellBagsView.exe");
+
+        if (File.Exists(appPath))
+        {
+            var process = new Process
+            {
+                StartInfo = new ProcessStartInfo(appPath) { ArgumentList = { "/sxml", exportFilePath } }
+            };
+            process.Start();
+            process.WaitForExit();
+        }
+
+        if (File.Exists(exportFilePath))
+        {
+            XDocument doc;
+            // With Latin-1 every byte maps to a character, so decoding never fails. Loading
+            // through a TextReader means the encoding in the XML declaration is ignored.
+            using (var reader = new StreamReader(exportFilePath, System.Text.Encoding.GetEncoding("ISO-8859-1")))
+            {
+                doc = XDocument.Load(reader);
+            }
+
+            var items = doc.Descendants("item");
+
+            foreach (var item in items)
+                try
+                {
+                    var fullPath = item.Element("path")?.Value ?? "";
+                    var time = item.Element("last_modified_time")?.Value ?? "";
+                    Add_AD(null, fullPath, time);
+                }
+                catch
+                {
+                    // ignored
+                }
+        }
+        else
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"XML file not found: {exportFilePath}");
+        }
+    }
+
+    // Парсинг JumpListsView
+    private void Parse_JumpListsView()
+    {
+        var exportFilePath = Path.Combine(AppForStrings.GetPath_Temp(), "JumpListsView_Export.xml");
+        var appPath = Path.Combine(AppForStrings.GetPath_Apps(), "JumpListsView.exe");
+
+        if (File.Exists(appPath))
+        {
+            var process = new Process
+            {
+                StartInfo = new ProcessStartInfo(appPath) { ArgumentList = { "/sxml", exportFilePath } }
+            };
+            process.Start();
+            process.WaitForExit();
+        }
+
+        if (File.Exists(exportFilePath))
+        {
+            var doc = XDocument.Load(exportFilePath);
+            var items = doc.Descendants("item");
+
+            foreach (var item in items)
+                try
+                {
+                    var filename = item.Element("filename")?.Value ?? "";
+                    var filePath = item.Element("full_path")?.Value ?? "";
+                    var time = item.Element("record_time")?.Value ?? "";
+                    // Every item is echoed to the console before it is added.
+                    Utilities.ConsoleWrite("jumplistview "+filename + filePath + time);
+                    Add_AD(filename, filePath, time);
+                }
+                catch
+                {
+                    // ignored
+                }
+        }
+        else
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"XML file not found: {exportFilePath}");
+        }
+    }
+
+    // Парсинг USBDeview
+    private void Parse_USBDeview()
+    {
+        var exportFilePath = AppForStrings.GetPath_Temp() + "\\USBDeview_Export.xml";
+        var appPath = Path.Combine(AppForStrings.GetPath_Apps(), "USBDeview.exe");
+
+        // Run USBDeview and export to XML
+        if (File.Exists(appPath))
+        {
+            var process = new Process
+            {
+                StartInfo = new ProcessStartInfo(appPath) { ArgumentList = { "/sxml", exportFilePath } }
+            };
+            process.Start();
+            process.WaitForExit();
+        }
+
+        // Check if XML file exists
+        if (File.Exists(exportFilePath))
+            // Read the XML file and handle encoding issues
+            try
+            {
+                // Read the XML file as text
+                string xmlContent = File.ReadAllText(exportFilePath);
+
+                // Replace any invalid characters in the XML content
+                xmlContent = ReplaceInvalidCharacters(xmlContent);
+
+                // Parse the XML content using XDocument
+                using (var stringReader = new StringReader(xmlContent))
+                using (var reader = XmlReader.Create(stringReader))
+                {
+                    var doc = XDocument.Load(reader);
+                    var items = doc.Descendants("item");
+
+                    foreach (var item in items)
+                        try
+                        {
+                            var name = GetElementValueOrDefault(item, "description");
+                            var type = GetElementValueOrDefault(item, "device_type");
+                            var time = GetElementValueOrDefault(item, "connect_time");
+                            var disconnect_time = GetElementValueOrDefault(item, "disconnect_time");
+                            var connected = GetElementValueOrDefault(item, "connected");
+                            var letter = GetElementValueOrDefault(item, "drive_letter");
+                            var disabled = GetElementValueOrDefault(item, "disabled");
+                            var vid = GetElementValueOrDefault(item, "vendorid");
+                            var pid = GetElementValueOrDefault(item, "productid");
+
+                            Add_UsbFlash(name, type, time, disconnect_time, connected, letter, disabled, vid, pid);
+                        }
+                        catch (Exception ex)
+                        {
+                            // Handle any exceptions while processing individual items
+                            Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"Error processing XML element: {ex}");
+                        }
+                }
+            }
+            catch (XmlException ex)
+            {
+                // Handle XML parsing errors
+                Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"XML parsing error: {ex}");
+            }
+        else
+            Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"XML file not found: {exportFilePath}");
+    }
+
+    // Функция для получения значения элемента XML или возврата пробела в случае null или пустой строки
+    internal static string GetElementValueOrDefault(XElement element, string elementName)
+    {
+        // Проверяем, существует ли элемент и не является ли он null или пустым
+        var value = element.Element(elementName)?.Value; // ?. - это проверка на null
+        // Whitespace-only values also become " ", so callers never get null or an empty string
+        // from here.
+        if (!string.IsNullOrWhiteSpace(value))
+            return value;
+        else
+            return " "; // Возвращаем пробел в случае null или пустой строки
+    }
+
+    // Данная функция показывает подключенные флешки
+    /// <summary>
+    ///     Данная функция показывает подключенные флешки
+    /// </summary>
+    private void Start_ShowUSBEvens()
+    {
+        // The second format accepts a one-digit hour, such as 9:07:00. A non-empty timestamp
+        // matching neither format makes ParseExact throw before iz is cleared, leaving the old
+        // list on screen.
+        var dateFormats = new List<string> { "dd.MM.yyyy HH:mm:ss", "dd.MM.yyyy H:mm:ss" };
+
+        // Сначала с Timestamps (по убыванию), затем без
+        var filteredAndSortedResults = fo
+            .Where(usb => !string.IsNullOrEmpty(usb.Timestamps))
+            .OrderByDescending(usb => DateTime.ParseExact(usb.Timestamps, dateFormats.ToArray(), CultureInfo.InvariantCulture))
+            .ToList();
+
+
+        // Entries without a timestamp go after the sorted ones, in their original order.
+        var filteredWithoutTimestamps = fo
+            .Where(usb => string.IsNullOrEmpty(usb.Timestamps))
+            .ToList();
+
+        // Очистка и добавление в ItemsControl
+        iz.Items.Clear();
+
+        foreach (var item in filteredAndSortedResults)
+        {
+            iz.Items.Add(item);
+        }
+
+        foreach (var item in filteredWithoutTimestamps)
+        {
+            iz.Items.Add(item);
+        }
+
+        // Refresh makes the view re-read items that were already present.
+        iz.Items.Refresh();
+    }
+
+    #endregion
+
+    #region Поиск по леджэнду СТЕКА
+
+    // Запуск показа аккаунта текущего пользователя
+    private void StartShowCurrentSteamAccount()
+    {
+        // Queues the method on the UI thread and returns without waiting for it, so the awaited
+        // continuation below also resumes on the UI thread.
+        Application.Current.Dispatcher.InvokeAsync(ShowCurrentSteamAccount);
+    }
+
+    // Показ аккаунта текущего пользователя
+    private async Task ShowCurrentSteamAccount()
+    {
+        // Precondition: the list holds an account whose SteamID64 equals the current user SID.
+        // Otherwise Find returns null and the next line throws.
+        var steamAccount = AppForStrings.GetSteamAccounts().Find(account => account.SteamID64 == AppForStrings.GetCurrentUserSID());
+        Utilities.ConsoleWrite(steamAccount.SteamID64 + steamAccount.Nickname);
+
+        var buyDate_L = "";
+        var registrationDate_L = "";
+
+        var vacBanStatus = steamAccount.Vac_Ban ? Core.Translations.GetTranslationString("Yes") : Core.Translations.GetTranslationString("No");
+        var vac_banString_L = Core.Translations.GetTranslationString("Vac_Ban") + vacBanStatus;
+        if (steamAccount.Vac_Ban) vac_banString_L += $" ( {steamAccount.VAC_SinceBan} {Core.Translations.GetTranslationString("DaysAgo")} )";
+
+        // A buy date of 0 means none; the label then stays empty.
+        if (AppForStrings.GetAppBuyDate() != 0)
+        {
+            // The double-to-long cast drops fractional seconds.
+            var buyDate = Utilities.UnixTimeStampToDateTime((long)Convert.ToDouble(AppForStrings.GetAppBuyDate()));
+            // ru-RU gives genitive month names, and "года" is appended literally. The result looks
+            // like "dd марта yyyy года".
+            buyDate_L = Core.Translations.GetTranslationString("GameBuyDate") + buyDate.ToString("dd MMMM yyyy года", CultureInfo.CreateSpecificCulture("ru-RU"));
+        }
+
+        if (!string.IsNullOrEmpty(steamAccount.RegistrationDate))
+        {
+            var registrationDate = Utilities.UnixTimeStampToDateTime((long)Convert.ToDouble(steamAccount.RegistrationDate));
+            registrationDate_L = Core.Translations.GetTranslationString("RegistrationDate") + registrationDate.ToString("dd MMMM yyyy года", CultureInfo.CreateSpecificCulture("ru-RU"));
+        }
+
+        avach_ico.Fill = new ImageBrush(Utilities.ConvertBase64ToBitmapImage(steamAccount.Avatar));
+        nickname_label.Text = steamAccount.Nickname;
+        steamid64_steam.Content = steamAccount.SteamID64;
+        vacban_steam.Content = vac_banString_L;
+        realname_steam.Text = Core.Translations.GetTranslationString("RealName") + steamAccount.RealName;
+        date_steam.Content = buyDate_L;
+        registered_steam.Content = registrationDate_L;
+        profileType_steam.Content = Core.Translations.GetTranslationString("ProfileType") + steamAccount.ProfileType;
+        // This label shows the IP and country code, not a game count.
+        GameCount_Steam.Content = $"IP: {ProjectInfo.IP} ({ProjectInfo.CountryCode})";
+
+        using (var client = new HttpClient())
+        {
+            // A failed download throws out of the method after all text fields are already set;
+            // only the flag is left unchanged.
+            var imageBytes = await client.GetByteArrayAsync(ProjectInfo.FlagURL);
+            var bitmap = new BitmapImage();
+            bitmap.BeginInit();
+            bitmap.StreamSource = new MemoryStream(imageBytes);
+            bitmap.EndInit();
+
+            var image = new ImageBrush
+            {
+                ImageSource = bitmap,
+                Stretch = Stretch.Uniform
+            };
+            Image_Country.Fill = image;
+        }
+    }
+
+    // Показ остальных аккаунтов
+    private async Task ShowSteamAccounts()
+    {
+        foreach (var steamAccount in AppForStrings.GetSteamAccounts())
+        {
+            // The current user's account is shown separately by ShowCurrentSteamAccount.
+            if (steamAccount.SteamID64 == AppForStrings.GetCurrentUserSID())
+                continue;
+
+            // NoInfo stays when LastActivity is missing, unparseable or zero.
+            var VACStatus_L = Core.Translations.GetTranslationString("NoInfo");
+
+            var vacBanStatus = steamAccount.Vac_Ban ? Core.Translations.GetTranslationString("Yes") : Core.Translations.GetTranslationString("No");
+            var vac_banString_L = Core.Translations.GetTranslationString("Vac_Ban") + vacBanStatus;
+            if (steamAccount.Vac_Ban) vac_banString_L += $" ( {steamAccount.VAC_SinceBan} {Core.Translations.GetTranslationString("DaysAgo")} )";
+
+            long unixTimestampLong = 0;
+            try
+            {
+                // Any parse failure leaves the value at 0, which the next block treats as no data.
+                unixTimestampLong = (long)Convert.ToDouble(steamAccount.LastActivity);
+            }
+            catch
+            {
+            }
+
+            try
+            {
+                if (unixTimestampLong != 0)
+                {
+                    var lastActivityTimeLocally = Utilities.UnixTimeStampToDateTime(unixTimestampLong);
+                    VACStatus_L = lastActivityTimeLocally.ToString("dd.MM.yyyy HH:mm:ss");
+                }
+            }
+            catch
+            {
+            }
+
+            // Обновляем UI в главном потоке
+            await Application.Current.Dispatcher.InvokeAsync(() =>
+            {
+                avach_ico.Fill = new ImageBrush(Utilities.ConvertBase64ToBitmapImage(steamAccount.Avatar));
+                nickname_label.Text = steamAccount.Nickname;
+                steamid64_steam.Content = steamAccount.SteamID64;
+                vacban_steam.Content = vac_banString_L;
+                realname_steam.Text = Core.Translations.GetTranslationString("RealName") + steamAccount.RealName;
+                // For these accounts date_steam shows the last-activity time instead of the buy
+                // date.
+                date_steam.Content = VACStatus_L;
+                // registered_steam holds the profile type here, not a registration date.
+                registered_steam.Content = Core.Translations.GetTranslationString("ProfileType") + steamAccount.ProfileType;
+                this.GameCount_Steam.Content = $"IP: {ProjectInfo.IP} ({ProjectInfo.CountryCode})";
+            });
+        }
+    }
+
+    #endregion
+
+    #region Lists
+
+    private List<FoundedFile_LastActivity> GetSortedLastActivity()
+    {
+        // DateTime.Parse uses the current culture. One non-empty Time that fails to parse throws
+        // and no list is returned. Items with an empty Time are left out.
+        var itemswithTime = fn
+            .Where(activity => !string.IsNullOrEmpty(activity.Time)) // Фильтрация по Time
+            .OrderByDescending(activity => DateTime.Parse(activity.Time)) // Сортировка по Time
+            .ToList();
+        return itemswithTime;
+    }
+
+    private void Search_MuiCacheView()
+    {
+        var exportFilePath = Path.Combine(AppForStrings.GetPath_Temp(), "MUICacheView_Export.xml");
+        var appPath = Path.Combine(AppForStrings.GetPath_Apps(), "MUICacheView.exe");
+
+        if (File.Exists(appPath))
+        {
+            var process = new Process
+            {
+                StartInfo = new ProcessStartInfo(appPath) { ArgumentList = { "/sxml", exportFilePath } }
+            };
+            process.Start();
+            process.WaitForExit();
+        }
+
+        if (File.Exists(exportFilePath))
+        {
+            XDocument doc;
+            using (var reader = new StreamReader(exportFilePath, System.Text.Encoding.GetEncoding("ISO-8859-1")))
+            {
+                doc = XDocument.Load(reader);
+            }
+
+            var items = doc.Descendants("item");
+
+            foreach (var item in items)
+            {
+                var value = item.Element("application_path")?.Value ?? "";
+                var name = item.Element("application_name")?.Value ?? "";
+                // One blocking UI call per item, so this method can run on a worker thread.
+                Application.Current.Dispatcher.Invoke(() => { Add_AppInit_DLLs(value, name); });
+            }
+        }
+        else
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod()?.Name, $"XML file not found: {exportFilePath}");
+        }
+    }
+
+    // Обновляем страницу в datagrid
+    private void Fill_DataGrid_AppInit_DLLs()
+    {
+        // Works on a snapshot, so later changes to fp do not disturb the loop.
+        var filteredList = fp.ToList();
+        ReestrKey regkey = new ReestrKey();
+
+        // Cleared first so repeated calls do not duplicate rows.
+        EC9EA421.Items.Clear();
+        foreach (var item in filteredList) EC9EA421.Items.Add(item);
+
+        EC9EA421.Items.Refresh();
+    }
+
+    #endregion
+}

@@ -1,0 +1,729 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
+using System.IO;
+using System.Media;
+using System.Net.Http;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.ServiceProcess;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Windows.Media.Effects;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+using System.Windows.Threading;
+using System.Xml.Serialization;
+using Core;
+using Core.Classes;
+using Microsoft.Win32;
+
+public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+{
+    private partial struct AutoDetectStateMachine : IAsyncStateMachine
+    {
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            try
+            {
+                List<AutoDetectCheat> result;
+                TaskAwaiter<List<AutoDetectCheat>> awaiter;
+                if (num != 0)
+                {
+                    AutoDetectContext = new AutoDetectContext();
+                    AutoDetectContext.ParentWindow = Owner;
+                    awaiter = Task.Run<List<AutoDetectCheat>>(DelegateCache.cleaningCheatsFactory ?? (DelegateCache.cleaningCheatsFactory = new Func<List<AutoDetectCheat>>(DelegateCache.Instance.DetectCleaningCheats))).GetAwaiter();
+                    if (!awaiter.IsCompleted)
+                    {
+                        num = (State = 0);
+                        Awaiter = awaiter;
+                        Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                        return;
+                    }
+                }
+                else
+                {
+                    awaiter = Awaiter;
+                    Awaiter = default(TaskAwaiter<List<AutoDetectCheat>>);
+                    num = (State = -1);
+                }
+                result = awaiter.GetResult();
+                AutoDetectContext.DetectedCheats = result;
+                ((DispatcherObject)Application.Current).Dispatcher.Invoke(AutoDetectContext.UpdateAutoDetectList);
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                AutoDetectContext = null;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            AutoDetectContext = null;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private struct CheckUpdatesStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncTaskMethodBuilder Builder;
+
+        private TaskAwaiter<bool> awaiter;
+
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            try
+            {
+                TaskAwaiter<bool> awaiter;
+                if (num != 0)
+                {
+                    awaiter = Task.Run<bool>(DelegateCache.certificateCheck ?? (DelegateCache.certificateCheck = new Func<bool>(DelegateCache.Instance.FindCertifiedProcess))).GetAwaiter();
+                    if (!awaiter.IsCompleted)
+                    {
+                        num = (State = 0);
+                        this.awaiter = awaiter;
+                        Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                        return;
+                    }
+                }
+                else
+                {
+                    awaiter = this.awaiter;
+                    this.awaiter = default(TaskAwaiter<bool>);
+                    num = (State = -1);
+                }
+                if (awaiter.GetResult())
+                {
+                    DialogService.ShowMessage("", 2);
+                }
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private struct DisableIfEmptyStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncTaskMethodBuilder Builder;
+
+        public MainWindow Owner;
+
+        private TaskAwaiter<string> awaiter;
+
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            MainWindow owner = Owner;
+            try
+            {
+                string result;
+                TaskAwaiter<string> awaiter;
+                if (num != 0)
+                {
+                    awaiter = Task.Run<string>(DelegateCache.nvidiaPathFactory ?? (DelegateCache.nvidiaPathFactory = new Func<string>(DelegateCache.Instance.GetNvidiaDriverPath))).GetAwaiter();
+                    if (!awaiter.IsCompleted)
+                    {
+                        num = (State = 0);
+                        this.awaiter = awaiter;
+                        Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                        return;
+                    }
+                }
+                else
+                {
+                    awaiter = this.awaiter;
+                    this.awaiter = default(TaskAwaiter<string>);
+                    num = (State = -1);
+                }
+                result = awaiter.GetResult();
+                if (string.IsNullOrEmpty(result) || string.IsNullOrWhiteSpace(result))
+                {
+                    ((UIElement)owner.nvidiaButton).IsEnabled = false;
+                    ((UIElement)owner.nvidiaButton).Opacity = 0.3;
+                }
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private struct BackgroundTaskStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncTaskMethodBuilder Builder;
+
+        public MainWindow Owner;
+
+        private TaskAwaiter awaiter;
+
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            MainWindow owner = Owner;
+            try
+            {
+                try
+                {
+                    TaskAwaiter awaiter;
+                    if (num != 0)
+                    {
+                        awaiter = Task.Run(owner.RunSteamProfileLoad).GetAwaiter();
+                        if (!awaiter.IsCompleted)
+                        {
+                            num = (State = 0);
+                            this.awaiter = awaiter;
+                            Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        awaiter = this.awaiter;
+                        this.awaiter = default(TaskAwaiter);
+                        num = (State = -1);
+                    }
+                    awaiter.GetResult();
+                }
+                catch (Exception ex)
+                {
+                    Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+                }
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private struct LoadBannersStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncVoidMethodBuilder Builder;
+
+        public MainWindow Owner;
+
+        private HttpClient httpClient;
+
+        private TaskAwaiter<byte[]> imageAwaiter;
+
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            MainWindow owner = Owner;
+            try
+            {
+                bool loadBanner1 = num == 1;
+                bool loadBanner2 = num == 2;
+                if (!loadBanner1 && !loadBanner2)
+                {
+                    if (num != 0)
+                    {
+                        ((ContentControl)owner.versionLabel).Content = ProjectInfo.CheckerName + " v." + owner.StartupArgument + " | Developer - It's QualeNia ( contact.qualenia.example )";
+                        ((ContentControl)owner.checkIdLabel).Content = "CID: " + AppForStrings.GetCheckID();
+                        ((UIElement)owner.startPanel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.infoGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.filesGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.mainGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.processesGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.programsGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.hostGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.busyIndicator).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.searchIdlePanel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.exportingLabel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.checkImage).Visibility = Visibility.Visible;
+                        ((UIElement)owner.startButtonPanel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.welcomeLabel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.welcomeDescriptionLabel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.filterGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.filesDataGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.foundFilesGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.registryGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.loadingIcon).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.dropdownPanel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.steamGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.menuPanel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.otherGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel1).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel2).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel3).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel4).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel5).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel6).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel7).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.sectionPanel8).Visibility = Visibility.Hidden;
+                        try
+                        {
+                            owner.mouseSoftware = AppForStrings.GetMouseInfo();
+                            ((ContentControl)owner.mouseLabel).Content = Translations.GetTranslationString("AutoDetectMouse") + ": " + owner.mouseSoftware.Name;
+                        }
+                        catch
+                        {
+                        }
+                        httpClient = new HttpClient();
+                    }
+                    try
+                    {
+                        TaskAwaiter<byte[]> awaiter;
+                        if (num != 0)
+                        {
+                            awaiter = httpClient.GetByteArrayAsync(ProjectInfo.main_logourl).GetAwaiter();
+                            if (!awaiter.IsCompleted)
+                            {
+                                num = (State = 0);
+                                imageAwaiter = awaiter;
+                                Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            awaiter = imageAwaiter;
+                            imageAwaiter = default(TaskAwaiter<byte[]>);
+                            num = (State = -1);
+                        }
+                        byte[] result = awaiter.GetResult();
+                        BitmapImage bitmapImage = new BitmapImage();
+                        bitmapImage.BeginInit();
+                        bitmapImage.StreamSource = new MemoryStream(result);
+                        bitmapImage.EndInit();
+                        ((Shape)owner.logoRectangle).Fill = new ImageBrush
+                        {
+                            ImageSource = bitmapImage,
+                            Stretch = Stretch.Uniform
+                        };
+                    }
+                    finally
+                    {
+                        if (num < 0 && httpClient != null)
+                        {
+                            httpClient.Dispose();
+                        }
+                    }
+                    httpClient = null;
+                    string[] array = ProjectInfo.logoMargin.Split(',');
+                    if (array.Length == 4 && double.TryParse(array[0], out var result2) && double.TryParse(array[1], out var result3) && double.TryParse(array[2], out var result4) && double.TryParse(array[3], out var result5))
+                    {
+                        ((FrameworkElement)owner.logoRectangle).Margin = new Thickness(result2, result3, result4, result5);
+                    }
+                    else
+                    {
+                        ((FrameworkElement)owner.logoRectangle).Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
+                    }
+                    ((FrameworkElement)owner.logoRectangle).Height = ProjectInfo.logoheight;
+                    ((FrameworkElement)owner.logoRectangle).Width = ProjectInfo.logowidth;
+                    if (!ProjectInfo.is_show_banner1)
+                    {
+                        ((UIElement)owner.banner1Rectangle).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner1TopText).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner1LinkLabel).Visibility = Visibility.Hidden;
+                    }
+                    else
+                    {
+                        owner.banner1TopText.Text = ProjectInfo.banner1_texttop;
+                        ((ContentControl)owner.banner1LinkLabel).Content = ProjectInfo.banner1_textlink;
+                        httpClient = new HttpClient();
+                        loadBanner1 = true;
+                    }
+                }
+                if (loadBanner1)
+                {
+                    try
+                    {
+                        TaskAwaiter<byte[]> awaiter;
+                        if (num != 1)
+                        {
+                            awaiter = httpClient.GetByteArrayAsync(ProjectInfo.banner1_url).GetAwaiter();
+                            if (!awaiter.IsCompleted)
+                            {
+                                num = (State = 1);
+                                imageAwaiter = awaiter;
+                                Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            awaiter = imageAwaiter;
+                            imageAwaiter = default(TaskAwaiter<byte[]>);
+                            num = (State = -1);
+                        }
+                        byte[] result6 = awaiter.GetResult();
+                        BitmapImage bitmapImage2 = new BitmapImage();
+                        bitmapImage2.BeginInit();
+                        bitmapImage2.StreamSource = new MemoryStream(result6);
+                        bitmapImage2.EndInit();
+                        ImageBrush imageBrush = new ImageBrush
+                        {
+                            ImageSource = bitmapImage2,
+                            Stretch = Stretch.UniformToFill,
+                            Opacity = ProjectInfo.banner1_opacity
+                        };
+                        ((Shape)owner.banner1Rectangle).Fill = imageBrush;
+                    }
+                    finally
+                    {
+                        if (num < 0 && httpClient != null)
+                        {
+                            httpClient.Dispose();
+                        }
+                    }
+                    httpClient = null;
+                }
+                if (!loadBanner2)
+                {
+                    if (!ProjectInfo.is_show_banner2)
+                    {
+                        ((UIElement)owner.banner2Rectangle).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner2TopText).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner2BottomText).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner2LinkLabel).Visibility = Visibility.Hidden;
+                    }
+                    else
+                    {
+                        owner.banner2TopText.Text = ProjectInfo.banner2_texttop;
+                        owner.banner2BottomText.Text = ProjectInfo.banner2_textdown;
+                        ((ContentControl)owner.banner2LinkLabel).Content = ProjectInfo.banner2_textlink;
+                        httpClient = new HttpClient();
+                        loadBanner2 = true;
+                    }
+                }
+                if (loadBanner2)
+                {
+                    try
+                    {
+                        TaskAwaiter<byte[]> awaiter;
+                        if (num != 2)
+                        {
+                            awaiter = httpClient.GetByteArrayAsync(ProjectInfo.banner2_url).GetAwaiter();
+                            if (!awaiter.IsCompleted)
+                            {
+                                num = (State = 2);
+                                imageAwaiter = awaiter;
+                                Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            awaiter = imageAwaiter;
+                            imageAwaiter = default(TaskAwaiter<byte[]>);
+                            num = (State = -1);
+                        }
+                        byte[] result7 = awaiter.GetResult();
+                        BitmapImage bitmapImage3 = new BitmapImage();
+                        bitmapImage3.BeginInit();
+                        bitmapImage3.StreamSource = new MemoryStream(result7);
+                        bitmapImage3.EndInit();
+                        ImageBrush imageBrush2 = new ImageBrush
+                        {
+                            ImageSource = bitmapImage3,
+                            Stretch = Stretch.UniformToFill,
+                            Opacity = ProjectInfo.banner2_opacity
+                        };
+                        ((Shape)owner.banner2Rectangle).Fill = imageBrush2;
+                    }
+                    finally
+                    {
+                        if (num < 0 && httpClient != null)
+                        {
+                            httpClient.Dispose();
+                        }
+                    }
+                    httpClient = null;
+                }
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private struct LoadSystemInfoStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncTaskMethodBuilder Builder;
+
+        public MainWindow Owner;
+
+        private TaskAwaiter<WindowsInfoForUI> systemInfoAwaiter;
+
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            MainWindow owner = Owner;
+            try
+            {
+                try
+                {
+                    WindowsInfoForUI result;
+                    TaskAwaiter<WindowsInfoForUI> awaiter;
+                    if (num != 0)
+                    {
+                        awaiter = Task.Run<WindowsInfoForUI>(DelegateCache.windowsInfoFactory ?? (DelegateCache.windowsInfoFactory = new Func<WindowsInfoForUI>(DelegateCache.Instance.GetWindowsInfo))).GetAwaiter();
+                        if (!awaiter.IsCompleted)
+                        {
+                            num = (State = 0);
+                            systemInfoAwaiter = awaiter;
+                            Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        awaiter = systemInfoAwaiter;
+                        systemInfoAwaiter = default(TaskAwaiter<WindowsInfoForUI>);
+                        num = (State = -1);
+                    }
+                    result = awaiter.GetResult();
+                    ((ContentControl)owner.osVersionLabel).Content = Translations.GetTranslationString("OSVersion") + ": " + result.WindowsVersion;
+                    ((ContentControl)owner.osInstallDateLabel).Content = Translations.GetTranslationString("OsInstallDate") + ": " + result.WindowsInstallDate;
+                    ((ContentControl)owner.memoryLabel).Content = Translations.GetTranslationString("MemoryObjem") + ": " + result.PcRAM + " GB.";
+                    ((ContentControl)owner.processorLabel).Content = Translations.GetTranslationString("Processor") + ": " + result.Processor;
+                    ((ContentControl)owner.videoCardLabel).Content = Translations.GetTranslationString("VideoKarta") + ": " + result.GPU;
+                    ((ContentControl)owner.systemStartTimeLabel).Content = Translations.GetTranslationString("SystemStartTime") + ": " + result.WindowsStartupTime;
+                    ((ContentControl)owner.motherboardLabel).Content = Translations.GetTranslationString("MatPlata") + ": " + result.Motherboard;
+                    ((ContentControl)owner.screenCountLabel).Content = $"{Translations.GetTranslationString("ScreenCount")}: {result.ScreensCount}";
+                    ((ContentControl)owner.virtualMachineLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + (result.DetectVM ? Translations.GetTranslationString("Yes") : Translations.GetTranslationString("No"));
+                    if (result.DetectVM)
+                    {
+                        ((ContentControl)owner.virtualMachineNameLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + result.VMName;
+                        ((UIElement)owner.virtualMachineNameLabel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.virtualMachineWarning).Visibility = Visibility.Visible;
+                        DialogService.ShowMessage("Внимание!!! \nСистема работает в виртуальной машине (" + result.VMName + ")\n\nБольше информации во вкладке [Другое]", 2);
+                    }
+                    else
+                    {
+                        ((UIElement)owner.virtualMachineNameLabel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.virtualMachineWarning).Visibility = Visibility.Hidden;
+                    }
+                }
+                catch
+                {
+                }
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private struct ActionTaskStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncTaskMethodBuilder Builder;
+
+        public MainWindow Owner;
+
+        private TaskAwaiter awaiter;
+
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            MainWindow owner = Owner;
+            try
+            {
+                try
+                {
+                    TaskAwaiter awaiter;
+                    if (num != 0)
+                    {
+                        awaiter = Task.Run(owner.LoadJumpListsFromXml).GetAwaiter();
+                        if (!awaiter.IsCompleted)
+                        {
+                            num = (State = 0);
+                            this.awaiter = awaiter;
+                            Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        awaiter = this.awaiter;
+                        this.awaiter = default(TaskAwaiter);
+                        num = (State = -1);
+                    }
+                    awaiter.GetResult();
+                }
+                catch (Exception ex)
+                {
+                    Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+                }
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private struct InitializeStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncTaskMethodBuilder Builder;
+
+        public MainWindow Owner;
+
+        private TaskAwaiter awaiter;
+
+        void IAsyncStateMachine.MoveNext()
+        {
+            int num = State;
+            MainWindow owner = Owner;
+            try
+            {
+                try
+                {
+                    TaskAwaiter awaiter;
+                    if (num != 0)
+                    {
+                        awaiter = Task.Run(owner.LoadLastActivityFromXml).GetAwaiter();
+                        if (!awaiter.IsCompleted)
+                        {
+                            num = (State = 0);
+                            this.awaiter = awaiter;
+                            Builder.AwaitUnsafeOnCompleted(ref awaiter, ref this);
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        awaiter = this.awaiter;
+                        this.awaiter = default(TaskAwaiter);
+                        num = (State = -1);
+                    }
+                    awaiter.GetResult();
+                }
+                catch (Exception ex)
+                {
+                    Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+                }
+            }
+            catch (Exception exception)
+            {
+                State = -2;
+                Builder.SetException(exception);
+                return;
+            }
+            State = -2;
+            Builder.SetResult();
+        }
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    [StructLayout(LayoutKind.Auto)]
+    private partial struct ApplyFilterStateMachine : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncVoidMethodBuilder Builder;
+
+        public string Message;
+
+        public MainWindow Owner;
+
+        private TaskAwaiter awaiter;
+    }
+}

@@ -1,0 +1,499 @@
+using Core;
+using Core.Classes;
+using FastSearchLibrary;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+
+public partial class MainWindow : Window
+{
+    #region DashBoard
+    private void InitializeSession()
+    {
+        try
+        {
+            this.busyIndicator.Visibility = Visibility.Visible;
+            SearchOptionsWindow.SearchOptions currentScan = DialogService.GetCurrentScan();
+            // A null scan or null SearchPaths means there is nothing to search. The indicator is
+            // hidden again and no timer or load is started.
+            if (currentScan == null)
+            {
+                this.busyIndicator.Visibility = Visibility.Hidden;
+                return;
+            }
+            if (currentScan.SearchPaths == null)
+            {
+                this.busyIndicator.Visibility = Visibility.Hidden;
+                return;
+            }
+            this.busyIndicator.Visibility = Visibility.Hidden;
+            this.searchIdlePanel.Visibility = Visibility.Visible;
+            this.cancelButton.Visibility = Visibility.Visible;
+            this.checkImage.Visibility = Visibility.Hidden;
+            this.pauseButton.Visibility = Visibility.Hidden;
+            this.resultsGrid.Visibility = Visibility.Visible;
+            this.exportingLabel.Visibility = Visibility.Visible;
+            this.openFolderButton.Visibility = Visibility.Hidden;
+            this.progressBarLeft.Visibility = Visibility.Visible;
+            this.spinnerImage.Visibility = Visibility.Visible;
+            this.counterLabel.Visibility = Visibility.Visible;
+            this.progressBarRight.Visibility = Visibility.Visible;
+            this.doneImage.Visibility = Visibility.Visible;
+            this.elapsedLabel.Visibility = Visibility.Visible;
+            // A DispatcherTimer ticks on the UI thread, so OnTimerTick can set labels directly.
+            this.refreshTimer = new DispatcherTimer();
+            this.refreshTimer.Interval = TimeSpan.FromSeconds(1.0);
+            this.refreshTimer.Tick += new EventHandler(this.OnTimerTick);
+            this.refreshTimer.Start();
+            // The load starts only after the timer is running, so the elapsed clock covers the
+            // whole load.
+            this.LoadSessionAsync(currentScan);
+        }
+        catch (Exception ex)
+        {
+            // Failures are logged under this method's name and do not propagate, so the UI stays
+            // in whatever state it had reached.
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+        }
+    }
+
+    private void OnTimerTick(object sender, EventArgs e)
+    {
+        try
+        {
+            // elapsedTime counts timer ticks, one second each, and is never re-read from the
+            // clock. The "hh" format shows only the hours component, so days are dropped: 1 day 2
+            // hours displays as 02:00:00.
+            this.elapsedTime = this.elapsedTime.Add(TimeSpan.FromSeconds(1.0));
+            this.elapsedLabel.Content = this.elapsedTime.ToString("hh\\:mm\\:ss");
+            string currentWebsiteName = this.currentFilter;
+            if (!string.IsNullOrEmpty(currentWebsiteName))
+            {
+                // A filter longer than 65 characters is cut to 65 and given "...". For example, a
+                // 70-character filter shows as 68 characters. A null or empty filter leaves
+                // counterLabel showing whatever it last held.
+                int MaxChars = 65;
+                if (currentWebsiteName.Length > MaxChars)
+                {
+                    currentWebsiteName = currentWebsiteName.Substring(0, MaxChars) + "...";
+                }
+                this.counterLabel.Content = currentWebsiteName;
+            }
+        }
+        catch (Exception df)
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, df.ToString());
+        }
+    }
+    #endregion
+    #region Tablica
+    private void OnFilesFound(object sender, FileEventArgs e)
+    {
+        try
+        {
+            // Batches of found files can arrive while an earlier batch is still being added. Every
+            // caller locking syncRoot runs its AddFoundFile calls as one block, so two batches
+            // never interleave their rows.
+            lock (this.syncRoot)
+            {
+                e.Files.ForEach(new Action<FileInfo>(this.AddFoundFile));
+            }
+        }
+        catch (Exception ex)
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+        }
+    }
+
+    private void HandleSearchCompleted(object sender, SearchCompletedEventArgs e)
+    {
+        Utilities.ConsoleWrite("Searcher_SearchCompleted");
+        try
+        {
+            // BeginInvoke queues CompleteScanAndExport on the window's dispatcher, so the
+            // completion work touches controls on the UI thread. This handler returns without
+            // waiting for that work to run.
+            base.Dispatcher.BeginInvoke(new ThreadStart(this.CompleteScanAndExport), new object[0]);
+        }
+        catch (Exception ee)
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ee.ToString());
+        }
+    }
+
+    private void HandleSearchCompletedUi(object sender, RoutedEventArgs e)
+    {
+        Utilities.ConsoleWrite("Searcher_SearchCompleted");
+        try
+        {
+            // The cancel button goes through the same dispatcher queue as search completion, but
+            // it runs CancelScanAndExport instead of CompleteScanAndExport.
+            base.Dispatcher.BeginInvoke(new ThreadStart(this.CancelScanAndExport), new object[0]);
+        }
+        catch (Exception ff)
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ff.ToString());
+        }
+    }
+
+    private void OpenUserAssistView2(object sender, RoutedEventArgs e)
+    {
+        // Tool paths are built by plain concatenation, so GetPath_Apps() must end with a path
+        // separator. The window is minimized so the launched tool is left in front.
+        Utilities.OpenFile(AppForStrings.GetPath_Apps() + "UserAssistView.exe");
+        base.WindowState = WindowState.Minimized;
+    }
+
+    private void OpenSystemInformer(object sender, RoutedEventArgs e)
+    {
+        Utilities.OpenFile(AppForStrings.GetPath_Apps() + "SystemInformer/SystemInformer.exe");
+        base.WindowState = WindowState.Minimized;
+    }
+
+    private void OpenBrowserDownloadsView(object sender, RoutedEventArgs e)
+    {
+        Utilities.OpenFile(AppForStrings.GetPath_Apps() + "BrowserDownloadsView.exe");
+        base.WindowState = WindowState.Minimized;
+    }
+
+    private void OpenShellbagAnalyzer(object sender, RoutedEventArgs e)
+    {
+        Utilities.OpenFile(AppForStrings.GetPath_Apps() + "ShellbagAnalyzer.exe");
+        base.WindowState = WindowState.Minimized;
+    }
+
+    private void OpenEverything(object sender, RoutedEventArgs e)
+    {
+        Utilities.OpenFile(AppForStrings.GetPath_Apps() + "Everything.exe");
+        base.WindowState = WindowState.Minimized;
+    }
+
+    private void OpenBrowsingHistoryView(object sender, RoutedEventArgs e)
+    {
+        Utilities.OpenFile(AppForStrings.GetPath_Apps() + "BrowsingHistoryView.exe");
+        base.WindowState = WindowState.Minimized;
+    }
+
+    private void OpenOpenedFilesView(object sender, RoutedEventArgs e)
+    {
+        Utilities.OpenFile(AppForStrings.GetPath_Apps() + "OpenedFilesView.exe");
+        base.WindowState = WindowState.Minimized;
+    }
+
+    private void CopyUserSidToClipboard(object sender, MouseButtonEventArgs e)
+    {
+        try
+        {
+            // If Clipboard.SetText throws, the catch skips the notification and nothing is logged.
+            Clipboard.SetText(AppForStrings.GetCurrentUserSID());
+            this.busyIndicator.Visibility = Visibility.Visible;
+            DialogService.ShowNotification(Translations.GetTranslationString("Export_Text5") + " ( " + AppForStrings.GetCurrentUserSID() + " )", 2);
+            this.busyIndicator.Visibility = Visibility.Hidden;
+        }
+        catch
+        {
+        }
+    }
+
+    private void OpenSteamProfile(object sender, MouseButtonEventArgs e)
+    {
+        try
+        {
+            // SelectedItems[0] throws when nothing is selected, and the cast throws for any other
+            // item type. The empty catch turns either case into a double-click that does nothing.
+            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsListBox.SelectedItems[0];
+            string fileName = "https://steamcommunity.com/profiles/" + steamAccount_UIVIEW.SteamID;
+            Utilities.ConsoleWrite(fileName);
+            ProcessStartInfo info = new ProcessStartInfo()
+            {
+                FileName = fileName,
+                UseShellExecute = true
+            };
+            // On .NET 8, UseShellExecute must be true for a URL to open in the default browser.
+            // With false, Process.Start would try to run the URL as an executable.
+            Process.Start(info);
+            base.WindowState = WindowState.Minimized;
+        }
+        catch
+        {
+        }
+    }
+
+    private void CopySteamIdToClipboard(object sender, MouseButtonEventArgs e)
+    {
+        try
+        {
+            this.busyIndicator.Visibility = Visibility.Visible;
+            // The same empty-selection rule applies here: with nothing selected, the catch stops
+            // the method before anything reaches the clipboard.
+            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsListBox.SelectedItems[0];
+            Clipboard.SetText(steamAccount_UIVIEW.SteamID);
+            DialogService.ShowNotification(Translations.GetTranslationString("Export_Text5") + " ( " + steamAccount_UIVIEW.SteamID + " )", 2);
+            this.busyIndicator.Visibility = Visibility.Hidden;
+        }
+        catch
+        {
+        }
+    }
+    #endregion
+    #region Tablica_Filter
+    /// <summary>
+    /// Every Show*Grid method marks the tabs the same way. The selected tab's border becomes
+    /// visible and that tab's icon and label are hidden. Every other tab's border is hidden and its
+    /// icon and label are shown. A new tab therefore has to be added to all of these methods.
+    /// </summary>
+    private void ShowFindGrid()
+    {
+        // A null result means there is no panel to switch from. The method returns before changing
+        // any label or border.
+        Grid currentGrid = this.FindActivePanelExcept(this.findGrid);
+        if (currentGrid == null)
+            return;
+        this.SwitchPanelWithFade(currentGrid, this.findGrid);
+        this.categoryLabel.Content = Translations.GetTranslationString("FindGrid");
+        this.categoryBorder.Visibility = Visibility.Visible;
+        this.infoLabel.Visibility = Visibility.Hidden;
+        this.infoIcon.Visibility = Visibility.Hidden;
+        this.panelBorder.Visibility = Visibility.Hidden;
+        this.titleIcon.Visibility = Visibility.Visible;
+        this.titleLabel.Visibility = Visibility.Visible;
+        this.statusBorder.Visibility = Visibility.Hidden;
+        this.subtitleIcon.Visibility = Visibility.Visible;
+        this.subtitleLabel.Visibility = Visibility.Visible;
+        this.actionBorder.Visibility = Visibility.Hidden;
+        this.otherIcon1.Visibility = Visibility.Visible;
+        this.detailLabel1.Visibility = Visibility.Visible;
+        this.detailBorder.Visibility = Visibility.Hidden;
+        this.detailLabel2.Visibility = Visibility.Visible;
+        this.detailIcon.Visibility = Visibility.Visible;
+        this.pathBorder.Visibility = Visibility.Hidden;
+        this.detailLabel3.Visibility = Visibility.Visible;
+        this.secondaryIcon.Visibility = Visibility.Visible;
+        this.pathBorder.Visibility = Visibility.Hidden;
+        this.detailLabel3.Visibility = Visibility.Visible;
+        this.secondaryIcon.Visibility = Visibility.Visible;
+        this.footerBorder.Visibility = Visibility.Hidden;
+        this.footerIcon.Visibility = Visibility.Visible;
+        this.footerLabel.Visibility = Visibility.Visible;
+    }
+
+    private void OnFindGridClick(object sender, MouseButtonEventArgs e)
+    {
+        this.ShowFindGrid();
+    }
+
+    private void ShowUsbGrid(object sender, MouseButtonEventArgs e)
+    {
+        Grid currentGrid = this.FindActivePanelExcept(this.usbGrid);
+        if (currentGrid == null)
+            return;
+        this.SwitchPanelWithFade(currentGrid, this.usbGrid);
+        this.categoryLabel.Content = Translations.GetTranslationString("USBGrid");
+        this.panelBorder.Visibility = Visibility.Visible;
+        this.titleIcon.Visibility = Visibility.Hidden;
+        this.titleLabel.Visibility = Visibility.Hidden;
+        this.categoryBorder.Visibility = Visibility.Hidden;
+        this.infoLabel.Visibility = Visibility.Visible;
+        this.infoIcon.Visibility = Visibility.Visible;
+        this.statusBorder.Visibility = Visibility.Hidden;
+        this.subtitleIcon.Visibility = Visibility.Visible;
+        this.subtitleLabel.Visibility = Visibility.Visible;
+        this.actionBorder.Visibility = Visibility.Hidden;
+        this.otherIcon1.Visibility = Visibility.Visible;
+        this.detailLabel1.Visibility = Visibility.Visible;
+        this.detailBorder.Visibility = Visibility.Hidden;
+        this.detailLabel2.Visibility = Visibility.Visible;
+        this.detailIcon.Visibility = Visibility.Visible;
+        this.pathBorder.Visibility = Visibility.Hidden;
+        this.detailLabel3.Visibility = Visibility.Visible;
+        this.secondaryIcon.Visibility = Visibility.Visible;
+        this.footerBorder.Visibility = Visibility.Hidden;
+        this.footerIcon.Visibility = Visibility.Visible;
+        this.footerLabel.Visibility = Visibility.Visible;
+    }
+
+    private void ShowLastActivityGrid(object sender, MouseButtonEventArgs e)
+    {
+        Grid currentGrid = this.FindActivePanelExcept(this.filesGrid);
+        if (currentGrid == null)
+            return;
+        this.SwitchPanelWithFade(currentGrid, this.filesGrid);
+        this.categoryLabel.Content = Translations.GetTranslationString("LastActivGrid");
+        this.statusBorder.Visibility = Visibility.Visible;
+        this.subtitleIcon.Visibility = Visibility.Hidden;
+        this.subtitleLabel.Visibility = Visibility.Hidden;
+        this.categoryBorder.Visibility = Visibility.Hidden;
+        this.infoLabel.Visibility = Visibility.Visible;
+        this.infoIcon.Visibility = Visibility.Visible;
+        this.panelBorder.Visibility = Visibility.Hidden;
+        this.titleIcon.Visibility = Visibility.Visible;
+        this.titleLabel.Visibility = Visibility.Visible;
+        this.actionBorder.Visibility = Visibility.Hidden;
+        this.otherIcon1.Visibility = Visibility.Visible;
+        this.detailLabel1.Visibility = Visibility.Visible;
+        this.detailBorder.Visibility = Visibility.Hidden;
+        this.detailLabel2.Visibility = Visibility.Visible;
+        this.detailIcon.Visibility = Visibility.Visible;
+        this.pathBorder.Visibility = Visibility.Hidden;
+        this.detailLabel3.Visibility = Visibility.Visible;
+        this.secondaryIcon.Visibility = Visibility.Visible;
+        this.footerBorder.Visibility = Visibility.Hidden;
+        this.footerIcon.Visibility = Visibility.Visible;
+        this.footerLabel.Visibility = Visibility.Visible;
+    }
+
+    private void ShowSoftGrid(object sender, MouseButtonEventArgs e)
+    {
+        Grid currentGrid = this.FindActivePanelExcept(this.mainGrid);
+        if (currentGrid == null)
+            return;
+        this.SwitchPanelWithFade(currentGrid, this.mainGrid);
+        this.categoryLabel.Content = Translations.GetTranslationString("SoftGrid");
+        this.actionBorder.Visibility = Visibility.Visible;
+        this.otherIcon1.Visibility = Visibility.Hidden;
+        this.detailLabel1.Visibility = Visibility.Hidden;
+        this.panelBorder.Visibility = Visibility.Hidden;
+        this.titleIcon.Visibility = Visibility.Visible;
+        this.titleLabel.Visibility = Visibility.Visible;
+        this.statusBorder.Visibility = Visibility.Hidden;
+        this.subtitleIcon.Visibility = Visibility.Visible;
+        this.subtitleLabel.Visibility = Visibility.Visible;
+        this.categoryBorder.Visibility = Visibility.Hidden;
+        this.infoLabel.Visibility = Visibility.Visible;
+        this.infoIcon.Visibility = Visibility.Visible;
+        this.detailBorder.Visibility = Visibility.Hidden;
+        this.detailLabel2.Visibility = Visibility.Visible;
+        this.detailIcon.Visibility = Visibility.Visible;
+        this.pathBorder.Visibility = Visibility.Hidden;
+        this.detailLabel3.Visibility = Visibility.Visible;
+        this.secondaryIcon.Visibility = Visibility.Visible;
+        this.footerBorder.Visibility = Visibility.Hidden;
+        this.footerIcon.Visibility = Visibility.Visible;
+        this.footerLabel.Visibility = Visibility.Visible;
+    }
+
+    private void ShowRegistryGrid(object sender, MouseButtonEventArgs e)
+    {
+        Grid currentGrid = this.FindActivePanelExcept(this.registryGrid);
+        if (currentGrid == null)
+            return;
+        this.SwitchPanelWithFade(currentGrid, this.registryGrid);
+        this.categoryLabel.Content = Translations.GetTranslationString("ReestrGrid");
+        this.detailBorder.Visibility = Visibility.Visible;
+        this.detailLabel2.Visibility = Visibility.Hidden;
+        this.detailIcon.Visibility = Visibility.Hidden;
+        this.actionBorder.Visibility = Visibility.Hidden;
+        this.otherIcon1.Visibility = Visibility.Visible;
+        this.detailLabel1.Visibility = Visibility.Visible;
+        this.panelBorder.Visibility = Visibility.Hidden;
+        this.titleIcon.Visibility = Visibility.Visible;
+        this.titleLabel.Visibility = Visibility.Visible;
+        this.statusBorder.Visibility = Visibility.Hidden;
+        this.subtitleIcon.Visibility = Visibility.Visible;
+        this.subtitleLabel.Visibility = Visibility.Visible;
+        this.categoryBorder.Visibility = Visibility.Hidden;
+        this.infoLabel.Visibility = Visibility.Visible;
+        this.infoIcon.Visibility = Visibility.Visible;
+        this.pathBorder.Visibility = Visibility.Hidden;
+        this.detailLabel3.Visibility = Visibility.Visible;
+        this.secondaryIcon.Visibility = Visibility.Visible;
+        this.footerBorder.Visibility = Visibility.Hidden;
+        this.footerIcon.Visibility = Visibility.Visible;
+        this.footerLabel.Visibility = Visibility.Visible;
+    }
+
+    private void ShowSteamGrid(object sender, MouseButtonEventArgs e)
+    {
+        Grid currentGrid = this.FindActivePanelExcept(this.steamGrid);
+        if (currentGrid == null)
+            return;
+        this.SwitchPanelWithFade(currentGrid, this.steamGrid);
+        this.categoryLabel.Content = Translations.GetTranslationString("SteamGrid");
+        this.footerBorder.Visibility = Visibility.Visible;
+        this.footerIcon.Visibility = Visibility.Hidden;
+        this.footerLabel.Visibility = Visibility.Hidden;
+        this.detailBorder.Visibility = Visibility.Hidden;
+        this.detailLabel2.Visibility = Visibility.Visible;
+        this.detailIcon.Visibility = Visibility.Visible;
+        this.actionBorder.Visibility = Visibility.Hidden;
+        this.otherIcon1.Visibility = Visibility.Visible;
+        this.detailLabel1.Visibility = Visibility.Visible;
+        this.panelBorder.Visibility = Visibility.Hidden;
+        this.titleIcon.Visibility = Visibility.Visible;
+        this.titleLabel.Visibility = Visibility.Visible;
+        this.statusBorder.Visibility = Visibility.Hidden;
+        this.subtitleIcon.Visibility = Visibility.Visible;
+        this.subtitleLabel.Visibility = Visibility.Visible;
+        this.pathBorder.Visibility = Visibility.Hidden;
+        this.detailLabel3.Visibility = Visibility.Visible;
+        this.secondaryIcon.Visibility = Visibility.Visible;
+        this.categoryBorder.Visibility = Visibility.Hidden;
+        this.infoLabel.Visibility = Visibility.Visible;
+        this.infoIcon.Visibility = Visibility.Visible;
+    }
+
+    private void ClearSearchText(object sender, RoutedEventArgs e)
+    {
+        // Only a TextBox sender is cleared; any other sender is ignored.
+        if (sender is TextBox)
+        {
+            (sender as TextBox).Text = string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// Each filter handler acts only when its own box has just become checked; unchecking a box
+    /// does nothing and leaves the current results. It then sets the other five boxes to false so
+    /// only one filter is on. If those changes raise the other handlers, those handlers stop at
+    /// their guard. It also resets the search box text before searching for this handler's fixed
+    /// term.
+    /// </summary>
+    private void SetFilterAhk(object sender, RoutedEventArgs e) { if (this.filterCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(true); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".ahk"); } }
+    private void SetFilterAmc(object sender, RoutedEventArgs e) { if (this.usbCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(true); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".amc"); } }
+    private void SetFilterExe(object sender, RoutedEventArgs e) { if (this.lastActivityCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(true); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".exe"); } }
+    private void SetFilterRar(object sender, RoutedEventArgs e) { if (this.executedProgramsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(true); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".rar"); } }
+    private void SetFilterZip(object sender, RoutedEventArgs e) { if (this.shellBagsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(true); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".zip"); } }
+    /// <summary>
+    /// Unlike the other filter terms, this one has no leading dot.
+    /// </summary>
+    private void SetFilterCs2(object sender, RoutedEventArgs e) { if (this.jumpListsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(true); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync("cs2"); } }
+
+    private void ExportAccounts(object sender, RoutedEventArgs e)
+    {
+        Utilities.ExportDataAccounts(this.steamAccountsListBox.Items);
+    }
+
+    private void RunSearchFromTextBox(object sender, RoutedEventArgs e)
+    {
+        string searchText = this.searchInTableBox.Text;
+        // Only non-empty text starts a search; an empty box leaves the table as it is.
+        if (!string.IsNullOrEmpty(searchText))
+        {
+            this.RunSearchAsync(searchText);
+        }
+    }
+
+    private void OpenSelectedFileLocation(object sender, MouseButtonEventArgs e)
+    {
+        try
+        {
+            // The "as" cast yields null when the current cell's item is not a
+            // FoundedFile_LastActivity, for example when there is no current row. Reading Path
+            // then throws, and the catch logs the error.
+            string path_value = (this.filesDataGrid.CurrentCell.Item as FoundedFile_LastActivity).Path;
+            DataGridCellInfo currentCell = this.filesDataGrid.CurrentCell;
+            Utilities.OpenFileOrPath(path_value);
+        }
+        catch (Exception ex)
+        {
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,9 @@
+namespace Core.Identifier
+{
+    enum CommandLineExitTypes
+    {
+        ExceptionBeforeRun,
+
+        Ok
+    }
+}
