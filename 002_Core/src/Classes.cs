@@ -5,7 +5,7 @@ using System.Windows.Media.Effects;
 
 namespace Core
 {
-    public static class Classes
+    namespace Classes
     {
         public class ProjectInfo
         {
