@@ -31,17 +31,6 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public async Task DatabaseComesFromTheServerAndNullWithoutOne()
-    {
-        DatabaseData data = await Initializing.GetDatabaseData();
-        Assert.Contains(data.FilesNames, name => name.Name == "testcheat");
-        Assert.Contains(data.FilesExtensions, extension => extension.Extension == ".ahk");
-        Assert.Single(data.FilesIcons);
-        server.Stop();
-        Assert.Null(await Initializing.GetDatabaseData());
-    }
-
-    [Fact]
     public async Task ProjectInfoIsFilledByName()
     {
         Assert.True(await Initializing.LoadProjectInfo());

@@ -25,7 +25,7 @@ public partial class App : Application
         if (!IsRunningAsAdministrator()) { if (MessageBox.Show("Программа запущена без прав администратора\n\nНажмите на [OK], чтобы ЗАПУСТИТЬ с необходимыми правами", "Ошибка запуска (Error 07)", MessageBoxButton.OKCancel, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly) == MessageBoxResult.OK) { RestartAsAdministrator(); } else Environment.Exit(0); return; }
         if (VerifyCore())
         {
-            MainWindow mainWindow = new MainWindow();
+            MainWindow mainWindow = new MainWindow(Assembly.GetExecutingAssembly().GetName().Version.ToString(3));
             mainWindow.Show();
         }
         else

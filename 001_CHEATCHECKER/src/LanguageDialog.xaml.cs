@@ -35,7 +35,7 @@ public partial class LanguageWindow : Window, System.IDisposable
             // Hidden first so only the restart notice shows, which appears only after a language
             // was clicked.
             Hide();
-            DialogService.Alert(Translations.GetTranslationString("ForRestrat"), MessageType.INFO);
+            DialogService.ShowMessage(Translations.GetTranslationString("ForRestrat"), 2);
         }
         // Reported as Cancel even when a language was saved.
         CloseResult = MessageBoxResult.Cancel;

@@ -25,7 +25,7 @@ using Core;
 using Core.Classes;
 using Microsoft.Win32;
 
-public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+public partial class MainWindow : Window
 {
     private partial struct AutoDetectStateMachine : IAsyncStateMachine
     {
@@ -171,8 +171,8 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                 result = awaiter.GetResult();
                 if (string.IsNullOrEmpty(result) || string.IsNullOrWhiteSpace(result))
                 {
-                    ((UIElement)owner.nvidiaButton).IsEnabled = false;
-                    ((UIElement)owner.nvidiaButton).Opacity = 0.3;
+                    ((UIElement)owner.openSystemAppsButton).IsEnabled = false;
+                    ((UIElement)owner.openSystemAppsButton).Opacity = 0.3;
                 }
             }
             catch (Exception exception)
@@ -214,7 +214,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                     TaskAwaiter awaiter;
                     if (num != 0)
                     {
-                        awaiter = Task.Run(owner.RunSteamProfileLoad).GetAwaiter();
+                        awaiter = Task.Run(owner.StartShowCurrentSteamAccount).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
                             num = (State = 0);
@@ -278,43 +278,42 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                 {
                     if (num != 0)
                     {
-                        ((ContentControl)owner.versionLabel).Content = ProjectInfo.CheckerName + " v." + owner.StartupArgument + " | Developer - It's QualeNia ( contact.qualenia.example )";
+                        ((ContentControl)owner.menuLabel).Content = ProjectInfo.CheckerName + " v." + owner.StartupArgument + " | Developer - It's QualeNia ( contact.qualenia.example )";
                         ((ContentControl)owner.checkIdLabel).Content = "CID: " + AppForStrings.GetCheckID();
-                        ((UIElement)owner.startPanel).Visibility = Visibility.Visible;
-                        ((UIElement)owner.infoGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.startLastActivityButton).Visibility = Visibility.Visible;
+                        ((UIElement)owner.usbPanel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.filesGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.mainGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.processesGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.programsGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.registryPanel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.filesProgressGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.hostGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.busyIndicator).Visibility = Visibility.Hidden;
                         ((UIElement)owner.searchIdlePanel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.exportingLabel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.checkImage).Visibility = Visibility.Visible;
-                        ((UIElement)owner.startButtonPanel).Visibility = Visibility.Visible;
-                        ((UIElement)owner.welcomeLabel).Visibility = Visibility.Visible;
-                        ((UIElement)owner.welcomeDescriptionLabel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.pauseButton).Visibility = Visibility.Visible;
+                        ((UIElement)owner.startSearchLabel).Visibility = Visibility.Visible;
                         ((UIElement)owner.filterGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.filesDataGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.foundFilesGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.resultsGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.registryGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.loadingIcon).Visibility = Visibility.Hidden;
                         ((UIElement)owner.dropdownPanel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.steamGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.menuPanel).Visibility = Visibility.Visible;
-                        ((UIElement)owner.otherGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel1).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel2).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel3).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel4).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel5).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel6).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel7).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.sectionPanel8).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.menuSeparator2).Visibility = Visibility.Visible;
+                        ((UIElement)owner.registryProgressGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.panelBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.statusBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.actionBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.detailBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.footerBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.pathBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.filesSeparator).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.menuSeparator3).Visibility = Visibility.Hidden;
                         try
                         {
                             owner.mouseSoftware = AppForStrings.GetMouseInfo();
-                            ((ContentControl)owner.mouseLabel).Content = Translations.GetTranslationString("AutoDetectMouse") + ": " + owner.mouseSoftware.Name;
+                            ((ContentControl)owner.emulateClicksLabel).Content = Translations.GetTranslationString("AutoDetectMouse") + ": " + owner.mouseSoftware.Name;
                         }
                         catch
                         {
@@ -373,14 +372,14 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                     ((FrameworkElement)owner.logoRectangle).Width = ProjectInfo.logowidth;
                     if (!ProjectInfo.is_show_banner1)
                     {
-                        ((UIElement)owner.banner1Rectangle).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner1TopText).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner1LinkLabel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.headerSeparator).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.headerText).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.headerLabel3).Visibility = Visibility.Hidden;
                     }
                     else
                     {
-                        owner.banner1TopText.Text = ProjectInfo.banner1_texttop;
-                        ((ContentControl)owner.banner1LinkLabel).Content = ProjectInfo.banner1_textlink;
+                        owner.headerText.Text = ProjectInfo.banner1_texttop;
+                        ((ContentControl)owner.headerLabel3).Content = ProjectInfo.banner1_textlink;
                         httpClient = new HttpClient();
                         loadBanner1 = true;
                     }
@@ -418,7 +417,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                             Stretch = Stretch.UniformToFill,
                             Opacity = ProjectInfo.banner1_opacity
                         };
-                        ((Shape)owner.banner1Rectangle).Fill = imageBrush;
+                        ((Shape)owner.headerSeparator).Fill = imageBrush;
                     }
                     finally
                     {
@@ -436,13 +435,13 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                         ((UIElement)owner.banner2Rectangle).Visibility = Visibility.Hidden;
                         ((UIElement)owner.banner2TopText).Visibility = Visibility.Hidden;
                         ((UIElement)owner.banner2BottomText).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner2LinkLabel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.headerLabel4).Visibility = Visibility.Hidden;
                     }
                     else
                     {
                         owner.banner2TopText.Text = ProjectInfo.banner2_texttop;
                         owner.banner2BottomText.Text = ProjectInfo.banner2_textdown;
-                        ((ContentControl)owner.banner2LinkLabel).Content = ProjectInfo.banner2_textlink;
+                        ((ContentControl)owner.headerLabel4).Content = ProjectInfo.banner2_textlink;
                         httpClient = new HttpClient();
                         loadBanner2 = true;
                     }
@@ -548,26 +547,26 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                         num = (State = -1);
                     }
                     result = awaiter.GetResult();
-                    ((ContentControl)owner.osVersionLabel).Content = Translations.GetTranslationString("OSVersion") + ": " + result.WindowsVersion;
-                    ((ContentControl)owner.osInstallDateLabel).Content = Translations.GetTranslationString("OsInstallDate") + ": " + result.WindowsInstallDate;
-                    ((ContentControl)owner.memoryLabel).Content = Translations.GetTranslationString("MemoryObjem") + ": " + result.PcRAM + " GB.";
-                    ((ContentControl)owner.processorLabel).Content = Translations.GetTranslationString("Processor") + ": " + result.Processor;
-                    ((ContentControl)owner.videoCardLabel).Content = Translations.GetTranslationString("VideoKarta") + ": " + result.GPU;
-                    ((ContentControl)owner.systemStartTimeLabel).Content = Translations.GetTranslationString("SystemStartTime") + ": " + result.WindowsStartupTime;
-                    ((ContentControl)owner.motherboardLabel).Content = Translations.GetTranslationString("MatPlata") + ": " + result.Motherboard;
-                    ((ContentControl)owner.screenCountLabel).Content = $"{Translations.GetTranslationString("ScreenCount")}: {result.ScreensCount}";
-                    ((ContentControl)owner.virtualMachineLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + (result.DetectVM ? Translations.GetTranslationString("Yes") : Translations.GetTranslationString("No"));
+                    ((ContentControl)owner.macrosLabel2).Content = Translations.GetTranslationString("OSVersion") + ": " + result.WindowsVersion;
+                    ((ContentControl)owner.macrosLabel3).Content = Translations.GetTranslationString("OsInstallDate") + ": " + result.WindowsInstallDate;
+                    ((ContentControl)owner.macrosLabel4).Content = Translations.GetTranslationString("MemoryObjem") + ": " + result.PcRAM + " GB.";
+                    ((ContentControl)owner.macrosLabel5).Content = Translations.GetTranslationString("Processor") + ": " + result.Processor;
+                    ((ContentControl)owner.macrosLabel6).Content = Translations.GetTranslationString("VideoKarta") + ": " + result.GPU;
+                    ((ContentControl)owner.macrosLabel7).Content = Translations.GetTranslationString("SystemStartTime") + ": " + result.WindowsStartupTime;
+                    ((ContentControl)owner.macrosLabel8).Content = Translations.GetTranslationString("MatPlata") + ": " + result.Motherboard;
+                    ((ContentControl)owner.macrosLabel9).Content = $"{Translations.GetTranslationString("ScreenCount")}: {result.ScreensCount}";
+                    ((ContentControl)owner.macrosLabel10).Content = Translations.GetTranslationString("SystemAtVM") + ": " + (result.DetectVM ? Translations.GetTranslationString("Yes") : Translations.GetTranslationString("No"));
                     if (result.DetectVM)
                     {
-                        ((ContentControl)owner.virtualMachineNameLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + result.VMName;
-                        ((UIElement)owner.virtualMachineNameLabel).Visibility = Visibility.Visible;
-                        ((UIElement)owner.virtualMachineWarning).Visibility = Visibility.Visible;
+                        ((ContentControl)owner.macrosLabel11).Content = Translations.GetTranslationString("SystemAtVM") + ": " + result.VMName;
+                        ((UIElement)owner.macrosLabel11).Visibility = Visibility.Visible;
+                        ((UIElement)owner.macrosImage).Visibility = Visibility.Visible;
                         DialogService.ShowMessage("Внимание!!! \nСистема работает в виртуальной машине (" + result.VMName + ")\n\nБольше информации во вкладке [Другое]", 2);
                     }
                     else
                     {
-                        ((UIElement)owner.virtualMachineNameLabel).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.virtualMachineWarning).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.macrosLabel11).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.macrosImage).Visibility = Visibility.Hidden;
                     }
                 }
                 catch
@@ -613,7 +612,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                     TaskAwaiter awaiter;
                     if (num != 0)
                     {
-                        awaiter = Task.Run(owner.LoadJumpListsFromXml).GetAwaiter();
+                        awaiter = Task.Run(owner.Parse_JumpListsView).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
                             num = (State = 0);
@@ -674,7 +673,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
                     TaskAwaiter awaiter;
                     if (num != 0)
                     {
-                        awaiter = Task.Run(owner.LoadLastActivityFromXml).GetAwaiter();
+                        awaiter = Task.Run(owner.Parse_LastActivityView).GetAwaiter();
                         if (!awaiter.IsCompleted)
                         {
                             num = (State = 0);
@@ -711,19 +710,5 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
         {
             Builder.SetStateMachine(stateMachine);
         }
-    }
-
-    [StructLayout(LayoutKind.Auto)]
-    private partial struct ApplyFilterStateMachine : IAsyncStateMachine
-    {
-        public int State;
-
-        public AsyncVoidMethodBuilder Builder;
-
-        public string Message;
-
-        public MainWindow Owner;
-
-        private TaskAwaiter awaiter;
     }
 }

@@ -46,9 +46,9 @@ public partial class MainWindow : Window
             if (DetectedCheats == null || DetectedCheats.Count == 0)
             {
                 ParentWindow.autoDetectList.Visibility = Visibility.Hidden;
-                ParentWindow.autoDetectTitle.Visibility = Visibility.Hidden;
+                ParentWindow.autoDetectLabel.Visibility = Visibility.Hidden;
                 ParentWindow.loadingIcon.Visibility = Visibility.Hidden;
-                ParentWindow.noDetectionsPanel.Visibility = Visibility.Visible;
+                ParentWindow.nothingFoundLabel.Visibility = Visibility.Visible;
                 ParentWindow.enabledIcon.Visibility = Visibility.Visible;
                 ParentWindow.disabledIcon.Visibility = Visibility.Hidden;
                 return;
@@ -67,7 +67,7 @@ public partial class MainWindow : Window
                 }
             }
 
-            ParentWindow.noDetectionsPanel.Visibility = Visibility.Hidden;
+            ParentWindow.nothingFoundLabel.Visibility = Visibility.Hidden;
             ParentWindow.enabledIcon.Visibility = Visibility.Hidden;
             ParentWindow.disabledIcon.Visibility = Visibility.Visible;
         }
@@ -499,13 +499,13 @@ public partial class MainWindow : Window
             {
                 if (EnableDusmService())
                 {
-                    DialogService.ShowNotification(Translations.GetTranslationString("SluhbaLaunched"), 2);
+                    DialogService.ShowMessage(Translations.GetTranslationString("SluhbaLaunched"), 2);
                     // The detection is removed only when the service call reports success.
                     autoDetectList.Items.Remove(selectedCheat);
                 }
                 else
                 {
-                    DialogService.ShowNotification(Translations.GetTranslationString("SluhbaLaunchedError"), 2);
+                    DialogService.ShowMessage(Translations.GetTranslationString("SluhbaLaunchedError"), 2);
                 }
             }
             busyIndicator.Visibility = Visibility.Hidden;
@@ -521,13 +521,13 @@ public partial class MainWindow : Window
         // already running on the bar.
         DoubleAnimation animation = new DoubleAnimation
         {
-            From = scanProgressBar.Value,
+            From = registryProgressBar.Value,
             To = targetValue,
             Duration = new Duration(TimeSpan.FromSeconds(0.2))
         };
-        scanProgressBar.BeginAnimation(RangeBase.ValueProperty, animation);
-        scanStatusLabel.Content = topText;
-        scanDetailsLabel.Content = bottomText;
+        registryProgressBar.BeginAnimation(RangeBase.ValueProperty, animation);
+        registryProgressLabel.Content = topText;
+        registryProgressValueLabel.Content = bottomText;
         await Task.Delay(200);
     }
 
@@ -540,8 +540,8 @@ public partial class MainWindow : Window
             Duration = new Duration(TimeSpan.FromSeconds(0.2))
         };
         filesProgressBar.BeginAnimation(RangeBase.ValueProperty, animation);
-        filesStatusLabel.Content = topText;
-        filesDetailsLabel.Content = bottomText;
+        filesProgressLabel.Content = topText;
+        filesProgressValueLabel.Content = bottomText;
         await Task.Delay(200);
     }
 
@@ -550,7 +550,7 @@ public partial class MainWindow : Window
         try
         {
             // Runs on the thread pool. Exceptions are logged, not rethrown to the caller.
-            await Task.Run(new Action(LoadExecutedProgramsFromXml));
+            await Task.Run(new Action(Parse_ExecutedProgramsList));
         }
         catch (Exception ex)
         {
@@ -564,7 +564,7 @@ public partial class MainWindow : Window
         {
             // The Func<Task> overload unwraps the inner task, so the await waits for the whole
             // async load and its exceptions reach the catch.
-            await Task.Run(new Func<Task>(LoadSteamAccountsAsync));
+            await Task.Run(new Func<Task>(ShowSteamAccounts));
         }
         catch (Exception ex)
         {

@@ -24,17 +24,17 @@ public partial class MainWindow : Window
         pathFilter.ParentWindow = this;
 
         busyIndicator.Visibility = Visibility.Visible;
-        Regim_debug.Visibility = Visibility.Hidden;
-        ok.Visibility = Visibility.Hidden;
-        Dictionary.Visibility = Visibility.Hidden;
-        cheatsoft.Visibility = Visibility.Hidden;
-        nirsoft.Visibility = Visibility.Hidden;
-        youtube.Visibility = Visibility.Hidden;
-        telegram.Visibility = Visibility.Hidden;
-        discord.Visibility = Visibility.Hidden;
-        socials.Visibility = Visibility.Hidden;
-        Regim_debug.Visibility = Visibility.Hidden;
-        dumper.Visibility = Visibility.Hidden;
+        useRegularCheckBox.Visibility = Visibility.Hidden;
+        exportTableLabel.Visibility = Visibility.Hidden;
+        fastFilterLabel.Visibility = Visibility.Hidden;
+        filterCheckBox.Visibility = Visibility.Hidden;
+        usbCheckBox.Visibility = Visibility.Hidden;
+        lastActivityCheckBox.Visibility = Visibility.Hidden;
+        executedProgramsCheckBox.Visibility = Visibility.Hidden;
+        shellBagsCheckBox.Visibility = Visibility.Hidden;
+        jumpListsCheckBox.Visibility = Visibility.Hidden;
+        useRegularCheckBox.Visibility = Visibility.Hidden;
+        resetFilterLabel.Visibility = Visibility.Hidden;
 
         try
         {
@@ -83,22 +83,22 @@ public partial class MainWindow : Window
     private async void ResetAndReload()
     {
         busyIndicator.Visibility = Visibility.Visible;
-        Regim_debug.Visibility = Visibility.Visible;
-        ok.Visibility = Visibility.Visible;
-        Dictionary.Visibility = Visibility.Visible;
-        cheatsoft.Visibility = Visibility.Visible;
-        nirsoft.Visibility = Visibility.Visible;
-        youtube.Visibility = Visibility.Visible;
-        telegram.Visibility = Visibility.Visible;
-        discord.Visibility = Visibility.Visible;
-        socials.Visibility = Visibility.Visible;
-        Regim_debug.Visibility = Visibility.Visible;
-        dumper.Visibility = Visibility.Visible;
+        useRegularCheckBox.Visibility = Visibility.Visible;
+        exportTableLabel.Visibility = Visibility.Visible;
+        fastFilterLabel.Visibility = Visibility.Visible;
+        filterCheckBox.Visibility = Visibility.Visible;
+        usbCheckBox.Visibility = Visibility.Visible;
+        lastActivityCheckBox.Visibility = Visibility.Visible;
+        executedProgramsCheckBox.Visibility = Visibility.Visible;
+        shellBagsCheckBox.Visibility = Visibility.Visible;
+        jumpListsCheckBox.Visibility = Visibility.Visible;
+        useRegularCheckBox.Visibility = Visibility.Visible;
+        resetFilterLabel.Visibility = Visibility.Visible;
 
         try
         {
-            Dispatcher.Invoke(new Action(ResetFilters));
-            await LoadResultsAsync();
+            Dispatcher.Invoke(new Action(ClearDataGrid));
+            await LoadFoundFilesAsync();
         }
         catch (Exception ex)
         {
@@ -113,7 +113,7 @@ public partial class MainWindow : Window
         {
             // XML parsing runs off the UI thread. Failures are logged, not rethrown, so the
             // analysis steps that follow still run.
-            await Task.Run(new Action(LoadShellBagsFromXml));
+            await Task.Run(new Action(Parse_ShellBagsView));
         }
         catch (Exception ex)
         {
@@ -129,7 +129,7 @@ public partial class MainWindow : Window
             foundFilesBatch.ParentWindow = this;
             // Sorting runs on the thread pool. The grid is filled after the await, back on the
             // calling context.
-            foundFilesBatch.Activities = await Task.Run(new Func<List<FoundedFile_LastActivity>>(GetSortedLastActivityFiles));
+            foundFilesBatch.Activities = await Task.Run(new Func<List<FoundedFile_LastActivity>>(GetSortedLastActivity));
             // Entries without an activity time are added after the sorted ones, so they always sit
             // at the end of the grid.
             foundFilesBatch.ExtraActivities = allActivityFiles.Where(DelegateCache.Instance.HasNoActivityTime).ToList();
@@ -158,7 +158,7 @@ public partial class MainWindow : Window
     {
         try
         {
-            await Task.Run(new Action(LoadMuiCacheFromXml));
+            await Task.Run(new Action(Search_MuiCacheView));
         }
         catch (Exception ex)
         {
@@ -201,68 +201,68 @@ public partial class MainWindow : Window
 
     private async void StartAnalysis()
     {
-        startPanel.Visibility = Visibility.Hidden;
-        Scan.Visibility = Visibility.Visible;
+        startLastActivityButton.Visibility = Visibility.Hidden;
+        filesProgressGrid.Visibility = Visibility.Visible;
 
         // Progress is reported before each step starts. For example, 25 with "2/5" means step two
         // is beginning.
-        ProcessItemAsync(0, Core.Translations.GetTranslationString("AnalysysSoftwares") + "...", "1/5");
+        AnimateFilesProgress(0, Core.Translations.GetTranslationString("AnalysysSoftwares") + "...", "1/5");
         await InitializeAsync();
 
-        ProcessItemAsync(25, Core.Translations.GetTranslationString("AnalysysFolder") + "...", "2/5");
-        await RefreshDataAsync();
+        AnimateFilesProgress(25, Core.Translations.GetTranslationString("AnalysysFolder") + "...", "2/5");
+        await RefreshExecutedProgramsAsync();
 
-        ProcessItemAsync(50, Core.Translations.GetTranslationString("AnalysysRemoved") + "...", "3/5");
-        await StartInitializationAsync();
+        AnimateFilesProgress(50, Core.Translations.GetTranslationString("AnalysysRemoved") + "...", "3/5");
+        await LoadShellBagsAsync();
 
-        ProcessItemAsync(75, Core.Translations.GetTranslationString("AnalysysReestr") + "...", "4/5");
+        AnimateFilesProgress(75, Core.Translations.GetTranslationString("AnalysysReestr") + "...", "4/5");
         await RefreshDataAsync2();
 
-        ProcessItemAsync(100, Core.Translations.GetTranslationString("AnalysysTable") + "...", "5/5");
-        await LoadResultsAsync();
+        AnimateFilesProgress(100, Core.Translations.GetTranslationString("AnalysysTable") + "...", "5/5");
+        await LoadFoundFilesAsync();
 
         // The results grid and the category buttons appear only after all five steps have
         // finished.
         filterGrid.Visibility = Visibility.Visible;
         filesDataGrid.Visibility = Visibility.Visible;
-        Scan.Visibility = Visibility.Hidden;
-        Status.Visibility = Visibility.Hidden;
-        progressPanel.Visibility = Visibility.Hidden;
-        percentPanel.Visibility = Visibility.Hidden;
-        Regim_debug.Visibility = Visibility.Visible;
-        ok.Visibility = Visibility.Visible;
-        Dictionary.Visibility = Visibility.Visible;
-        cheatsoft.Visibility = Visibility.Visible;
-        nirsoft.Visibility = Visibility.Visible;
-        youtube.Visibility = Visibility.Visible;
-        telegram.Visibility = Visibility.Visible;
-        discord.Visibility = Visibility.Visible;
-        socials.Visibility = Visibility.Visible;
+        filesProgressGrid.Visibility = Visibility.Hidden;
+        filesProgressLabel.Visibility = Visibility.Hidden;
+        filesProgressBar.Visibility = Visibility.Hidden;
+        filesProgressValueLabel.Visibility = Visibility.Hidden;
+        useRegularCheckBox.Visibility = Visibility.Visible;
+        exportTableLabel.Visibility = Visibility.Visible;
+        fastFilterLabel.Visibility = Visibility.Visible;
+        filterCheckBox.Visibility = Visibility.Visible;
+        usbCheckBox.Visibility = Visibility.Visible;
+        lastActivityCheckBox.Visibility = Visibility.Visible;
+        executedProgramsCheckBox.Visibility = Visibility.Visible;
+        shellBagsCheckBox.Visibility = Visibility.Visible;
+        jumpListsCheckBox.Visibility = Visibility.Visible;
     }
 
     private async void FinishAnalysis()
     {
-        analysisStartPanel.Visibility = Visibility.Hidden;
-        analysisProgressPanel.Visibility = Visibility.Visible;
+        startRegistryButton.Visibility = Visibility.Hidden;
+        registryProgressGrid.Visibility = Visibility.Visible;
         registryGrid.Visibility = Visibility.Hidden;
 
         // Same pattern in two steps: 50 before the registry wait, 100 before the table refresh.
-        ProcessFileAsync(50, Core.Translations.GetTranslationString("AnalysysReestr") + "...", "1/2");
-        await WaitForCompletionAsync();
+        AnimateScanProgress(50, Core.Translations.GetTranslationString("AnalysysReestr") + "...", "1/2");
+        await LoadMuiCacheAsync();
 
-        ProcessFileAsync(100, Core.Translations.GetTranslationString("AnalysysTable") + "...", "2/2");
+        AnimateScanProgress(100, Core.Translations.GetTranslationString("AnalysysTable") + "...", "2/2");
         UpdateOnUiThread();
 
         registryGrid.Visibility = Visibility.Visible;
-        analysisProgressPanel.Visibility = Visibility.Hidden;
-        analysisStatusPanel.Visibility = Visibility.Hidden;
+        registryProgressGrid.Visibility = Visibility.Hidden;
+        registryProgressLabel.Visibility = Visibility.Hidden;
     }
 
     private async Task LoadUsbDevicesAsync()
     {
         try
         {
-            await Task.Run(new Action(LoadUsbDevicesFromXml));
+            await Task.Run(new Action(Parse_USBDeview));
         }
         catch (Exception ex)
         {

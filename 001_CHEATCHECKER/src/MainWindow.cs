@@ -53,7 +53,7 @@ public partial class MainWindow : Window
             this.refreshTimer.Start();
             // The load starts only after the timer is running, so the elapsed clock covers the
             // whole load.
-            this.LoadSessionAsync(currentScan);
+            this.StartSearch(currentScan);
         }
         catch (Exception ex)
         {
@@ -98,9 +98,9 @@ public partial class MainWindow : Window
         try
         {
             // Batches of found files can arrive while an earlier batch is still being added. Every
-            // caller locking syncRoot runs its AddFoundFile calls as one block, so two batches
+            // caller locking lockObject runs its AddFoundFile calls as one block, so two batches
             // never interleave their rows.
-            lock (this.syncRoot)
+            lock (lockObject)
             {
                 e.Files.ForEach(new Action<FileInfo>(this.AddFoundFile));
             }
@@ -116,10 +116,10 @@ public partial class MainWindow : Window
         Utilities.ConsoleWrite("Searcher_SearchCompleted");
         try
         {
-            // BeginInvoke queues CompleteScanAndExport on the window's dispatcher, so the
+            // BeginInvoke queues ExportMessage on the window's dispatcher, so the
             // completion work touches controls on the UI thread. This handler returns without
             // waiting for that work to run.
-            base.Dispatcher.BeginInvoke(new ThreadStart(this.CompleteScanAndExport), new object[0]);
+            base.Dispatcher.BeginInvoke(new ThreadStart(this.ExportMessage), new object[0]);
         }
         catch (Exception ee)
         {
@@ -133,8 +133,8 @@ public partial class MainWindow : Window
         try
         {
             // The cancel button goes through the same dispatcher queue as search completion, but
-            // it runs CancelScanAndExport instead of CompleteScanAndExport.
-            base.Dispatcher.BeginInvoke(new ThreadStart(this.CancelScanAndExport), new object[0]);
+            // it runs ExportMessage_Searcher instead of ExportMessage.
+            base.Dispatcher.BeginInvoke(new ThreadStart(this.ExportMessage_Searcher), new object[0]);
         }
         catch (Exception ff)
         {
@@ -193,7 +193,7 @@ public partial class MainWindow : Window
             // If Clipboard.SetText throws, the catch skips the notification and nothing is logged.
             Clipboard.SetText(AppForStrings.GetCurrentUserSID());
             this.busyIndicator.Visibility = Visibility.Visible;
-            DialogService.ShowNotification(Translations.GetTranslationString("Export_Text5") + " ( " + AppForStrings.GetCurrentUserSID() + " )", 2);
+            DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + AppForStrings.GetCurrentUserSID() + " )", 2);
             this.busyIndicator.Visibility = Visibility.Hidden;
         }
         catch
@@ -207,7 +207,7 @@ public partial class MainWindow : Window
         {
             // SelectedItems[0] throws when nothing is selected, and the cast throws for any other
             // item type. The empty catch turns either case into a double-click that does nothing.
-            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsListBox.SelectedItems[0];
+            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsList.SelectedItems[0];
             string fileName = "https://steamcommunity.com/profiles/" + steamAccount_UIVIEW.SteamID;
             Utilities.ConsoleWrite(fileName);
             ProcessStartInfo info = new ProcessStartInfo()
@@ -232,9 +232,9 @@ public partial class MainWindow : Window
             this.busyIndicator.Visibility = Visibility.Visible;
             // The same empty-selection rule applies here: with nothing selected, the catch stops
             // the method before anything reaches the clipboard.
-            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsListBox.SelectedItems[0];
+            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsList.SelectedItems[0];
             Clipboard.SetText(steamAccount_UIVIEW.SteamID);
-            DialogService.ShowNotification(Translations.GetTranslationString("Export_Text5") + " ( " + steamAccount_UIVIEW.SteamID + " )", 2);
+            DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + steamAccount_UIVIEW.SteamID + " )", 2);
             this.busyIndicator.Visibility = Visibility.Hidden;
         }
         catch
@@ -252,10 +252,10 @@ public partial class MainWindow : Window
     {
         // A null result means there is no panel to switch from. The method returns before changing
         // any label or border.
-        Grid currentGrid = this.FindActivePanelExcept(this.findGrid);
+        Grid currentGrid = this.FindActivePanelExcept(this.resultsPanel);
         if (currentGrid == null)
             return;
-        this.SwitchPanelWithFade(currentGrid, this.findGrid);
+        this.SwitchPanelWithFade(currentGrid, this.resultsPanel);
         this.categoryLabel.Content = Translations.GetTranslationString("FindGrid");
         this.categoryBorder.Visibility = Visibility.Visible;
         this.infoLabel.Visibility = Visibility.Hidden;
@@ -290,10 +290,10 @@ public partial class MainWindow : Window
 
     private void ShowUsbGrid(object sender, MouseButtonEventArgs e)
     {
-        Grid currentGrid = this.FindActivePanelExcept(this.usbGrid);
+        Grid currentGrid = this.FindActivePanelExcept(this.usbPanel);
         if (currentGrid == null)
             return;
-        this.SwitchPanelWithFade(currentGrid, this.usbGrid);
+        this.SwitchPanelWithFade(currentGrid, this.usbPanel);
         this.categoryLabel.Content = Translations.GetTranslationString("USBGrid");
         this.panelBorder.Visibility = Visibility.Visible;
         this.titleIcon.Visibility = Visibility.Hidden;
@@ -380,10 +380,10 @@ public partial class MainWindow : Window
 
     private void ShowRegistryGrid(object sender, MouseButtonEventArgs e)
     {
-        Grid currentGrid = this.FindActivePanelExcept(this.registryGrid);
+        Grid currentGrid = this.FindActivePanelExcept(this.registryPanel);
         if (currentGrid == null)
             return;
-        this.SwitchPanelWithFade(currentGrid, this.registryGrid);
+        this.SwitchPanelWithFade(currentGrid, this.registryPanel);
         this.categoryLabel.Content = Translations.GetTranslationString("ReestrGrid");
         this.detailBorder.Visibility = Visibility.Visible;
         this.detailLabel2.Visibility = Visibility.Hidden;
@@ -454,19 +454,19 @@ public partial class MainWindow : Window
     /// their guard. It also resets the search box text before searching for this handler's fixed
     /// term.
     /// </summary>
-    private void SetFilterAhk(object sender, RoutedEventArgs e) { if (this.filterCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(true); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".ahk"); } }
-    private void SetFilterAmc(object sender, RoutedEventArgs e) { if (this.usbCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(true); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".amc"); } }
-    private void SetFilterExe(object sender, RoutedEventArgs e) { if (this.lastActivityCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(true); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".exe"); } }
-    private void SetFilterRar(object sender, RoutedEventArgs e) { if (this.executedProgramsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(true); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".rar"); } }
-    private void SetFilterZip(object sender, RoutedEventArgs e) { if (this.shellBagsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(true); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync(".zip"); } }
+    private void SetFilterAhk(object sender, RoutedEventArgs e) { if (this.filterCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(true); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".ahk"); } }
+    private void SetFilterAmc(object sender, RoutedEventArgs e) { if (this.usbCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(true); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".amc"); } }
+    private void SetFilterExe(object sender, RoutedEventArgs e) { if (this.lastActivityCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(true); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".exe"); } }
+    private void SetFilterRar(object sender, RoutedEventArgs e) { if (this.executedProgramsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(true); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".rar"); } }
+    private void SetFilterZip(object sender, RoutedEventArgs e) { if (this.shellBagsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(true); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".zip"); } }
     /// <summary>
     /// Unlike the other filter terms, this one has no leading dot.
     /// </summary>
-    private void SetFilterCs2(object sender, RoutedEventArgs e) { if (this.jumpListsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(true); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.RunSearchAsync("cs2"); } }
+    private void SetFilterCs2(object sender, RoutedEventArgs e) { if (this.jumpListsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(true); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter("cs2"); } }
 
     private void ExportAccounts(object sender, RoutedEventArgs e)
     {
-        Utilities.ExportDataAccounts(this.steamAccountsListBox.Items);
+        Utilities.ExportDataAccounts(this.steamAccountsList.Items);
     }
 
     private void RunSearchFromTextBox(object sender, RoutedEventArgs e)
@@ -475,7 +475,7 @@ public partial class MainWindow : Window
         // Only non-empty text starts a search; an empty box leaves the table as it is.
         if (!string.IsNullOrEmpty(searchText))
         {
-            this.RunSearchAsync(searchText);
+            this.ApplyFilter(searchText);
         }
     }
 

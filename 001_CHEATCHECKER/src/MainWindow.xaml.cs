@@ -239,8 +239,11 @@ public partial class MainWindow : Window
     internal Button autoDetectButton;
     internal ScrollViewer autoDetectScrollViewer;
     internal ListView autoDetectList;
-
-    private bool isInitialized;
+    internal Rectangle logoRectangle;
+    internal Label checkIdLabel;
+    internal Rectangle banner2Rectangle;
+    internal TextBlock banner2TopText;
+    internal TextBlock banner2BottomText;
 
     /// <summary>
     /// Loaded once from the embedded resource and reused for every panel switch. It plays only

@@ -158,7 +158,7 @@ public partial class BanCheckWindow : Window, IDisposable
                 httpClient.DefaultRequestHeaders.Clear();
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", "YOUR_BLOCKDB_API_TOKEN");
-                string requestUri = $"https://api.blockdb.ru/v1/bans/{steamId}";
+                string requestUri = $"{CHEAT_CHECKER.Properties.Settings.Default.BlockDbUrl}v1/bans/{steamId}";
                 object value = new
                 {
                     cvars = false

@@ -25,3 +25,9 @@ public class Settings2
         Label = "";
     }
 }
+
+public enum SettingsStatus
+{
+    Invalid,
+    Valid
+}

@@ -252,7 +252,7 @@ public partial class SearchOptionsWindow : Window, IDisposable
             // SearchPaths is set to null only in ClearButton_Click.
             if (this.Options.SearchPaths == null)
             {
-                  DialogService.wu("No type of search choosen!", 2);
+                  DialogService.ShowMessage("No type of search choosen!", 2);
                   return;
             }
             // Each chosen path is written to the log before the window closes. Options remains

@@ -14,7 +14,7 @@ using System.Windows.Media.Imaging;
 using Core;
 using Core.Classes;
 
-public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+public partial class MainWindow : Window
 {
 	public int CurrentPage
 	{
@@ -119,7 +119,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 	{
 		try
 		{
-			Application.Current.Dispatcher.Invoke(new Action(this.RefreshUsbGrid));
+			Application.Current.Dispatcher.Invoke(new Action(this.Start_ShowUSBEvens));
 		}
 		catch (Exception ex)
 		{
@@ -156,7 +156,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 	{
 		try
 		{
-			Application.Current.Dispatcher.Invoke(new Action(this.RefreshRegistryGrid));
+			Application.Current.Dispatcher.Invoke(new Action(this.Fill_DataGrid_AppInit_DLLs));
 		}
 		catch (Exception ex)
 		{
@@ -237,7 +237,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 		{
 			this.busyIndicator.Visibility = Visibility.Visible;
 			Clipboard.SetText(ProjectInfo.IP);
-			DialogService.wu(Translations.GetTranslationString("Export_Text5") + " ( " + ProjectInfo.IP + " )", 2);
+			DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + ProjectInfo.IP + " )", 2);
 			this.busyIndicator.Visibility = Visibility.Hidden;
 		}
 		catch
@@ -313,7 +313,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 			string nvidiaPath = AppForStrings.GetNvidiaPath();
 			if (string.IsNullOrEmpty(nvidiaPath) || string.IsNullOrWhiteSpace(nvidiaPath))
 			{
-				DialogService.wu("", 2);
+				DialogService.ShowMessage("", 2);
 			}
 			else
 			{
@@ -323,7 +323,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 		}
 		catch
 		{
-			DialogService.wu("", 2);
+			DialogService.ShowMessage("", 2);
 		}
 	}
 
@@ -358,12 +358,12 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 			}
 			else
 			{
-				DialogService.wu("", 2);
+				DialogService.ShowMessage("", 2);
 			}
 		}
 		catch
 		{
-			DialogService.wu("", 2);
+			DialogService.ShowMessage("", 2);
 		}
 	}
 
@@ -405,7 +405,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 					{
 						Process.Start(text2);
 					}
-					else if (DialogService.wu("", 1) == MessageBoxResult.Yes)
+					else if (DialogService.ShowMessage("", 1) == MessageBoxResult.Yes)
 					{
 						foreach (Process process in processesByName2)
 						{
@@ -416,7 +416,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 					}
 				}
 			}
-			else if (DialogService.wu("", 1) == MessageBoxResult.Yes)
+			else if (DialogService.ShowMessage("", 1) == MessageBoxResult.Yes)
 			{
 				foreach (Process process2 in processesByName)
 				{
@@ -442,7 +442,7 @@ public partial class MainWindow : Window, IComponentConnector, IStyleConnector
 		}
 		catch (Exception ex)
 		{
-			DialogService.wu("Ошибка при изменении изображения: " + ex.Message, 2);
+			DialogService.ShowMessage("Ошибка при изменении изображения: " + ex.Message, 2);
 		}
 	}
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.ServiceProcess;
 using System.Text;
+using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Core.Classes;
@@ -71,9 +72,12 @@ namespace Core
             Process.Start("explorer.exe", $"/select,\"{path}\"");
         }
 
-        public static string ExportDataToTxt(IEnumerable items)
+        /// <summary>
+        /// The search report of the results table, written to the Logs folder.
+        /// </summary>
+        public static string ExportDataToTxt(ItemsControl table)
         {
-            var rows = items.OfType<FoundedFile>().ToList();
+            var rows = table.Items.OfType<FoundedFile>().ToList();
             var text = new StringBuilder();
             text.AppendLine(Translations.GetTranslationString("SearchExport1") + " " + DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss"));
             text.AppendLine(Translations.GetTranslationString("SearchExport2") + ": " + rows.Count);

@@ -21,7 +21,7 @@ using Core.Classes;
 using FastSearchLibrary;
 using Newtonsoft.Json;
 
-namespace CHEAT_CHECKER;
+
 
 public partial class MainWindow : Window
 {
@@ -36,7 +36,7 @@ public partial class MainWindow : Window
     {
         // Invoke blocks the calling thread until the UI thread has set the label, so this can be
         // called from a worker thread.
-        Application.Current.Dispatcher.Invoke(() => B48AA2A5.Content = file.Name);
+        Application.Current.Dispatcher.Invoke(() => counterLabel.Content = file.Name);
     }
 
     #endregion
@@ -50,55 +50,55 @@ public partial class MainWindow : Window
     // Экспорт страницы "Checker"
     private void ExportMessage()
     {
-        // fu makes the export run at most once. Any later call, from either export method, does
-        // nothing until fu is reset elsewhere.
-        if (fu == false)
+        // exportStarted makes the export run at most once. Any later call, from either export method, does
+        // nothing until exportStarted is reset elsewhere.
+        if (exportStarted == false)
         {
-            fu = true;
+            exportStarted = true;
             // Cancel the work and stop the stopwatch before exporting, so the table and the
             // elapsed time shown in the message no longer change.
-            fv.Cancel();
-            fs.Stop();
-            Utilities.ExportDataToTxt(ih);
-            // The count shown is one less than ih.Items.Count, so 11 items are reported as 10.
-            ModernWindow.Message(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + (ih.Items.Count - 1) + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + ft.ToString(@"mm") + " мин. " + ft.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
-            io.Visibility = Visibility.Hidden;
-            ix.Visibility = Visibility.Hidden;
-            iv.Visibility = Visibility.Visible;
-            iq.Visibility = Visibility.Hidden;
-            iu.Visibility = Visibility.Hidden;
-            B48AA2A5.Visibility = Visibility.Hidden;
-            ir.Visibility = Visibility.Hidden;
-            D53763A3.Visibility = Visibility.Hidden;
-            it.Visibility = Visibility.Hidden;
-            EE044E25.Visibility = Visibility.Hidden;
+            cancellationSource.Cancel();
+            refreshTimer.Stop();
+            Utilities.ExportDataToTxt(resultsGrid);
+            // The grid holds only the added rows, so its count is the number of files found.
+            DialogService.ShowMessage(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + resultsGrid.Items.Count + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + elapsedTime.ToString(@"mm") + " мин. " + elapsedTime.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
+            cancelButton.Visibility = Visibility.Hidden;
+            doneImage.Visibility = Visibility.Hidden;
+            openFolderButton.Visibility = Visibility.Visible;
+            progressBarLeft.Visibility = Visibility.Hidden;
+            progressBarRight.Visibility = Visibility.Hidden;
+            counterLabel.Visibility = Visibility.Hidden;
+            spinnerImage.Visibility = Visibility.Hidden;
+            elapsedLabel.Visibility = Visibility.Hidden;
+            exportingLabel.Visibility = Visibility.Hidden;
+            stopSearchLabel.Visibility = Visibility.Hidden;
         }
     }
 
     // Экспорт страницы "File Searcher"
     private void ExportMessage_Searcher()
     {
-        if (fu == false)
+        if (exportStarted == false)
         {
-            fu = true;
-            fv.Cancel();
-            fs.Stop();
+            exportStarted = true;
+            cancellationSource.Cancel();
+            refreshTimer.Stop();
             // Unlike the Checker export, this one also stops the running file search before the
             // table is written out.
-            fr.StopSearch();
+            fileSearcher.StopSearch();
 
-            Utilities.ExportDataToTxt(ih);
-            ModernWindow.Message(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + (ih.Items.Count - 1) + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + ft.ToString(@"mm") + " мин. " + ft.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
-            io.Visibility = Visibility.Hidden;
-            ix.Visibility = Visibility.Hidden;
-            iv.Visibility = Visibility.Visible;
-            iq.Visibility = Visibility.Hidden;
-            iu.Visibility = Visibility.Hidden;
-            B48AA2A5.Visibility = Visibility.Hidden;
-            ir.Visibility = Visibility.Hidden;
-            D53763A3.Visibility = Visibility.Hidden;
-            it.Visibility = Visibility.Hidden;
-            EE044E25.Visibility = Visibility.Hidden;
+            Utilities.ExportDataToTxt(resultsGrid);
+            DialogService.ShowMessage(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + resultsGrid.Items.Count + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + elapsedTime.ToString(@"mm") + " мин. " + elapsedTime.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
+            cancelButton.Visibility = Visibility.Hidden;
+            doneImage.Visibility = Visibility.Hidden;
+            openFolderButton.Visibility = Visibility.Visible;
+            progressBarLeft.Visibility = Visibility.Hidden;
+            progressBarRight.Visibility = Visibility.Hidden;
+            counterLabel.Visibility = Visibility.Hidden;
+            spinnerImage.Visibility = Visibility.Hidden;
+            elapsedLabel.Visibility = Visibility.Hidden;
+            exportingLabel.Visibility = Visibility.Hidden;
+            stopSearchLabel.Visibility = Visibility.Hidden;
         }
     }
 
@@ -111,15 +111,15 @@ public partial class MainWindow : Window
     // Очистка Datagrid
     private void ClearDataGrid()
     {
-        ge.Items.Clear();
-        gh.IsChecked = false;
-        gj.IsChecked = false;
-        DE02B383.IsChecked = false;
-        B7B9581D.IsChecked = false;
-        gk.IsChecked = false;
-        gl.IsChecked = false;
+        filesDataGrid.Items.Clear();
+        filterCheckBox.IsChecked = false;
+        usbCheckBox.IsChecked = false;
+        lastActivityCheckBox.IsChecked = false;
+        executedProgramsCheckBox.IsChecked = false;
+        shellBagsCheckBox.IsChecked = false;
+        jumpListsCheckBox.IsChecked = false;
         // Resets the search box to its translated placeholder followed by "...".
-        gi.Text = Core.Translations.GetTranslationString("SearchInTablica") + "...";
+        searchInTableBox.Text = Core.Translations.GetTranslationString("SearchInTablica") + "...";
     }
 
     #endregion
@@ -158,7 +158,7 @@ public partial class MainWindow : Window
                     var time = item.Element("action_time")?.Value ?? "";
                     var filename = item.Element("filename")?.Value ?? "";
                     var fullPath = item.Element("full_path")?.Value ?? "";
-                    Add_AD(filename, fullPath, time);
+                    DispatchStatusUpdate(filename, fullPath, time);
                 }
                 catch
                 {
@@ -197,8 +197,8 @@ public partial class MainWindow : Window
                 {
                     var fullPath = item.Element("executed_file")?.Value ?? "";
                     var time = item.Element("last_executed_on")?.Value ?? "";
-                    // This tool gives no separate file name, so Add_AD gets null for it.
-                    Add_AD(null, fullPath, time);
+                    // This tool gives no separate file name, so DispatchStatusUpdate gets null for exportingLabel.
+                    DispatchStatusUpdate(null, fullPath, time);
                 }
                 catch
                 {
@@ -244,7 +244,7 @@ public partial class MainWindow : Window
                 {
                     var fullPath = item.Element("path")?.Value ?? "";
                     var time = item.Element("last_modified_time")?.Value ?? "";
-                    Add_AD(null, fullPath, time);
+                    DispatchStatusUpdate(null, fullPath, time);
                 }
                 catch
                 {
@@ -284,9 +284,9 @@ public partial class MainWindow : Window
                     var filename = item.Element("filename")?.Value ?? "";
                     var filePath = item.Element("full_path")?.Value ?? "";
                     var time = item.Element("record_time")?.Value ?? "";
-                    // Every item is echoed to the console before it is added.
+                    // Every item is echoed to the console before exportingLabel is added.
                     Utilities.ConsoleWrite("jumplistview "+filename + filePath + time);
-                    Add_AD(filename, filePath, time);
+                    DispatchStatusUpdate(filename, filePath, time);
                 }
                 catch
                 {
@@ -325,7 +325,7 @@ public partial class MainWindow : Window
                 string xmlContent = File.ReadAllText(exportFilePath);
 
                 // Replace any invalid characters in the XML content
-                xmlContent = ReplaceInvalidCharacters(xmlContent);
+                xmlContent = RemoveInvalidXmlChars(xmlContent);
 
                 // Parse the XML content using XDocument
                 using (var stringReader = new StringReader(xmlContent))
@@ -347,7 +347,7 @@ public partial class MainWindow : Window
                             var vid = GetElementValueOrDefault(item, "vendorid");
                             var pid = GetElementValueOrDefault(item, "productid");
 
-                            Add_UsbFlash(name, type, time, disconnect_time, connected, letter, disabled, vid, pid);
+                            AddFoundedFile(name, type, time, disconnect_time, connected, letter, disabled, vid, pid);
                         }
                         catch (Exception ex)
                         {
@@ -384,38 +384,38 @@ public partial class MainWindow : Window
     /// </summary>
     private void Start_ShowUSBEvens()
     {
-        // The second format accepts a one-digit hour, such as 9:07:00. A non-empty timestamp
-        // matching neither format makes ParseExact throw before iz is cleared, leaving the old
-        // list on screen.
+        // The second format accepts a one-digit hour, such as 9:07:00. A plug date matching
+        // neither format counts as unknown.
         var dateFormats = new List<string> { "dd.MM.yyyy HH:mm:ss", "dd.MM.yyyy H:mm:ss" };
+        var usbDateFilter = new UsbDateFilter { DateFormats = dateFormats };
 
-        // Сначала с Timestamps (по убыванию), затем без
-        var filteredAndSortedResults = fo
-            .Where(usb => !string.IsNullOrEmpty(usb.Timestamps))
-            .OrderByDescending(usb => DateTime.ParseExact(usb.Timestamps, dateFormats.ToArray(), CultureInfo.InvariantCulture))
+        // Сначала с датой подключения (по убыванию), затем без
+        var filteredAndSortedResults = foundUsbDevices
+            .Where(usbDateFilter.HasRecentPlugDate)
+            .OrderByDescending(usbDateFilter.ParsePlugDate)
             .ToList();
 
 
-        // Entries without a timestamp go after the sorted ones, in their original order.
-        var filteredWithoutTimestamps = fo
-            .Where(usb => string.IsNullOrEmpty(usb.Timestamps))
+        // Entries without a known plug date go after the sorted ones, in their original order.
+        var filteredWithoutTimestamps = foundUsbDevices
+            .Where(usbDateFilter.HasUnknownPlugDate)
             .ToList();
 
         // Очистка и добавление в ItemsControl
-        iz.Items.Clear();
+        summaryGrid.Items.Clear();
 
         foreach (var item in filteredAndSortedResults)
         {
-            iz.Items.Add(item);
+            summaryGrid.Items.Add(item);
         }
 
         foreach (var item in filteredWithoutTimestamps)
         {
-            iz.Items.Add(item);
+            summaryGrid.Items.Add(item);
         }
 
         // Refresh makes the view re-read items that were already present.
-        iz.Items.Refresh();
+        summaryGrid.Items.Refresh();
     }
 
     #endregion
@@ -425,7 +425,7 @@ public partial class MainWindow : Window
     // Запуск показа аккаунта текущего пользователя
     private void StartShowCurrentSteamAccount()
     {
-        // Queues the method on the UI thread and returns without waiting for it, so the awaited
+        // Queues the method on the UI thread and returns without waiting for exportingLabel, so the awaited
         // continuation below also resumes on the UI thread.
         Application.Current.Dispatcher.InvokeAsync(ShowCurrentSteamAccount);
     }
@@ -461,16 +461,16 @@ public partial class MainWindow : Window
             registrationDate_L = Core.Translations.GetTranslationString("RegistrationDate") + registrationDate.ToString("dd MMMM yyyy года", CultureInfo.CreateSpecificCulture("ru-RU"));
         }
 
-        avach_ico.Fill = new ImageBrush(Utilities.ConvertBase64ToBitmapImage(steamAccount.Avatar));
-        nickname_label.Text = steamAccount.Nickname;
-        steamid64_steam.Content = steamAccount.SteamID64;
-        vacban_steam.Content = vac_banString_L;
-        realname_steam.Text = Core.Translations.GetTranslationString("RealName") + steamAccount.RealName;
-        date_steam.Content = buyDate_L;
-        registered_steam.Content = registrationDate_L;
-        profileType_steam.Content = Core.Translations.GetTranslationString("ProfileType") + steamAccount.ProfileType;
+        steamSeparator1.Fill = new ImageBrush(Utilities.ConvertBase64ToBitmapImage(steamAccount.Avatar));
+        steamNameText.Text = steamAccount.Nickname;
+        steamLabel1.Content = steamAccount.SteamID64;
+        steamLabel2.Content = vac_banString_L;
+        steamIdText.Text = Core.Translations.GetTranslationString("RealName") + steamAccount.RealName;
+        steamLabel3.Content = buyDate_L;
+        steamLabel4.Content = registrationDate_L;
+        steamLabel5.Content = Core.Translations.GetTranslationString("ProfileType") + steamAccount.ProfileType;
         // This label shows the IP and country code, not a game count.
-        GameCount_Steam.Content = $"IP: {ProjectInfo.IP} ({ProjectInfo.CountryCode})";
+        steamLabel6.Content = $"IP: {ProjectInfo.IP} ({ProjectInfo.CountryCode})";
 
         using (var client = new HttpClient())
         {
@@ -487,7 +487,7 @@ public partial class MainWindow : Window
                 ImageSource = bitmap,
                 Stretch = Stretch.Uniform
             };
-            Image_Country.Fill = image;
+            steamSeparator2.Fill = image;
         }
     }
 
@@ -529,21 +529,14 @@ public partial class MainWindow : Window
             {
             }
 
-            // Обновляем UI в главном потоке
-            await Application.Current.Dispatcher.InvokeAsync(() =>
+            // Обновляем UI в главном потоке: каждый аккаунт добавляется карточкой в список аккаунтов
+            await Application.Current.Dispatcher.InvokeAsync(new SteamAccountCardBuilder
             {
-                avach_ico.Fill = new ImageBrush(Utilities.ConvertBase64ToBitmapImage(steamAccount.Avatar));
-                nickname_label.Text = steamAccount.Nickname;
-                steamid64_steam.Content = steamAccount.SteamID64;
-                vacban_steam.Content = vac_banString_L;
-                realname_steam.Text = Core.Translations.GetTranslationString("RealName") + steamAccount.RealName;
-                // For these accounts date_steam shows the last-activity time instead of the buy
-                // date.
-                date_steam.Content = VACStatus_L;
-                // registered_steam holds the profile type here, not a registration date.
-                registered_steam.Content = Core.Translations.GetTranslationString("ProfileType") + steamAccount.ProfileType;
-                this.GameCount_Steam.Content = $"IP: {ProjectInfo.IP} ({ProjectInfo.CountryCode})";
-            });
+                Account = steamAccount,
+                VacBanText = vac_banString_L,
+                LastActivityText = VACStatus_L,
+                ParentWindow = this
+            }.AddAccountCard);
         }
     }
 
@@ -555,7 +548,7 @@ public partial class MainWindow : Window
     {
         // DateTime.Parse uses the current culture. One non-empty Time that fails to parse throws
         // and no list is returned. Items with an empty Time are left out.
-        var itemswithTime = fn
+        var itemswithTime = allActivityFiles
             .Where(activity => !string.IsNullOrEmpty(activity.Time)) // Фильтрация по Time
             .OrderByDescending(activity => DateTime.Parse(activity.Time)) // Сортировка по Time
             .ToList();
@@ -604,15 +597,15 @@ public partial class MainWindow : Window
     // Обновляем страницу в datagrid
     private void Fill_DataGrid_AppInit_DLLs()
     {
-        // Works on a snapshot, so later changes to fp do not disturb the loop.
-        var filteredList = fp.ToList();
+        // Works on a snapshot, so later changes to foundRegistryKeys do not disturb the loop.
+        var filteredList = foundRegistryKeys.ToList();
         ReestrKey regkey = new ReestrKey();
 
         // Cleared first so repeated calls do not duplicate rows.
-        EC9EA421.Items.Clear();
-        foreach (var item in filteredList) EC9EA421.Items.Add(item);
+        registryGrid.Items.Clear();
+        foreach (var item in filteredList) registryGrid.Items.Add(item);
 
-        EC9EA421.Items.Refresh();
+        registryGrid.Items.Refresh();
     }
 
     #endregion
