@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
@@ -10,25 +9,13 @@ using Xunit;
 /// <summary>
 /// The program's DatabaseLoader, filled from the stand-in server as the window's load does.
 /// </summary>
-[Collection("server")]
-public class DatabaseLoaderTests : IDisposable
+public class DatabaseLoaderTests : StandInServerTests
 {
-    private readonly HttpListener server;
     private readonly string folder = Directory.CreateTempSubdirectory("cheatchecker").FullName;
 
-    public DatabaseLoaderTests()
+    public override void Dispose()
     {
-        var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Initializing.ServerUrl = $"http://127.0.0.1:{port}/";
-        server = StubServer.Start(Initializing.ServerUrl, Path.Combine(AppContext.BaseDirectory, "data"));
-    }
-
-    public void Dispose()
-    {
-        server.Stop();
+        base.Dispose();
         Directory.Delete(folder, true);
     }
 

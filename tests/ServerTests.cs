@@ -8,14 +8,14 @@ using Core.Classes;
 using Xunit;
 
 /// <summary>
-/// Core.Initializing against the stand-in server, started here on a free port of this machine.
+/// Starts the stand-in server on a free port of this machine and points Core.Initializing at it.
 /// </summary>
 [Collection("server")]
-public class ServerTests : IDisposable
+public abstract class StandInServerTests : IDisposable
 {
-    private readonly HttpListener server;
+    protected readonly HttpListener server;
 
-    public ServerTests()
+    protected StandInServerTests()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -25,11 +25,17 @@ public class ServerTests : IDisposable
         server = StubServer.Start(Initializing.ServerUrl, Path.Combine(AppContext.BaseDirectory, "data"));
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         server.Stop();
     }
+}
 
+/// <summary>
+/// Core.Initializing against the stand-in server.
+/// </summary>
+public class ServerTests : StandInServerTests
+{
     [Fact]
     public async Task ProjectInfoIsFilledByName()
     {
