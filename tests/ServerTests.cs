@@ -46,11 +46,13 @@ public class ServerTests : StandInServerTests
     }
 
     [Fact]
-    public void SteamProfileOfAKnownAccountOnly()
+    public void SteamProfileOfAKnownAccountOnlyAndItsProjectBan()
     {
         SteamProfile_Json profile = Initializing.GetSteamProfile("76561198000000002");
         Assert.Equal("Player Two", profile.personaname);
         Assert.True(profile.vacBanned);
         Assert.Null(Initializing.GetSteamProfile("76561198000000009"));
+        Assert.True(Initializing.IsBannedOnProject("76561198000000002"));
+        Assert.False(Initializing.IsBannedOnProject("76561198000000001"));
     }
 }

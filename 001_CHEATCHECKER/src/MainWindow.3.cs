@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -145,7 +146,10 @@ public partial class MainWindow : Window
             }
 
             Application.Current.Dispatcher.Invoke(new Action(foundFilesBatch.RefreshActivityView));
+            // The pages show the sorted rows, then those without a time.
+            allActivityFiles = new ObservableCollection<FoundedFile_LastActivity>(foundFilesBatch.Activities.Concat(foundFilesBatch.ExtraActivities));
             // Goes back to the first page, because the item set has just been replaced.
+            CurrentPage = 1;
             RefreshPage(1);
         }
         catch (Exception ex)

@@ -60,6 +60,9 @@ public partial class MainWindow : Window
         internal List<AutoDetectCheat> DetectCleaningCheats()
         {
             var detections = new List<AutoDetectCheat>();
+            // Made on a worker thread: frozen, so that the list can show it.
+            var icon = new BitmapImage(new Uri("pack://application:,,,/Detected.png"));
+            icon.Freeze();
             using (ServiceController service = new ServiceController("DusmSvc"))
             {
                 if (service.Status != ServiceControllerStatus.Running)
@@ -72,7 +75,7 @@ public partial class MainWindow : Window
                         ButtonText = Translations.GetTranslationString("DataUsage3"),
                         ButtonVisibility = Visibility.Visible,
                         Date = DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss"),
-                        Icon = new BitmapImage(new Uri("pack://application:,,,/Detected.png")),
+                        Icon = icon,
                         StatusColor = System.Windows.Media.Brushes.Red
                     });
                 }
@@ -141,14 +144,17 @@ public partial class MainWindow : Window
 
     /// <summary>
     /// Starts what the window shows besides its panels. The project's information comes first,
-    /// since the banners and the Steam cards read it; the certified-process check waits for the
-    /// cheat database.
+    /// since the banners and the Steam cards read it; the banners load only when it came. The
+    /// cheat database loads before the USB devices, whose tool is waited for; the
+    /// certified-process check waits for the database.
     /// </summary>
     private async void LoadStatisticsAsync()
     {
-        await Initializing.LoadProjectInfo();
-        var banners = new LoadBannersStateMachine { Owner = this, Builder = AsyncVoidMethodBuilder.Create(), State = -1 };
-        banners.Builder.Start(ref banners);
+        if (await Initializing.LoadProjectInfo())
+        {
+            var banners = new LoadBannersStateMachine { Owner = this, Builder = AsyncVoidMethodBuilder.Create(), State = -1 };
+            banners.Builder.Start(ref banners);
+        }
         var systemInfo = new LoadSystemInfoStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         systemInfo.Builder.Start(ref systemInfo);
         var steamProfile = new BackgroundTaskStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
@@ -158,9 +164,10 @@ public partial class MainWindow : Window
         var autoDetect = new AutoDetectStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         autoDetect.Builder.Start(ref autoDetect);
         _ = RefreshSteamAccountsAsync();
+        Task database = DatabaseLoader.LoadDatabaseAsync(false);
         await LoadUsbDevicesAsync();
         ApplyResultsOnUi();
-        await DatabaseLoader.LoadDatabaseAsync(false);
+        await database;
         var certified = new CheckUpdatesStateMachine { Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         certified.Builder.Start(ref certified);
     }

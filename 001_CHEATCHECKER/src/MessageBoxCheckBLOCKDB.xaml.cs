@@ -276,7 +276,7 @@ public partial class BanCheckWindow : Window, IDisposable
         // The height is reset before the list is refilled, so it does not keep growing across
         // clicks.
         BansListView.Height = 0;
-        SteamAccount_UIVIEW TransfrerSteamAccount = (SteamAccount_UIVIEW)AccountsListView.SelectedItem;
+        SteamAccount_UIVIEW TransfrerSteamAccount = (SteamAccount_UIVIEW)((FrameworkElement)sender).DataContext;
         if (TransfrerSteamAccount != null)
         {
             BansListView.Items.Clear();
@@ -317,7 +317,7 @@ public partial class BanCheckWindow : Window, IDisposable
     }
     private void ListViewBans_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
     {
-        SteamAccount_UIVIEW selectedAccount = BansListView.SelectedItem as SteamAccount_UIVIEW;
+        SteamAccount_UIVIEW selectedAccount = ((FrameworkElement)sender).DataContext as SteamAccount_UIVIEW;
 
         if (selectedAccount != null)
         {

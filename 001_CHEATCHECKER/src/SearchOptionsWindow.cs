@@ -182,7 +182,8 @@ public partial class SearchOptionsWindow : Window, IDisposable
       {
             try
             {
-                  if (this.DriveListView.SelectedItems.Count > 0)
+                  // The clicked row, read from the template: the list selects it only after this handler.
+                  if (((FrameworkElement)sender).DataContext is DevicesLogical item)
                   {
                         this.FastSearchArrow.Visibility = Visibility.Hidden;
                         this.ManualSearchArrow.Visibility = Visibility.Hidden;
@@ -196,9 +197,6 @@ public partial class SearchOptionsWindow : Window, IDisposable
                         this.RootSearchArrow.Visibility = Visibility.Hidden;
                         this.DriveIcon.Visibility = Visibility.Hidden;
                         this.ListArrow.Visibility = Visibility.Visible;
-                        // SelectionMode is Single, so at most one item is selected and only the
-                        // first is read.
-                        DevicesLogical item = (DevicesLogical)this.DriveListView.SelectedItems[0];
                         string grayDot = "pack://application:,,,/GrayDot.png";
                         string greenDot = "pack://application:,,,/GreenDot.png";
                         // Clicking a listed drive toggles it in and out of SearchPaths. Unlike the

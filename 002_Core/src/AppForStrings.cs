@@ -19,6 +19,11 @@ namespace Core
 
         private static List<SteamAccount> steamAccounts;
 
+        /// <summary>
+        /// A blank 1×1 PNG, the avatar of an account that the server has no profile of.
+        /// </summary>
+        private const string BlankAvatar = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=";
+
         public static string GetPath_Apps()
         {
             return Path.Combine(AppContext.BaseDirectory, "Apps") + Path.DirectorySeparatorChar;
@@ -71,8 +76,8 @@ namespace Core
         }
 
         /// <summary>
-        /// Every account of loginusers.vdf with its profile from the project's server; read once a
-        /// run.
+        /// Every account of loginusers.vdf with its profile and ban mark from the project's server;
+        /// read once a run.
         /// </summary>
         public static List<SteamAccount> GetSteamAccounts()
         {
@@ -89,11 +94,12 @@ namespace Core
                 Nickname = profile?.personaname ?? account.steamid,
                 Vac_Ban = profile?.vacBanned ?? false,
                 VAC_SinceBan = profile?.daysSinceBan ?? 0,
-                Avatar = profile?.avatar_string,
+                Avatar = profile?.avatar_string ?? BlankAvatar,
                 RegistrationDate = profile == null || profile.timecreated == 0 ? "" : profile.timecreated.ToString(),
                 ProfileType = profile == null ? "" : profile.communityvisibilitystate == 3 ? "Public" : "Private",
                 RealName = profile?.realName,
-                Lvl = profile?.level ?? 0
+                Lvl = profile?.level ?? 0,
+                isBannedOnProject = Initializing.IsBannedOnProject(account.steamid)
             };
         }
 

@@ -69,5 +69,15 @@ namespace Core
             string json = GetAsync("v1/steam/" + Uri.EscapeDataString(steamId64)).GetAwaiter().GetResult();
             return json == null ? null : JsonConvert.DeserializeObject<SteamProfile_Json>(json);
         }
+
+        /// <summary>
+        /// True when the project's bans path holds a ban for the account; false also without an
+        /// answer.
+        /// </summary>
+        public static bool IsBannedOnProject(string steamId64)
+        {
+            string json = GetAsync("v1/bans/" + Uri.EscapeDataString(steamId64)).GetAwaiter().GetResult();
+            return json != null && JObject.Parse(json)["bans"] is JArray bans && bans.Count > 0;
+        }
     }
 }

@@ -1,7 +1,8 @@
 // STAND-IN for the FastSearchLibrary package, which is not served: the members that CHEAT_CHECKER
 // calls, doing the real search. Every folder and its subfolders are searched on worker threads,
-// folders that can't be read are skipped, matching files are reported in batches through
-// FilesFound, and SearchCompleted is raised once, also after StopSearch or a cancellation.
+// folders that can't be read are skipped, each folder's matching files are reported through
+// FilesFound as that folder is done (or stopped in), and SearchCompleted is raised once, also
+// after StopSearch or a cancellation.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,8 +34,6 @@ namespace FastSearchLibrary
 
     public class FileSearcherMultiple
     {
-        private const int BatchSize = 50;
-
         private readonly List<string> folders;
         private readonly Func<FileInfo, bool> isValid;
         private readonly CancellationTokenSource source;
@@ -81,7 +80,6 @@ namespace FastSearchLibrary
         {
             var pending = new Stack<DirectoryInfo>();
             pending.Push(root);
-            var batch = new List<FileInfo>();
             while (pending.Count > 0 && !token.IsCancellationRequested)
             {
                 DirectoryInfo folder = pending.Pop();
@@ -100,21 +98,18 @@ namespace FastSearchLibrary
                 {
                     continue;
                 }
+                var found = new List<FileInfo>();
                 foreach (FileInfo file in files)
                 {
                     if (token.IsCancellationRequested)
                         break;
                     if (isValid(file))
-                        batch.Add(file);
-                    if (batch.Count == BatchSize)
-                    {
-                        FilesFound?.Invoke(this, new FileEventArgs(batch));
-                        batch = new List<FileInfo>();
-                    }
+                        found.Add(file);
                 }
+                // Handed on also when the search stopped in this folder, so no match is dropped.
+                if (found.Count > 0)
+                    FilesFound?.Invoke(this, new FileEventArgs(found));
             }
-            if (batch.Count > 0 && !token.IsCancellationRequested)
-                FilesFound?.Invoke(this, new FileEventArgs(batch));
         }
     }
 }

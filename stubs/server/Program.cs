@@ -1,7 +1,7 @@
 // STAND-IN: not the project's real server, which can't be had. It serves, from the JSON files in
 // data/, what Core.Initializing and BanCheckWindow ask of the project's server and of BlockDB:
 //   GET /v1/database        the cheat database (DatabaseData)
-//   GET /v1/project         ProjectInfo's fields
+//   GET /v1/project         ProjectInfo's fields, IP being the caller's address
 //   GET /v1/steam/{id}      the Steam profile of one SteamID64 (404 when unknown)
 //   GET /v1/bans/{value}    {"status":"OK","bans":[...]} whose steamid64 or user_ip equals value
 //   GET /files/{name}       a file of data/ (the logo, banner and flag images)
@@ -42,7 +42,22 @@ public static class StubServer
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
                 catch (Exception) { return; }
-                Answer(context, dataDir);
+                try
+                {
+                    Answer(context, dataDir);
+                }
+                catch (Exception)
+                {
+                    // A request that fails gets an error status where it still can; the server goes on.
+                    try
+                    {
+                        context.Response.StatusCode = 500;
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
             }
         }) { IsBackground = true }.Start();
         return listener;
@@ -65,7 +80,7 @@ public static class StubServer
             body = parts[1] switch
             {
                 "database" when value == null => File.ReadAllText(Path.Combine(dataDir, "database.json")),
-                "project" when value == null => File.ReadAllText(Path.Combine(dataDir, "project.json")),
+                "project" when value == null => Project(dataDir, context.Request.RemoteEndPoint),
                 "steam" when value != null => JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "steam.json")))[value]?.ToJsonString(),
                 "bans" when value != null => Bans(dataDir, value),
                 _ => null
@@ -76,6 +91,13 @@ public static class StubServer
         context.Response.ContentType = "application/json; charset=utf-8";
         context.Response.OutputStream.Write(bytes, 0, bytes.Length);
         context.Response.Close();
+    }
+
+    private static string Project(string dataDir, IPEndPoint caller)
+    {
+        JsonNode project = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "project.json")));
+        project["IP"] = caller.Address.ToString();
+        return project.ToJsonString();
     }
 
     private static string Bans(string dataDir, string value)

@@ -197,7 +197,7 @@ public partial class MainWindow : Window
                 {
                     var fullPath = item.Element("executed_file")?.Value ?? "";
                     var time = item.Element("last_executed_on")?.Value ?? "";
-                    // This tool gives no separate file name, so DispatchStatusUpdate gets null for exportingLabel.
+                    // This tool gives no separate file name, so DispatchStatusUpdate gets null for it.
                     DispatchStatusUpdate(null, fullPath, time);
                 }
                 catch
@@ -284,7 +284,7 @@ public partial class MainWindow : Window
                     var filename = item.Element("filename")?.Value ?? "";
                     var filePath = item.Element("full_path")?.Value ?? "";
                     var time = item.Element("record_time")?.Value ?? "";
-                    // Every item is echoed to the console before exportingLabel is added.
+                    // Every item is echoed to the console before it is added.
                     Utilities.ConsoleWrite("jumplistview "+filename + filePath + time);
                     DispatchStatusUpdate(filename, filePath, time);
                 }
@@ -425,7 +425,7 @@ public partial class MainWindow : Window
     // Запуск показа аккаунта текущего пользователя
     private void StartShowCurrentSteamAccount()
     {
-        // Queues the method on the UI thread and returns without waiting for exportingLabel, so the awaited
+        // Queues the method on the UI thread and returns without waiting for it, so the awaited
         // continuation below also resumes on the UI thread.
         Application.Current.Dispatcher.InvokeAsync(ShowCurrentSteamAccount);
     }
