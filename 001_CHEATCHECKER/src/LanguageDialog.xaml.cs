@@ -26,6 +26,11 @@ public partial class LanguageWindow : Window, System.IDisposable
         InitializeComponent();
         ChangeLanguageLabel.Content = Translations.GetTranslationString("ChangeLaung");
         CloseButton.Content = Translations.GetTranslationString("EditAndClose");
+        // Each language in its own name, in the order of its AppLanguage value.
+        Language1Option.Content = "Русский";
+        Language2Option.Content = "English";
+        Language3Option.Content = "Українська";
+        Language4Option.Content = "中文";
     }
 
     private void CloseDialog(object sender, RoutedEventArgs e)
