@@ -60,13 +60,13 @@ public partial class MainWindow : Window
         internal List<AutoDetectCheat> DetectCleaningCheats()
         {
             var detections = new List<AutoDetectCheat>();
-            // Made on a worker thread: frozen, so that the list can show it.
-            var icon = new BitmapImage(new Uri("pack://application:,,,/Detected.png"));
-            icon.Freeze();
             using (ServiceController service = new ServiceController("DusmSvc"))
             {
                 if (service.Status != ServiceControllerStatus.Running)
                 {
+                    // Made on a worker thread: frozen, so that the list can show it.
+                    var icon = new BitmapImage(new Uri("pack://application:,,,/Detected.png"));
+                    icon.Freeze();
                     detections.Add(new AutoDetectCheat
                     {
                         AutoDetectID = 2,
