@@ -5,6 +5,9 @@ using System.Diagnostics;
 using System.Windows;
 using System.Threading;
 using System.Reflection;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Security.Cryptography.X509Certificates;
 
@@ -43,16 +46,17 @@ public partial class App : Application
     private void RestartAsAdministrator()
     {
         ProcessStartInfo startInfo = new ProcessStartInfo(Environment.ProcessPath);
-        // Verb is only honoured through the shell, and a declined elevation prompt makes
-        // Process.Start throw.
+        // Verb is only honoured through the shell; a declined elevation prompt makes
+        // Process.Start throw, and the program then exits as on Cancel.
         startInfo.Verb = "runas"; startInfo.UseShellExecute = true;
-        Process.Start(startInfo);
+        try { Process.Start(startInfo); } catch (Win32Exception) { }
         Environment.Exit(0);
     }
 
     /// <summary>
-    /// Every failure path except the thumbprint check shows its own error and exits, so a false
-    /// return here only means the certificate thumbprint did not match.
+    /// Every failure path except the signature check shows its own error and exits, so a false
+    /// return here only means Core is unsigned, its signature is invalid or the certificate
+    /// thumbprint did not match.
     /// </summary>
     private bool VerifyCore()
     {
@@ -65,12 +69,43 @@ public partial class App : Application
         string corePath = coreAssembly.Location;
         if (!File.Exists(corePath)) { MessageBox.Show("Ядро программы было удалено, запуск невозможен", "Ошибка запуска (Error 03)", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly); Environment.Exit(0); return false; }
         if (Core.IntegrityCheck.GetSignature() != CoreSignature) { MessageBox.Show("Ядро программы было модифицировано, запуск невозможен", "Ошибка запуска (Error 01)", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly); Environment.Exit(0); return false; }
+        // The file's Authenticode signature must hold for its current bytes before its embedded
+        // signer certificate is trusted.
+        if (!IsSignatureValid(corePath)) return false;
         // Reads the signer certificate embedded in the file, and throws for an unsigned file.
-        using (X509Certificate2 certificate = new X509Certificate2(corePath))
+        X509Certificate2 certificate;
+        try { certificate = new X509Certificate2(corePath); } catch (CryptographicException) { return false; }
+        using (certificate)
         {
             // Thumbprint is uppercase hex, which matches the constant under this case-sensitive
             // comparison.
             return certificate.Thumbprint == CertificateThumbprint;
         }
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    private struct WintrustFileInfo { public uint cbStruct; public string pcwszFilePath; public IntPtr hFile; public IntPtr pgKnownSubject; }
+
+    [StructLayout(LayoutKind.Sequential)]
+    private struct WintrustData { public uint cbStruct; public IntPtr pPolicyCallbackData, pSIPClientData; public uint dwUIChoice, fdwRevocationChecks, dwUnionChoice; public IntPtr pFile; public uint dwStateAction; public IntPtr hWVTStateData, pwszURLReference; public uint dwProvFlags, dwUIContext; public IntPtr pSignatureSettings; }
+
+    [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
+    private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, ref WintrustData pWVTData);
+
+    /// <summary>
+    /// WinVerifyTrust with the generic Authenticode policy (WINTRUST_ACTION_GENERIC_VERIFY_V2), no UI
+    /// and no revocation check: true only when the file is signed and unchanged since signing.
+    /// </summary>
+    private static bool IsSignatureValid(string path)
+    {
+        WintrustFileInfo fileInfo = new WintrustFileInfo { cbStruct = (uint)Marshal.SizeOf<WintrustFileInfo>(), pcwszFilePath = path };
+        IntPtr pFile = Marshal.AllocHGlobal(Marshal.SizeOf<WintrustFileInfo>());
+        try
+        {
+            Marshal.StructureToPtr(fileInfo, pFile, false);
+            WintrustData data = new WintrustData { cbStruct = (uint)Marshal.SizeOf<WintrustData>(), dwUIChoice = 2, dwUnionChoice = 1, pFile = pFile };
+            return WinVerifyTrust(IntPtr.Zero, new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE"), ref data) == 0;
+        }
+        finally { Marshal.DestroyStructure<WintrustFileInfo>(pFile); Marshal.FreeHGlobal(pFile); }
     }
 }
