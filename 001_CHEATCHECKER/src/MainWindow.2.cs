@@ -351,6 +351,10 @@ public partial class MainWindow : Window
                             Stretch = Stretch.Uniform
                         };
                     }
+                    catch (Exception ex)
+                    {
+                        Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+                    }
                     finally
                     {
                         if (num < 0 && httpClient != null)
@@ -419,6 +423,10 @@ public partial class MainWindow : Window
                         };
                         ((Shape)owner.headerSeparator).Fill = imageBrush;
                     }
+                    catch (Exception ex)
+                    {
+                        Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
+                    }
                     finally
                     {
                         if (num < 0 && httpClient != null)
@@ -480,6 +488,10 @@ public partial class MainWindow : Window
                             Opacity = ProjectInfo.banner2_opacity
                         };
                         ((Shape)owner.banner2Rectangle).Fill = imageBrush2;
+                    }
+                    catch (Exception ex)
+                    {
+                        Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
                     }
                     finally
                     {
@@ -569,8 +581,9 @@ public partial class MainWindow : Window
                         ((UIElement)owner.macrosImage).Visibility = Visibility.Hidden;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
                 }
             }
             catch (Exception exception)
