@@ -425,12 +425,12 @@ public partial class VirtualMachine
 
         public static VmValue ToInt16Checked(VmValue value)
         {
-            ulong raw = value.ToUInt64();
+            long raw = value.ToInt64();
             int flags = 0;
 
-            // The raw bits are compared as unsigned, so any value above 32767 sets the flag. 40000
-            // sets it and stores -25536 after the short cast.
-            if (raw > (ulong)short.MaxValue)
+            // The value is compared as signed, so anything outside -32768..32767 sets the flag. 40000
+            // sets it and stores -25536 after the short cast; -5 fits and stays -5.
+            if (raw < short.MinValue || raw > short.MaxValue)
             {
                 flags |= OverflowFlag;
             }
