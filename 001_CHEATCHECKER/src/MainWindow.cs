@@ -5,6 +5,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -190,11 +191,16 @@ public partial class MainWindow : Window
     {
         try
         {
-            // If Clipboard.SetText throws, the catch skips the notification and nothing is logged.
+            // If Clipboard.SetText throws (the clipboard is held by another program), the catch
+            // skips the notification and shows the clipboard's error instead.
             Clipboard.SetText(AppForStrings.GetCurrentUserSID());
             this.busyIndicator.Visibility = Visibility.Visible;
             DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + AppForStrings.GetCurrentUserSID() + " )", 2);
             this.busyIndicator.Visibility = Visibility.Hidden;
+        }
+        catch (ExternalException ex)
+        {
+            DialogService.ShowMessage(ex.Message, 2);
         }
         catch
         {
@@ -231,14 +237,20 @@ public partial class MainWindow : Window
         {
             this.busyIndicator.Visibility = Visibility.Visible;
             // The same empty-selection rule applies here: with nothing selected, the catch stops
-            // the method before anything reaches the clipboard.
+            // the method before anything reaches the clipboard and hides the indicator again.
             SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsList.SelectedItems[0];
             Clipboard.SetText(steamAccount_UIVIEW.SteamID);
             DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + steamAccount_UIVIEW.SteamID + " )", 2);
             this.busyIndicator.Visibility = Visibility.Hidden;
         }
+        catch (ExternalException ex)
+        {
+            this.busyIndicator.Visibility = Visibility.Hidden;
+            DialogService.ShowMessage(ex.Message, 2);
+        }
         catch
         {
+            this.busyIndicator.Visibility = Visibility.Hidden;
         }
     }
     #endregion

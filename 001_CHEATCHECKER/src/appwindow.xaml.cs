@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.ServiceProcess;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -88,7 +89,8 @@ public partial class MainWindow : Window
 
 	private string RemoveInvalidXmlChars(string text)
 	{
-		string pattern = "[^\\u0009\\u000A\\u000D\\u0020-\\uD7FF\\uE000-\\uFFFD\\u10000-\\u10FFFF]";
+		// Characters above U+FFFF come as surrogate pairs: a pair stays, a lone surrogate goes.
+		string pattern = "[^\\u0009\\u000A\\u000D\\u0020-\\uD7FF\\uE000-\\uFFFD\\uD800-\\uDFFF]|[\\uD800-\\uDBFF](?![\\uDC00-\\uDFFF])|(?<![\\uD800-\\uDBFF])[\\uDC00-\\uDFFF]";
 		return Regex.Replace(text, pattern, string.Empty);
 	}
 
@@ -240,8 +242,14 @@ public partial class MainWindow : Window
 			DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + ProjectInfo.IP + " )", 2);
 			this.busyIndicator.Visibility = Visibility.Hidden;
 		}
+		catch (ExternalException ex)
+		{
+			this.busyIndicator.Visibility = Visibility.Hidden;
+			DialogService.ShowMessage(ex.Message, 2);
+		}
 		catch
 		{
+			this.busyIndicator.Visibility = Visibility.Hidden;
 		}
 	}
 
