@@ -30,7 +30,7 @@ public partial class SearchOptionsWindow : Window, IDisposable
             this.DriveIcon.Visibility = Visibility.Visible;
             this.ListArrow.Visibility = Visibility.Hidden;
             // Starts with both flags false and an empty list. Pressing Search without picking a
-            // mode returns this empty list, while ClearButton_Click returns null.
+            // mode warns and keeps the window open, while ClearButton_Click returns null.
             this.Options = new SearchOptions
             {
                   FastSearchEnabled = new bool?(value: false),
@@ -113,7 +113,8 @@ public partial class SearchOptionsWindow : Window, IDisposable
                         {
                               string volumeName = drive.VolumeLabel;
                               ImageSource icon = null;
-                              ImageSource choose = new BitmapImage(new Uri("pack://application:,,,/GrayDot.png"));
+                              // A drive that is still in SearchPaths keeps its green dot when the panel reopens.
+                              ImageSource choose = new BitmapImage(new Uri(this.Options.SearchPaths.Contains(drive.Name) ? "pack://application:,,,/GreenDot.png" : "pack://application:,,,/GrayDot.png"));
                               if (drive.DriveType == DriveType.Removable) icon = new BitmapImage(new Uri("pack://application:,,,/Removable.png"));
                               else if (drive.DriveType == DriveType.Fixed) icon = new BitmapImage(new Uri("pack://application:,,,/Fixed.png"));
                               else if (drive.DriveType == DriveType.Ram) icon = new BitmapImage(new Uri("pack://application:,,,/Ram.png"));
@@ -247,8 +248,9 @@ public partial class SearchOptionsWindow : Window, IDisposable
 
       private void SearchButton_Click(object sender, RoutedEventArgs e)
       {
-            // SearchPaths is set to null only in ClearButton_Click.
-            if (this.Options.SearchPaths == null)
+            // SearchPaths stays empty until a mode is chosen (null is set only in
+            // ClearButton_Click, which closes the window).
+            if (this.Options.SearchPaths.Count == 0)
             {
                   DialogService.ShowMessage("No type of search choosen!", 2);
                   return;
