@@ -52,6 +52,11 @@ public partial class BanCheckWindow : Window, IDisposable
 
     private bool success;
 
+    /// <summary>
+    /// The last failure of a ban request; shown once every account has been checked.
+    /// </summary>
+    private Exception fetchError;
+
     private string SteamID = null;
     private List<string> IsAddedFromSteamID = new List<string>();
 
@@ -141,11 +146,14 @@ public partial class BanCheckWindow : Window, IDisposable
         // The progress bar and spinner are hidden whether or not any ban was found.
         SpinnerImage.Visibility = Visibility.Collapsed;
         CheckElementVisible();
+        // A failed check is not the same as no bans, so the operator is told of it.
+        if (fetchError != null) DialogService.ShowMessage("BlockDB: " + fetchError.Message, 2);
     }
 
     /// <summary>
     /// This never returns null. A failed request, a non-success status, a status other than "OK", a
     /// missing "bans" field and any exception all give an empty list or the bans gathered so far.
+    /// A failed request, a non-success status or an exception is also logged and kept in fetchError.
     /// </summary>
     public async Task<List<BanInfo>> FetchBansAsync(string steamId, string nickname, string avatar)
     {
@@ -169,6 +177,7 @@ public partial class BanCheckWindow : Window, IDisposable
                     Content = new StringContent(content, Encoding.UTF8, "application/json")
                 };
                 HttpResponseMessage Response = await httpClient.SendAsync(request);
+                Response.EnsureSuccessStatusCode();
                 if (Response.IsSuccessStatusCode)
                 {
                     var ResponseContentString = await Response.Content.ReadAsStringAsync();
@@ -207,8 +216,10 @@ public partial class BanCheckWindow : Window, IDisposable
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            Utilities.SaveLog(nameof(FetchBansAsync), ex.ToString());
+            fetchError = ex;
             return bansInfo;
         }
         return bansInfo;
