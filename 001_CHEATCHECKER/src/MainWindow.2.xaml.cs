@@ -56,6 +56,7 @@ public partial class MainWindow : Window
 
             ParentWindow.loadingIcon.Visibility = Visibility.Visible;
             ParentWindow.autoDetectList.Items.Clear();
+            ParentWindow.autoDetectList.Height = 0d;
             foreach (AutoDetectCheat cheat in DetectedCheats)
             {
                 // Null entries are neither shown nor counted in the height.
@@ -156,7 +157,8 @@ public partial class MainWindow : Window
                     {
                         try
                         {
-                            using (System.Drawing.Bitmap icon = System.Drawing.Icon.ExtractAssociatedIcon(file.FullName).ToBitmap())
+                            using (System.Drawing.Icon associatedIcon = System.Drawing.Icon.ExtractAssociatedIcon(file.FullName))
+                            using (System.Drawing.Bitmap icon = associatedIcon.ToBitmap())
                             using (MemoryStream stream = new MemoryStream())
                             {
                                 icon.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
@@ -179,7 +181,7 @@ public partial class MainWindow : Window
                             // For a signed executable this reads the signer's certificate;
                             // unsigned or unreadable files throw here, and the catch leaves the
                             // file unflagged by this step.
-                            X509Certificate2 certificate = new X509Certificate2(file.FullName);
+                            using X509Certificate2 certificate = new X509Certificate2(file.FullName);
                             string commonName = Utilities.GetCommonName(certificate.Subject);
                             // The match direction is reversed from the file-name check: a database
                             // signature name counts when it contains the certificate's common
@@ -213,7 +215,9 @@ public partial class MainWindow : Window
         internal void AddFoundFile()
         {
             // The file must still exist here, because icon extraction is not guarded.
-            ImageSource fileIcon = Utilities.ConvertImageToImageSource(System.Drawing.Icon.ExtractAssociatedIcon(File.FullName).ToBitmap());
+            using System.Drawing.Icon associatedIcon = System.Drawing.Icon.ExtractAssociatedIcon(File.FullName);
+            using System.Drawing.Bitmap iconBitmap = associatedIcon.ToBitmap();
+            ImageSource fileIcon = Utilities.ConvertImageToImageSource(iconBitmap);
             string cheatName = "";
             ImageSource cheatIcon = null;
             Cheat cheat = DatabaseLoader.GetCertificateCheat(File);
@@ -318,7 +322,7 @@ public partial class MainWindow : Window
                         icon = new BitmapImage(new Uri("pack://application:,,,/folder.png"));
                         if (string.IsNullOrEmpty(DisplayName))
                         {
-                            DisplayName = Path.GetDirectoryName(FilePath);
+                            DisplayName = new DirectoryInfo(FilePath).Name;
                         }
                     }
                     else

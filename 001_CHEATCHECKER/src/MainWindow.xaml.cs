@@ -293,7 +293,7 @@ public partial class MainWindow : Window
     /// </summary>
     private void ApplyTranslations()
     {
-        autoDetectLabel.Content = Core.Translations.GetTranslationString("AutoDetectText");
+        menuButton5.Content = Core.Translations.GetTranslationString("AutoDetectText");
         nothingFoundLabel.Content = Core.Translations.GetTranslationString("NothingFounded");
         autoDetectLabel.Content = Core.Translations.GetTranslationString("CheatAutoDetect");
         startSearchLabel.Content = Core.Translations.GetTranslationString("StartSearch");

@@ -395,7 +395,6 @@ public partial class MainWindow : Window
         menuButton4.Content = "⚙";
         menuButton4.Click += OpenSettingsDialog;
         menuButton5 = AddToLayout(new Button());
-        menuButton5.Content = "▾";
         menuButton5.Click += ToggleDropdownPanel;
         enabledIcon = AddToLayout(new Image());
         disabledIcon = AddToLayout(new Image());
