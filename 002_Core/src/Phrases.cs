@@ -213,12 +213,12 @@ namespace Core
             public static readonly string MadeBy = "Made by NovaCoder";
             public static readonly string UpdateInfo1 = "- The program has been updated : ";
             public static readonly string UpdateInfo2 = "\n- Current version : ";
-            public static readonly string UpdateInfo3 = "\n\nTo update the program, click [ Да ]\nЯкщо ви не хочете, натисніть [ Нет ]";
+            public static readonly string UpdateInfo3 = "\n\nTo update the program, click [ Yes ]\nIf you do not want to, click [ No ]";
             public static readonly string SearchExport1 = "File Search Export";
             public static readonly string SearchExport2 = "Number of detected files";
             public static readonly string SearchExport3 = "Error when retrieving table data :(";
             public static readonly string NoResults = "There is no search result!";
-            public static readonly string SearchExport_Text1 = "Название файла";
+            public static readonly string SearchExport_Text1 = "File name";
             public static readonly string SearchExport_Text2 = "File Leight";
             public static readonly string SearchExport_Text3 = "Last change";
             public static readonly string SearchExport_Text4 = "Path to the file";
