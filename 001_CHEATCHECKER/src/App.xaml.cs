@@ -7,7 +7,6 @@ using System.Threading;
 using System.Reflection;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Security.Cryptography.X509Certificates;
 
@@ -72,10 +71,9 @@ public partial class App : Application
         // The file's Authenticode signature must hold for its current bytes before its embedded
         // signer certificate is trusted.
         if (!IsSignatureValid(corePath)) return false;
-        // Reads the signer certificate embedded in the file, and throws for an unsigned file.
-        X509Certificate2 certificate;
-        try { certificate = new X509Certificate2(corePath); } catch (CryptographicException) { return false; }
-        using (certificate)
+        // Reads the signer certificate embedded in the file; an unsigned file, for which this
+        // throws, has already returned false above.
+        using (X509Certificate2 certificate = new X509Certificate2(corePath))
         {
             // Thumbprint is uppercase hex, which matches the constant under this case-sensitive
             // comparison.

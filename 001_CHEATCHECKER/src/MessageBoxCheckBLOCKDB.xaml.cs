@@ -177,7 +177,6 @@ public partial class BanCheckWindow : Window, IDisposable
                     Content = new StringContent(content, Encoding.UTF8, "application/json")
                 };
                 HttpResponseMessage Response = await httpClient.SendAsync(request);
-                Response.EnsureSuccessStatusCode();
                 if (Response.IsSuccessStatusCode)
                 {
                     var ResponseContentString = await Response.Content.ReadAsStringAsync();
@@ -214,6 +213,7 @@ public partial class BanCheckWindow : Window, IDisposable
                         }
                     }
                 }
+                else Response.EnsureSuccessStatusCode();
             }
         }
         catch (Exception ex)
