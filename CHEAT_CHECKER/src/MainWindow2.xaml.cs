@@ -8,7 +8,7 @@
 using System.Windows;
 
 /// <summary>
-/// Interaction logic for MainWindow.xaml
+/// Interaction logic for MainWindow2.xaml
 /// </summary>
 public partial class MainWindow2 : System.Windows.Window
 {
