@@ -47,7 +47,7 @@ namespace Core
         /// <summary>
         /// The ban check of this PC's Steam accounts in BlockDB.
         /// </summary>
-        public static void B0316402()
+        public static void ShowBanCheck()
         {
             using (var window = new BanCheckWindow())
             {
@@ -58,7 +58,7 @@ namespace Core
         /// <summary>
         /// Asks BlockDB's bans path for the IP address and shows the bans it holds.
         /// </summary>
-        public static void ww(string ip)
+        public static void ShowIpBans(string ip)
         {
             try
             {
@@ -71,7 +71,7 @@ namespace Core
             }
             catch (Exception ex)
             {
-                Utilities.SaveLog(nameof(ww), ex.ToString());
+                Utilities.SaveLog(nameof(ShowIpBans), ex.ToString());
                 ShowMessage("BlockDB: " + ex.Message, 2);
             }
         }

@@ -18,22 +18,22 @@ public partial class MainWindow : Window
     /// Runs on the UI thread and hides the category buttons while filtering. They stay hidden until
     /// ResetAndReload shows them again.
     /// </summary>
-    private async void ApplyFilter(string message)
+    private async void ApplyFilter(string searchText)
     {
         PathFilter pathFilter = new PathFilter();
-        pathFilter.SearchText = message;
+        pathFilter.SearchText = searchText;
         pathFilter.ParentWindow = this;
 
         busyIndicator.Visibility = Visibility.Visible;
         useRegularCheckBox.Visibility = Visibility.Hidden;
         exportTableLabel.Visibility = Visibility.Hidden;
         fastFilterLabel.Visibility = Visibility.Hidden;
-        filterCheckBox.Visibility = Visibility.Hidden;
-        usbCheckBox.Visibility = Visibility.Hidden;
-        lastActivityCheckBox.Visibility = Visibility.Hidden;
-        executedProgramsCheckBox.Visibility = Visibility.Hidden;
-        shellBagsCheckBox.Visibility = Visibility.Hidden;
-        jumpListsCheckBox.Visibility = Visibility.Hidden;
+        ahkFilterCheckBox.Visibility = Visibility.Hidden;
+        amcFilterCheckBox.Visibility = Visibility.Hidden;
+        exeFilterCheckBox.Visibility = Visibility.Hidden;
+        rarFilterCheckBox.Visibility = Visibility.Hidden;
+        zipFilterCheckBox.Visibility = Visibility.Hidden;
+        cs2FilterCheckBox.Visibility = Visibility.Hidden;
         useRegularCheckBox.Visibility = Visibility.Hidden;
         resetFilterLabel.Visibility = Visibility.Hidden;
 
@@ -45,7 +45,7 @@ public partial class MainWindow : Window
             // than stale ones.
             filterJob.Activities = new List<FoundedFile_LastActivity>();
 
-            if (isOptionChecked)
+            if (useRegex)
             {
                 try
                 {
@@ -87,12 +87,12 @@ public partial class MainWindow : Window
         useRegularCheckBox.Visibility = Visibility.Visible;
         exportTableLabel.Visibility = Visibility.Visible;
         fastFilterLabel.Visibility = Visibility.Visible;
-        filterCheckBox.Visibility = Visibility.Visible;
-        usbCheckBox.Visibility = Visibility.Visible;
-        lastActivityCheckBox.Visibility = Visibility.Visible;
-        executedProgramsCheckBox.Visibility = Visibility.Visible;
-        shellBagsCheckBox.Visibility = Visibility.Visible;
-        jumpListsCheckBox.Visibility = Visibility.Visible;
+        ahkFilterCheckBox.Visibility = Visibility.Visible;
+        amcFilterCheckBox.Visibility = Visibility.Visible;
+        exeFilterCheckBox.Visibility = Visibility.Visible;
+        rarFilterCheckBox.Visibility = Visibility.Visible;
+        zipFilterCheckBox.Visibility = Visibility.Visible;
+        cs2FilterCheckBox.Visibility = Visibility.Visible;
         useRegularCheckBox.Visibility = Visibility.Visible;
         resetFilterLabel.Visibility = Visibility.Visible;
 
@@ -211,16 +211,16 @@ public partial class MainWindow : Window
         // Progress is reported before each step starts. For example, 25 with "2/5" means step two
         // is beginning.
         AnimateFilesProgress(0, Core.Translations.GetTranslationString("AnalysysSoftwares") + "...", "1/5");
-        await InitializeAsync();
+        await LoadLastActivityAsync();
 
         AnimateFilesProgress(25, Core.Translations.GetTranslationString("AnalysysFolder") + "...", "2/5");
-        await RefreshExecutedProgramsAsync();
+        await LoadExecutedProgramsAsync();
 
         AnimateFilesProgress(50, Core.Translations.GetTranslationString("AnalysysRemoved") + "...", "3/5");
         await LoadShellBagsAsync();
 
         AnimateFilesProgress(75, Core.Translations.GetTranslationString("AnalysysReestr") + "...", "4/5");
-        await RefreshDataAsync2();
+        await LoadJumpListsAsync();
 
         AnimateFilesProgress(100, Core.Translations.GetTranslationString("AnalysysTable") + "...", "5/5");
         await LoadFoundFilesAsync();
@@ -236,26 +236,26 @@ public partial class MainWindow : Window
         useRegularCheckBox.Visibility = Visibility.Visible;
         exportTableLabel.Visibility = Visibility.Visible;
         fastFilterLabel.Visibility = Visibility.Visible;
-        filterCheckBox.Visibility = Visibility.Visible;
-        usbCheckBox.Visibility = Visibility.Visible;
-        lastActivityCheckBox.Visibility = Visibility.Visible;
-        executedProgramsCheckBox.Visibility = Visibility.Visible;
-        shellBagsCheckBox.Visibility = Visibility.Visible;
-        jumpListsCheckBox.Visibility = Visibility.Visible;
+        ahkFilterCheckBox.Visibility = Visibility.Visible;
+        amcFilterCheckBox.Visibility = Visibility.Visible;
+        exeFilterCheckBox.Visibility = Visibility.Visible;
+        rarFilterCheckBox.Visibility = Visibility.Visible;
+        zipFilterCheckBox.Visibility = Visibility.Visible;
+        cs2FilterCheckBox.Visibility = Visibility.Visible;
     }
 
-    private async void FinishAnalysis()
+    private async void StartRegistryAnalysis()
     {
         startRegistryButton.Visibility = Visibility.Hidden;
         registryProgressGrid.Visibility = Visibility.Visible;
         registryGrid.Visibility = Visibility.Hidden;
 
         // Same pattern in two steps: 50 before the registry wait, 100 before the table refresh.
-        AnimateScanProgress(50, Core.Translations.GetTranslationString("AnalysysReestr") + "...", "1/2");
+        AnimateRegistryProgress(50, Core.Translations.GetTranslationString("AnalysysReestr") + "...", "1/2");
         await LoadMuiCacheAsync();
 
-        AnimateScanProgress(100, Core.Translations.GetTranslationString("AnalysysTable") + "...", "2/2");
-        UpdateOnUiThread();
+        AnimateRegistryProgress(100, Core.Translations.GetTranslationString("AnalysysTable") + "...", "2/2");
+        RefreshRegistryGrid();
 
         registryGrid.Visibility = Visibility.Visible;
         registryProgressGrid.Visibility = Visibility.Hidden;

@@ -36,7 +36,7 @@ public partial class MainWindow : Window
     {
         // Invoke blocks the calling thread until the UI thread has set the label, so this can be
         // called from a worker thread.
-        Application.Current.Dispatcher.Invoke(() => counterLabel.Content = file.Name);
+        Application.Current.Dispatcher.Invoke(() => currentFolderLabel.Content = file.Name);
     }
 
     #endregion
@@ -63,11 +63,11 @@ public partial class MainWindow : Window
             // The grid holds only the added rows, so its count is the number of files found.
             DialogService.ShowMessage(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + resultsGrid.Items.Count + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + elapsedTime.ToString(@"mm") + " мин. " + elapsedTime.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
             cancelButton.Visibility = Visibility.Hidden;
-            doneImage.Visibility = Visibility.Hidden;
-            openFolderButton.Visibility = Visibility.Visible;
+            stopSearchImage.Visibility = Visibility.Hidden;
+            restartSearchButton.Visibility = Visibility.Visible;
             progressBarLeft.Visibility = Visibility.Hidden;
             progressBarRight.Visibility = Visibility.Hidden;
-            counterLabel.Visibility = Visibility.Hidden;
+            currentFolderLabel.Visibility = Visibility.Hidden;
             spinnerImage.Visibility = Visibility.Hidden;
             elapsedLabel.Visibility = Visibility.Hidden;
             exportingLabel.Visibility = Visibility.Hidden;
@@ -90,11 +90,11 @@ public partial class MainWindow : Window
             Utilities.ExportDataToTxt(resultsGrid);
             DialogService.ShowMessage(Core.Translations.GetTranslationString("Export_Text1") + "\n\n- " + Core.Translations.GetTranslationString("Export_Text2") + ": " + resultsGrid.Items.Count + "\n- " + Core.Translations.GetTranslationString("Export_Text3") + ": " + elapsedTime.ToString(@"mm") + " мин. " + elapsedTime.ToString(@"ss") + " сек.\n\n📂 " + Core.Translations.GetTranslationString("Export_Text4"), 2);
             cancelButton.Visibility = Visibility.Hidden;
-            doneImage.Visibility = Visibility.Hidden;
-            openFolderButton.Visibility = Visibility.Visible;
+            stopSearchImage.Visibility = Visibility.Hidden;
+            restartSearchButton.Visibility = Visibility.Visible;
             progressBarLeft.Visibility = Visibility.Hidden;
             progressBarRight.Visibility = Visibility.Hidden;
-            counterLabel.Visibility = Visibility.Hidden;
+            currentFolderLabel.Visibility = Visibility.Hidden;
             spinnerImage.Visibility = Visibility.Hidden;
             elapsedLabel.Visibility = Visibility.Hidden;
             exportingLabel.Visibility = Visibility.Hidden;
@@ -112,12 +112,12 @@ public partial class MainWindow : Window
     private void ClearDataGrid()
     {
         filesDataGrid.Items.Clear();
-        filterCheckBox.IsChecked = false;
-        usbCheckBox.IsChecked = false;
-        lastActivityCheckBox.IsChecked = false;
-        executedProgramsCheckBox.IsChecked = false;
-        shellBagsCheckBox.IsChecked = false;
-        jumpListsCheckBox.IsChecked = false;
+        ahkFilterCheckBox.IsChecked = false;
+        amcFilterCheckBox.IsChecked = false;
+        exeFilterCheckBox.IsChecked = false;
+        rarFilterCheckBox.IsChecked = false;
+        zipFilterCheckBox.IsChecked = false;
+        cs2FilterCheckBox.IsChecked = false;
         // Resets the search box to its translated placeholder followed by "...".
         searchInTableBox.Text = Core.Translations.GetTranslationString("SearchInTablica") + "...";
     }
@@ -158,7 +158,7 @@ public partial class MainWindow : Window
                     var time = item.Element("action_time")?.Value ?? "";
                     var filename = item.Element("filename")?.Value ?? "";
                     var fullPath = item.Element("full_path")?.Value ?? "";
-                    DispatchStatusUpdate(filename, fullPath, time);
+                    AddActivityEntry(filename, fullPath, time);
                 }
                 catch
                 {
@@ -197,8 +197,8 @@ public partial class MainWindow : Window
                 {
                     var fullPath = item.Element("executed_file")?.Value ?? "";
                     var time = item.Element("last_executed_on")?.Value ?? "";
-                    // This tool gives no separate file name, so DispatchStatusUpdate gets null for it.
-                    DispatchStatusUpdate(null, fullPath, time);
+                    // This tool gives no separate file name, so AddActivityEntry gets null for it.
+                    AddActivityEntry(null, fullPath, time);
                 }
                 catch
                 {
@@ -244,7 +244,7 @@ public partial class MainWindow : Window
                 {
                     var fullPath = item.Element("path")?.Value ?? "";
                     var time = item.Element("last_modified_time")?.Value ?? "";
-                    DispatchStatusUpdate(null, fullPath, time);
+                    AddActivityEntry(null, fullPath, time);
                 }
                 catch
                 {
@@ -286,7 +286,7 @@ public partial class MainWindow : Window
                     var time = item.Element("record_time")?.Value ?? "";
                     // Every item is echoed to the console before it is added.
                     Utilities.ConsoleWrite("jumplistview "+filename + filePath + time);
-                    DispatchStatusUpdate(filename, filePath, time);
+                    AddActivityEntry(filename, filePath, time);
                 }
                 catch
                 {
@@ -347,7 +347,7 @@ public partial class MainWindow : Window
                             var vid = GetElementValueOrDefault(item, "vendorid");
                             var pid = GetElementValueOrDefault(item, "productid");
 
-                            AddFoundedFile(name, type, time, disconnect_time, connected, letter, disabled, vid, pid);
+                            AddUsbDevice(name, type, time, disconnect_time, connected, letter, disabled, vid, pid);
                         }
                         catch (Exception ex)
                         {
@@ -382,7 +382,7 @@ public partial class MainWindow : Window
     /// <summary>
     ///     Данная функция показывает подключенные флешки
     /// </summary>
-    private void Start_ShowUSBEvens()
+    private void Start_ShowUSBEvents()
     {
         // The second format accepts a one-digit hour, such as 9:07:00. A plug date matching
         // neither format counts as unknown.
@@ -402,20 +402,20 @@ public partial class MainWindow : Window
             .ToList();
 
         // Очистка и добавление в ItemsControl
-        summaryGrid.Items.Clear();
+        usbDataGrid.Items.Clear();
 
         foreach (var item in filteredAndSortedResults)
         {
-            summaryGrid.Items.Add(item);
+            usbDataGrid.Items.Add(item);
         }
 
         foreach (var item in filteredWithoutTimestamps)
         {
-            summaryGrid.Items.Add(item);
+            usbDataGrid.Items.Add(item);
         }
 
         // Refresh makes the view re-read items that were already present.
-        summaryGrid.Items.Refresh();
+        usbDataGrid.Items.Refresh();
     }
 
     #endregion
@@ -461,16 +461,16 @@ public partial class MainWindow : Window
             registrationDate_L = Core.Translations.GetTranslationString("RegistrationDate") + registrationDate.ToString("dd MMMM yyyy года", CultureInfo.CreateSpecificCulture("ru-RU"));
         }
 
-        steamSeparator1.Fill = new ImageBrush(Utilities.ConvertBase64ToBitmapImage(steamAccount.Avatar));
+        avatarRectangle.Fill = new ImageBrush(Utilities.ConvertBase64ToBitmapImage(steamAccount.Avatar));
         steamNameText.Text = steamAccount.Nickname;
-        steamLabel1.Content = steamAccount.SteamID64;
-        steamLabel2.Content = vac_banString_L;
-        steamIdText.Text = Core.Translations.GetTranslationString("RealName") + steamAccount.RealName;
-        steamLabel3.Content = buyDate_L;
-        steamLabel4.Content = registrationDate_L;
-        steamLabel5.Content = Core.Translations.GetTranslationString("ProfileType") + steamAccount.ProfileType;
+        steamId64Label.Content = steamAccount.SteamID64;
+        vacBanLabel.Content = vac_banString_L;
+        realNameText.Text = Core.Translations.GetTranslationString("RealName") + steamAccount.RealName;
+        buyDateLabel.Content = buyDate_L;
+        registrationDateLabel.Content = registrationDate_L;
+        profileTypeLabel.Content = Core.Translations.GetTranslationString("ProfileType") + steamAccount.ProfileType;
         // This label shows the IP and country code, not a game count.
-        steamLabel6.Content = $"IP: {ProjectInfo.IP} ({ProjectInfo.CountryCode})";
+        ipLabel.Content = $"IP: {ProjectInfo.IP} ({ProjectInfo.CountryCode})";
 
         using (var client = new HttpClient())
         {
@@ -487,7 +487,7 @@ public partial class MainWindow : Window
                 ImageSource = bitmap,
                 Stretch = Stretch.Uniform
             };
-            steamSeparator2.Fill = image;
+            flagRectangle.Fill = image;
         }
     }
 
@@ -501,7 +501,7 @@ public partial class MainWindow : Window
                 continue;
 
             // NoInfo stays when LastActivity is missing, unparseable or zero.
-            var VACStatus_L = Core.Translations.GetTranslationString("NoInfo");
+            var lastActivityText = Core.Translations.GetTranslationString("NoInfo");
 
             var vacBanStatus = steamAccount.Vac_Ban ? Core.Translations.GetTranslationString("Yes") : Core.Translations.GetTranslationString("No");
             var vac_banString_L = Core.Translations.GetTranslationString("Vac_Ban") + vacBanStatus;
@@ -522,7 +522,7 @@ public partial class MainWindow : Window
                 if (unixTimestampLong != 0)
                 {
                     var lastActivityTimeLocally = Utilities.UnixTimeStampToDateTime(unixTimestampLong);
-                    VACStatus_L = lastActivityTimeLocally.ToString("dd.MM.yyyy HH:mm:ss");
+                    lastActivityText = lastActivityTimeLocally.ToString("dd.MM.yyyy HH:mm:ss");
                 }
             }
             catch
@@ -534,7 +534,7 @@ public partial class MainWindow : Window
             {
                 Account = steamAccount,
                 VacBanText = vac_banString_L,
-                LastActivityText = VACStatus_L,
+                LastActivityText = lastActivityText,
                 ParentWindow = this
             }.AddAccountCard);
         }
@@ -585,7 +585,7 @@ public partial class MainWindow : Window
                 var value = item.Element("application_path")?.Value ?? "";
                 var name = item.Element("application_name")?.Value ?? "";
                 // One blocking UI call per item, so this method can run on a worker thread.
-                Application.Current.Dispatcher.Invoke(() => { Add_AppInit_DLLs(value, name); });
+                Application.Current.Dispatcher.Invoke(() => { AddMuiCacheEntry(value, name); });
             }
         }
         else
@@ -595,7 +595,7 @@ public partial class MainWindow : Window
     }
 
     // Обновляем страницу в datagrid
-    private void Fill_DataGrid_AppInit_DLLs()
+    private void FillRegistryGrid()
     {
         // Works on a snapshot, so later changes to foundRegistryKeys do not disturb the loop.
         var filteredList = foundRegistryKeys.ToList();

@@ -34,19 +34,19 @@ using System.Media;
 public partial class MainWindow : Window
 {
     /// <summary>
-    /// Holds the raw string passed to the constructor. It is stored without being parsed.
+    /// The program's version text, passed to the constructor and shown in the title line.
     /// </summary>
-    private string StartupArgument;
+    private string appVersion;
     private MouseSoftware mouseSoftware;
     private FileSearcherMultiple fileSearcher;
     private DispatcherTimer refreshTimer;
     private TimeSpan elapsedTime;
     private bool exportStarted;
-    private bool isOptionChecked;
+    private bool useRegex;
 
     internal MainWindow rootWindow;
     internal Image logoImage;
-    internal Grid mainGrid;
+    internal Grid softGrid;
     internal Label browsersFilesLabel;
     internal Label analysFilesLabel;
     internal Label gameProcessLabel;
@@ -58,14 +58,14 @@ public partial class MainWindow : Window
     internal DataGridTemplateColumn filesDateColumn;
     internal Grid filterGrid;
     internal Label fastFilterLabel;
-    internal CheckBox filterCheckBox;
+    internal CheckBox ahkFilterCheckBox;
     internal TextBox searchInTableBox;
     internal CheckBox useRegularCheckBox;
-    internal CheckBox usbCheckBox;
-    internal CheckBox lastActivityCheckBox;
-    internal CheckBox executedProgramsCheckBox;
-    internal CheckBox shellBagsCheckBox;
-    internal CheckBox jumpListsCheckBox;
+    internal CheckBox amcFilterCheckBox;
+    internal CheckBox exeFilterCheckBox;
+    internal CheckBox rarFilterCheckBox;
+    internal CheckBox zipFilterCheckBox;
+    internal CheckBox cs2FilterCheckBox;
     internal Label resetFilterLabel;
     internal Label exportTableLabel;
     internal Image filesImage1;
@@ -80,12 +80,12 @@ public partial class MainWindow : Window
     internal Button backButton;
     internal Label filesPageInfoLabel;
     internal Button nextButton;
-    internal Button firstPageButton;
-    internal Button pageButton1;
-    internal Button pageButton2;
-    internal Button pageButton3;
-    internal Button pageButton4;
-    internal Button pageButton5;
+    internal Button page1Button;
+    internal Button page2Button;
+    internal Button page3Button;
+    internal Button page4Button;
+    internal Button page5Button;
+    internal Button previousPageButton;
     internal Label pageLabel;
     internal Button toEndButton;
     internal Label filesCountLabel;
@@ -96,44 +96,44 @@ public partial class MainWindow : Window
     internal Grid currentAccountGrid;
     internal Grid otherAccountsGrid;
     internal ListView steamAccountsList;
-    internal Rectangle steamSeparator1;
+    internal Rectangle avatarRectangle;
     internal TextBlock steamNameText;
-    internal Label steamLabel1;
-    internal Label steamLabel2;
-    internal TextBlock steamIdText;
-    internal Label steamLabel3;
-    internal Label steamLabel4;
-    internal Label steamLabel5;
+    internal Label steamId64Label;
+    internal Label vacBanLabel;
+    internal TextBlock realNameText;
+    internal Label buyDateLabel;
+    internal Label registrationDateLabel;
+    internal Label profileTypeLabel;
     internal Label exportAccountLabel;
     internal Label checkSteamLabel;
     internal Label checkIpLabel;
-    internal Rectangle steamSeparator2;
-    internal Label steamLabel6;
-    internal Grid hostGrid;
-    internal Label emulateClicks3Label;
-    internal Label emulateClicks2Label;
+    internal Rectangle flagRectangle;
+    internal Label ipLabel;
+    internal Grid otherGrid;
+    internal Label keyboardLabel;
+    internal Label gameDialogLabel;
     internal Label openSystemAppsLabel;
-    internal Button openSystemAppsButton;
+    internal Button nvidiaButton;
     internal Label openNvidiaLabel;
     internal Label dataUsageLabel;
     internal Label servicesLabel;
     internal Label detectMacrosLabel;
-    internal Label emulateClicksLabel;
-    internal Button detectMacrosButton;
+    internal Label mouseLabel;
+    internal Button mouseSoftwareButton;
     internal Label detectMacros3Label;
     internal Label macrosLabel1;
     internal Label gameStatusLabel;
-    internal Label macrosLabel2;
-    internal Label macrosLabel3;
-    internal Label macrosLabel4;
-    internal Label macrosLabel5;
-    internal Label macrosLabel6;
-    internal Label macrosLabel7;
-    internal Label macrosLabel8;
-    internal Label macrosLabel9;
-    internal Label macrosLabel10;
-    internal Image macrosImage;
-    internal Label macrosLabel11;
+    internal Label osVersionLabel;
+    internal Label osInstallDateLabel;
+    internal Label memoryLabel;
+    internal Label processorLabel;
+    internal Label gpuLabel;
+    internal Label startupTimeLabel;
+    internal Label motherboardLabel;
+    internal Label screenCountLabel;
+    internal Label virtualMachineLabel;
+    internal Image vmWarningImage;
+    internal Label vmNameLabel;
     internal Grid registryPanel;
     internal DataGrid registryGrid;
     internal DataGridTemplateColumn registryNameColumn;
@@ -153,33 +153,33 @@ public partial class MainWindow : Window
     internal DataGridTextColumn resultsChangedColumn;
     internal DataGridTextColumn resultsLastAccessColumn;
     internal Label exportingLabel;
-    internal Grid searchIdlePanel;
+    internal Grid searchProgressPanel;
     internal Button cancelButton;
     internal Label stopSearchLabel;
     internal Rectangle progressBarLeft;
     internal Rectangle progressBarRight;
     internal Label elapsedLabel;
-    internal Label counterLabel;
+    internal Label currentFolderLabel;
     internal Image spinnerImage;
-    internal Image doneImage;
-    internal Button openFolderButton;
+    internal Image stopSearchImage;
+    internal Button restartSearchButton;
     internal Label restartLabel;
     internal Image checkImage;
-    internal Button pauseButton;
+    internal Button startSearchButton;
     internal Label startSearchLabel;
     internal Grid usbPanel;
-    internal DataGrid summaryGrid;
+    internal DataGrid usbDataGrid;
     internal DataGridTextColumn usbNameColumn;
     internal DataGridTextColumn usbDescriptionColumn;
     internal DataGridTextColumn usbInstallDateColumn;
     internal DataGridTextColumn usbDisconnectDateColumn;
     internal Label categoryLabel;
     internal Rectangle menuSeparator;
-    internal Button menuButton1;
-    internal Button menuButton2;
-    internal Button menuButton3;
-    internal Button menuButton4;
-    internal Button menuButton5;
+    internal Button exitButton;
+    internal Button minimizeButton;
+    internal Button languageButton;
+    internal Button settingsButton;
+    internal Button dropdownButton;
     internal Image enabledIcon;
     internal Image disabledIcon;
     internal Image loadingIcon;
@@ -189,54 +189,54 @@ public partial class MainWindow : Window
     internal TextBlock versionText;
     internal TextBlock statusText;
     internal Label menuLabel;
-    internal Image otherIcon1;
-    internal Image detailIcon;
-    internal Image secondaryIcon;
-    internal Label detailLabel1;
-    internal Label detailLabel2;
-    internal Label detailLabel3;
-    internal Label footerLabel;
-    internal Image footerIcon;
-    internal Border categoryBorder;
-    internal Rectangle menuSeparator3;
+    internal Image softTabIcon;
+    internal Image registryTabIcon;
+    internal Image otherTabIcon;
+    internal Label softTabLabel;
+    internal Label registryTabLabel;
+    internal Label otherTabLabel;
+    internal Label steamTabLabel;
+    internal Image steamTabIcon;
+    internal Border findTabBorder;
+    internal Rectangle findTabRectangle;
     internal Label findGridLabel;
     internal Image findGridIcon;
-    internal Label infoLabel;
-    internal Image infoIcon;
-    internal Border panelBorder;
+    internal Label findTabLabel;
+    internal Image findTabIcon;
+    internal Border usbTabBorder;
     internal Label usbGridLabel;
     internal Image usbGridIcon;
-    internal Border statusBorder;
+    internal Border lastActivityTabBorder;
     internal Label lastActivityGridLabel;
     internal Image lastActivityGridIcon;
-    internal Border actionBorder;
+    internal Border softTabBorder;
     internal Image softGridIcon;
     internal Label softGridLabel;
-    internal Border detailBorder;
+    internal Border registryTabBorder;
     internal Label registryGridLabel;
     internal Image registryGridIcon;
-    internal Border footerBorder;
+    internal Border steamTabBorder;
     internal Label steamGridLabel;
     internal Image steamGridIcon;
-    internal Border pathBorder;
+    internal Border otherTabBorder;
     internal Label otherGridLabel;
     internal Image otherGridIcon;
-    internal Label titleLabel;
-    internal Image titleIcon;
-    internal Label subtitleLabel;
-    internal Image subtitleIcon;
-    internal Rectangle headerSeparator;
+    internal Label usbTabLabel;
+    internal Image usbTabIcon;
+    internal Label lastActivityTabLabel;
+    internal Image lastActivityTabIcon;
+    internal Rectangle banner1Rectangle;
     internal Label headerLabel1;
     internal Label headerLabel2;
-    internal TextBlock headerText;
-    internal Label headerLabel3;
-    internal Label headerLabel4;
+    internal TextBlock banner1TopText;
+    internal Label banner1LinkLabel;
+    internal Label banner2LinkLabel;
     internal Image headerImage;
     internal Image busyIndicator;
     internal Grid dropdownPanel;
     internal Label nothingFoundLabel;
     internal Label autoDetectLabel;
-    internal Button autoDetectButton;
+    internal Button closeDropdownButton;
     internal ScrollViewer autoDetectScrollViewer;
     internal ListView autoDetectList;
     internal Rectangle logoRectangle;
@@ -267,7 +267,7 @@ public partial class MainWindow : Window
     /// scan has started.
     /// </summary>
     private CancellationTokenSource cancellationSource = new();
-    private string currentFilter = "";
+    private string currentFolder = "";
     private int currentPage = 1;
     /// <summary>
     /// Number of rows shown on one page of a results table. currentPage starts at 1.
@@ -278,12 +278,12 @@ public partial class MainWindow : Window
     /// </summary>
     private bool isSoundEnabled = true;
 
-    public MainWindow(string args)
+    public MainWindow(string version)
     {
         // Must run first, because the named element fields stay null until InitializeComponent has
         // loaded the XAML.
         InitializeComponent();
-        StartupArgument = args;
+        appVersion = version;
     }
 
     /// <summary>
@@ -293,12 +293,12 @@ public partial class MainWindow : Window
     /// </summary>
     private void ApplyTranslations()
     {
-        menuButton5.Content = Core.Translations.GetTranslationString("AutoDetectText");
+        dropdownButton.Content = Core.Translations.GetTranslationString("AutoDetectText");
         nothingFoundLabel.Content = Core.Translations.GetTranslationString("NothingFounded");
         autoDetectLabel.Content = Core.Translations.GetTranslationString("CheatAutoDetect");
         startSearchLabel.Content = Core.Translations.GetTranslationString("StartSearch");
         stopSearchLabel.Content = Core.Translations.GetTranslationString("StopSearch");
-        infoLabel.Content = Core.Translations.GetTranslationString("FindGrid");
+        findTabLabel.Content = Core.Translations.GetTranslationString("FindGrid");
         findGridLabel.Content = Core.Translations.GetTranslationString("FindGrid");
         resultsNameColumn.Header = Core.Translations.GetTranslationString("NameDataGrid");
         resultsIdColumn.Header = Core.Translations.GetTranslationString("IdentifiactorDataGrid");
@@ -307,13 +307,13 @@ public partial class MainWindow : Window
         resultsLastAccessColumn.Header = Core.Translations.GetTranslationString("LastAccessDataGrid");
         restartLabel.Content = Core.Translations.GetTranslationString("ReestrRestart");
         registryAnalysisLabel.Content = Core.Translations.GetTranslationString("RegistryAnalysis");
-        titleLabel.Content = Core.Translations.GetTranslationString("USBGrid");
+        usbTabLabel.Content = Core.Translations.GetTranslationString("USBGrid");
         usbGridLabel.Content = Core.Translations.GetTranslationString("USBGrid");
         usbNameColumn.Header = Core.Translations.GetTranslationString("NameDataGrid");
         usbDescriptionColumn.Header = Core.Translations.GetTranslationString("DescriptionDataGrid");
         usbInstallDateColumn.Header = Core.Translations.GetTranslationString("DateYstanovkiDataGrid");
         usbDisconnectDateColumn.Header = Core.Translations.GetTranslationString("DateOtklDataGrid");
-        subtitleLabel.Content = Core.Translations.GetTranslationString("LastActivGrid");
+        lastActivityTabLabel.Content = Core.Translations.GetTranslationString("LastActivGrid");
         lastActivityGridLabel.Content = Core.Translations.GetTranslationString("LastActivGrid");
         fastFilterLabel.Content = Core.Translations.GetTranslationString("FastFilter");
         // Replaces whatever is in the search box with the translated prompt text.
@@ -325,12 +325,12 @@ public partial class MainWindow : Window
         resetFilterLabel.Content = Core.Translations.GetTranslationString("ResetFilterLastActiv");
         startLastActivityLabel.Content = Core.Translations.GetTranslationString("StartLastActivity");
         startRegistryLabel.Content = Core.Translations.GetTranslationString("StartReestr");
-        detailLabel1.Content = Core.Translations.GetTranslationString("SoftGrid");
+        softTabLabel.Content = Core.Translations.GetTranslationString("SoftGrid");
         softGridLabel.Content = Core.Translations.GetTranslationString("SoftGrid");
         analysFilesLabel.Content = Core.Translations.GetTranslationString("AnalysFilesText");
         browsersFilesLabel.Content = Core.Translations.GetTranslationString("BrowsersFilesText");
         gameProcessLabel.Content = Core.Translations.GetTranslationString("AnalysGameProcess");
-        detailLabel2.Content = Core.Translations.GetTranslationString("ReestrGrid");
+        registryTabLabel.Content = Core.Translations.GetTranslationString("ReestrGrid");
         registryGridLabel.Content = Core.Translations.GetTranslationString("ReestrGrid");
         registryNameColumn.Header = Core.Translations.GetTranslationString("NameDataGrid");
         registryPathColumn.Header = Core.Translations.GetTranslationString("PathDataGrid");
@@ -339,20 +339,20 @@ public partial class MainWindow : Window
         currentAccountLabel.Content = Core.Translations.GetTranslationString("CurrentAccountSteam");
         otherAccountsLabel.Content = Core.Translations.GetTranslationString("OtherAccountsSteam");
         exportAccountLabel.Content = Core.Translations.GetTranslationString("ExportAccount");
-        footerLabel.Content = Core.Translations.GetTranslationString("SteamGrid");
+        steamTabLabel.Content = Core.Translations.GetTranslationString("SteamGrid");
         steamGridLabel.Content = Core.Translations.GetTranslationString("SteamGrid");
         otherGridLabel.Content = Core.Translations.GetTranslationString("Other");
-        detailLabel3.Content = Core.Translations.GetTranslationString("Other");
+        otherTabLabel.Content = Core.Translations.GetTranslationString("Other");
         useRegularCheckBox.Content = Core.Translations.GetTranslationString("UseRegular");
         toEndButton.Content = Core.Translations.GetTranslationString("ToEnd");
         nextButton.Content = Core.Translations.GetTranslationString("Next");
         backButton.Content = Core.Translations.GetTranslationString("Back");
-        emulateClicksLabel.Content = Core.Translations.GetTranslationString("EmulateClicks");
+        mouseLabel.Content = Core.Translations.GetTranslationString("EmulateClicks");
         detectMacros3Label.Content = Core.Translations.GetTranslationString("DetectMacros3");
-        detectMacrosButton.Content = Core.Translations.GetTranslationString("DetectMacros2");
+        mouseSoftwareButton.Content = Core.Translations.GetTranslationString("DetectMacros2");
         detectMacrosLabel.Content = Core.Translations.GetTranslationString("DetectMacros");
-        emulateClicks3Label.Content = Core.Translations.GetTranslationString("EmulateClicks3");
-        emulateClicks2Label.Content = Core.Translations.GetTranslationString("EmulateClicks2");
+        keyboardLabel.Content = Core.Translations.GetTranslationString("EmulateClicks3");
+        gameDialogLabel.Content = Core.Translations.GetTranslationString("EmulateClicks2");
         dataUsageLabel.Content = Core.Translations.GetTranslationString("DataUsage");
         openNvidiaLabel.Content = Core.Translations.GetTranslationString("OpenNvidia");
         openSystemAppsLabel.Content = Core.Translations.GetTranslationString("OpenSystemApps");
@@ -370,7 +370,7 @@ public partial class MainWindow : Window
     {
         try
         {
-            LoadSettingsAsync();
+            LoadSettings();
             ShowFindGrid();
             ApplyTranslations();
             LoadStatisticsAsync();
@@ -432,35 +432,35 @@ public partial class MainWindow : Window
     private void OpenSettingsDialog(object sender, RoutedEventArgs e)
     {
         busyIndicator.Visibility = Visibility.Visible;
-        using var c_Settings = new SettingsDialog();
-        c_Settings.ToggleButton_Discord.IsChecked = CHEAT_CHECKER.Properties.Settings.Default.EnabledDiscordRTC;
-        c_Settings.ToggleButton_steam.IsChecked = CHEAT_CHECKER.Properties.Settings.Default.EnabledAvatarCache;
-        c_Settings.ShowDialog();
+        using var settingsDialog = new SettingsDialog();
+        settingsDialog.ToggleButton_Discord.IsChecked = CHEAT_CHECKER.Properties.Settings.Default.EnabledDiscordRTC;
+        settingsDialog.ToggleButton_steam.IsChecked = CHEAT_CHECKER.Properties.Settings.Default.EnabledAvatarCache;
+        settingsDialog.ShowDialog();
         busyIndicator.Visibility = Visibility.Hidden;
     }
 
     private void OpenLanguageDialog(object sender, RoutedEventArgs e)
     {
         busyIndicator.Visibility = Visibility.Visible;
-        using (var langWind = new LanguageWindow())
+        using (var languageWindow = new LanguageWindow())
         {
             // All four options are cleared first, so exactly one ends up checked after the branch
             // below.
-            langWind.Language1Option.IsChecked = false;
-            langWind.Language2Option.IsChecked = false;
-            langWind.Language3Option.IsChecked = false;
-            langWind.Language4Option.IsChecked = false;
+            languageWindow.Language1Option.IsChecked = false;
+            languageWindow.Language2Option.IsChecked = false;
+            languageWindow.Language3Option.IsChecked = false;
+            languageWindow.Language4Option.IsChecked = false;
             // Any stored value other than 2, 3 or 4, including 0 or an out-of-range number, falls
             // back to the first language option.
             if (CHEAT_CHECKER.Properties.Settings.Default.AppLanguage == 2)
-                langWind.Language2Option.IsChecked = true;
+                languageWindow.Language2Option.IsChecked = true;
             else if (CHEAT_CHECKER.Properties.Settings.Default.AppLanguage == 3)
-                langWind.Language3Option.IsChecked = true;
+                languageWindow.Language3Option.IsChecked = true;
             else if (CHEAT_CHECKER.Properties.Settings.Default.AppLanguage == 4)
-                langWind.Language4Option.IsChecked = true;
+                languageWindow.Language4Option.IsChecked = true;
             else
-                langWind.Language1Option.IsChecked = true;
-            langWind.ShowDialog();
+                languageWindow.Language1Option.IsChecked = true;
+            languageWindow.ShowDialog();
             // Hidden inside the using block, so the overlay clears before the dialog is disposed.
             busyIndicator.Visibility = Visibility.Hidden;
         }
@@ -508,9 +508,9 @@ public partial class MainWindow : Window
             resultsPanel,
             usbPanel,
             filesGrid,
-            mainGrid,
+            softGrid,
             registryPanel,
-            hostGrid,
+            otherGrid,
             steamGrid
         }.First((Func<Grid, bool>)(x =>
             (Visibility)typeof(UIElement).GetProperty("Visibility").GetValue(x) == Visibility.Visible));
@@ -539,7 +539,7 @@ public partial class MainWindow : Window
         }
     }
 
-    private void OnHomeClick(object sender, RoutedEventArgs e)
+    private void OnStartSearchClick(object sender, RoutedEventArgs e)
     {
         InitializeSession();
     }

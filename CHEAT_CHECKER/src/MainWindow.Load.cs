@@ -136,7 +136,7 @@ public partial class MainWindow : Window
         }
     }
 
-    private void LoadSettingsAsync()
+    private void LoadSettings()
     {
         Translations.Language = Settings.Default.AppLanguage;
         Initializing.ServerUrl = Settings.Default.ServerUrl;
@@ -157,51 +157,51 @@ public partial class MainWindow : Window
         }
         var systemInfo = new LoadSystemInfoStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         systemInfo.Builder.Start(ref systemInfo);
-        var steamProfile = new BackgroundTaskStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
+        var steamProfile = new CurrentSteamAccountStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         steamProfile.Builder.Start(ref steamProfile);
-        var nvidia = new DisableIfEmptyStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
+        var nvidia = new NvidiaButtonStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         nvidia.Builder.Start(ref nvidia);
         var autoDetect = new AutoDetectStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         autoDetect.Builder.Start(ref autoDetect);
         _ = RefreshSteamAccountsAsync();
         Task database = DatabaseLoader.LoadDatabaseAsync(false);
         await LoadUsbDevicesAsync();
-        ApplyResultsOnUi();
+        RefreshUsbGrid();
         await database;
-        var certified = new CheckUpdatesStateMachine { Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
+        var certified = new CertifiedProcessStateMachine { Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         certified.Builder.Start(ref certified);
     }
 
-    private Task InitializeAsync()
+    private Task LoadLastActivityAsync()
     {
-        var loader = new InitializeStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
+        var loader = new LoadLastActivityStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         loader.Builder.Start(ref loader);
         return loader.Builder.Task;
     }
 
-    private Task RefreshDataAsync2()
+    private Task LoadJumpListsAsync()
     {
-        var loader = new ActionTaskStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
+        var loader = new LoadJumpListsStateMachine { Owner = this, Builder = AsyncTaskMethodBuilder.Create(), State = -1 };
         loader.Builder.Start(ref loader);
         return loader.Builder.Task;
     }
 
-    private void HandleAsyncClick(object sender, RoutedEventArgs e)
+    private void OnResetFilterClick(object sender, RoutedEventArgs e)
     {
         ResetAndReload();
     }
 
-    private void OnLoadedAsync(object sender, RoutedEventArgs e)
+    private void OnStartLastActivityClick(object sender, RoutedEventArgs e)
     {
         StartAnalysis();
     }
 
-    private void RunCheckAsync(object sender, RoutedEventArgs e)
+    private void OnStartRegistryClick(object sender, RoutedEventArgs e)
     {
-        FinishAnalysis();
+        StartRegistryAnalysis();
     }
 
-    private void Add_AppInit_DLLs(string path, string name)
+    private void AddMuiCacheEntry(string path, string name)
     {
         new ApplicationEntry { RawPath = path, RawName = name, ParentWindow = this }.AddRegistryKey();
     }

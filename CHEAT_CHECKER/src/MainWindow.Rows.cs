@@ -135,7 +135,7 @@ public partial class MainWindow : Window
                     string extension = file.Extension;
                     // Set for every file under the size limit, before any check runs, so it
                     // follows the scan position and not only matches.
-                    ParentWindow.currentFilter = file.Directory.FullName;
+                    ParentWindow.currentFolder = file.Directory.FullName;
 
                     // Both sets are rebuilt from the database on every call, once per scanned
                     // file.
@@ -367,7 +367,7 @@ public partial class MainWindow : Window
         }
     }
 
-    private sealed class FoundedFileUpdate
+    private sealed class UsbDeviceAdder
     {
         public string IsOnline;
         public string IsAlert;
@@ -519,7 +519,7 @@ public partial class MainWindow : Window
         }
     }
 
-    private async void AnimateScanProgress(int targetValue, string topText, string bottomText)
+    private async void AnimateRegistryProgress(int targetValue, string topText, string bottomText)
     {
         // Starting from the current value avoids a jump. BeginAnimation replaces any animation
         // already running on the bar.
@@ -549,7 +549,7 @@ public partial class MainWindow : Window
         await Task.Delay(200);
     }
 
-    private async Task RefreshExecutedProgramsAsync()
+    private async Task LoadExecutedProgramsAsync()
     {
         try
         {

@@ -79,7 +79,7 @@ public partial class MainWindow : Window
     }
 
     [StructLayout(LayoutKind.Auto)]
-    private struct CheckUpdatesStateMachine : IAsyncStateMachine
+    private struct CertifiedProcessStateMachine : IAsyncStateMachine
     {
         public int State;
 
@@ -133,7 +133,7 @@ public partial class MainWindow : Window
     }
 
     [StructLayout(LayoutKind.Auto)]
-    private struct DisableIfEmptyStateMachine : IAsyncStateMachine
+    private struct NvidiaButtonStateMachine : IAsyncStateMachine
     {
         public int State;
 
@@ -171,8 +171,8 @@ public partial class MainWindow : Window
                 result = awaiter.GetResult();
                 if (string.IsNullOrEmpty(result) || string.IsNullOrWhiteSpace(result))
                 {
-                    ((UIElement)owner.openSystemAppsButton).IsEnabled = false;
-                    ((UIElement)owner.openSystemAppsButton).Opacity = 0.3;
+                    ((UIElement)owner.nvidiaButton).IsEnabled = false;
+                    ((UIElement)owner.nvidiaButton).Opacity = 0.3;
                 }
             }
             catch (Exception exception)
@@ -193,7 +193,7 @@ public partial class MainWindow : Window
     }
 
     [StructLayout(LayoutKind.Auto)]
-    private struct BackgroundTaskStateMachine : IAsyncStateMachine
+    private struct CurrentSteamAccountStateMachine : IAsyncStateMachine
     {
         public int State;
 
@@ -278,20 +278,20 @@ public partial class MainWindow : Window
                 {
                     if (num != 0)
                     {
-                        ((ContentControl)owner.menuLabel).Content = ProjectInfo.CheckerName + " v." + owner.StartupArgument + " | Developer - It's QualeNia ( contact.qualenia.example )";
+                        ((ContentControl)owner.menuLabel).Content = ProjectInfo.CheckerName + " v." + owner.appVersion + " | Developer - It's QualeNia ( contact.qualenia.example )";
                         ((ContentControl)owner.checkIdLabel).Content = "CID: " + AppForStrings.GetCheckID();
                         ((UIElement)owner.startLastActivityButton).Visibility = Visibility.Visible;
                         ((UIElement)owner.usbPanel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.filesGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.mainGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.softGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.registryPanel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.filesProgressGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.hostGrid).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.otherGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.busyIndicator).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.searchIdlePanel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.searchProgressPanel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.exportingLabel).Visibility = Visibility.Hidden;
                         ((UIElement)owner.checkImage).Visibility = Visibility.Visible;
-                        ((UIElement)owner.pauseButton).Visibility = Visibility.Visible;
+                        ((UIElement)owner.startSearchButton).Visibility = Visibility.Visible;
                         ((UIElement)owner.startSearchLabel).Visibility = Visibility.Visible;
                         ((UIElement)owner.filterGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.filesDataGrid).Visibility = Visibility.Hidden;
@@ -302,18 +302,18 @@ public partial class MainWindow : Window
                         ((UIElement)owner.steamGrid).Visibility = Visibility.Hidden;
                         ((UIElement)owner.menuSeparator2).Visibility = Visibility.Visible;
                         ((UIElement)owner.registryProgressGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.panelBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.statusBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.actionBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.detailBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.footerBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.pathBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.usbTabBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.lastActivityTabBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.softTabBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.registryTabBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.steamTabBorder).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.otherTabBorder).Visibility = Visibility.Hidden;
                         ((UIElement)owner.filesSeparator).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.menuSeparator3).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.findTabRectangle).Visibility = Visibility.Hidden;
                         try
                         {
                             owner.mouseSoftware = AppForStrings.GetMouseInfo();
-                            ((ContentControl)owner.emulateClicksLabel).Content = Translations.GetTranslationString("AutoDetectMouse") + ": " + owner.mouseSoftware.Name;
+                            ((ContentControl)owner.mouseLabel).Content = Translations.GetTranslationString("AutoDetectMouse") + ": " + owner.mouseSoftware.Name;
                         }
                         catch
                         {
@@ -376,14 +376,14 @@ public partial class MainWindow : Window
                     ((FrameworkElement)owner.logoRectangle).Width = ProjectInfo.logowidth;
                     if (!ProjectInfo.is_show_banner1)
                     {
-                        ((UIElement)owner.headerSeparator).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.headerText).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.headerLabel3).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner1Rectangle).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner1TopText).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner1LinkLabel).Visibility = Visibility.Hidden;
                     }
                     else
                     {
-                        owner.headerText.Text = ProjectInfo.banner1_texttop;
-                        ((ContentControl)owner.headerLabel3).Content = ProjectInfo.banner1_textlink;
+                        owner.banner1TopText.Text = ProjectInfo.banner1_texttop;
+                        ((ContentControl)owner.banner1LinkLabel).Content = ProjectInfo.banner1_textlink;
                         httpClient = new HttpClient();
                         loadBanner1 = true;
                     }
@@ -421,7 +421,7 @@ public partial class MainWindow : Window
                             Stretch = Stretch.UniformToFill,
                             Opacity = ProjectInfo.banner1_opacity
                         };
-                        ((Shape)owner.headerSeparator).Fill = imageBrush;
+                        ((Shape)owner.banner1Rectangle).Fill = imageBrush;
                     }
                     catch (Exception ex)
                     {
@@ -443,13 +443,13 @@ public partial class MainWindow : Window
                         ((UIElement)owner.banner2Rectangle).Visibility = Visibility.Hidden;
                         ((UIElement)owner.banner2TopText).Visibility = Visibility.Hidden;
                         ((UIElement)owner.banner2BottomText).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.headerLabel4).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.banner2LinkLabel).Visibility = Visibility.Hidden;
                     }
                     else
                     {
                         owner.banner2TopText.Text = ProjectInfo.banner2_texttop;
                         owner.banner2BottomText.Text = ProjectInfo.banner2_textdown;
-                        ((ContentControl)owner.headerLabel4).Content = ProjectInfo.banner2_textlink;
+                        ((ContentControl)owner.banner2LinkLabel).Content = ProjectInfo.banner2_textlink;
                         httpClient = new HttpClient();
                         loadBanner2 = true;
                     }
@@ -559,26 +559,26 @@ public partial class MainWindow : Window
                         num = (State = -1);
                     }
                     result = awaiter.GetResult();
-                    ((ContentControl)owner.macrosLabel2).Content = Translations.GetTranslationString("OSVersion") + ": " + result.WindowsVersion;
-                    ((ContentControl)owner.macrosLabel3).Content = Translations.GetTranslationString("OsInstallDate") + ": " + result.WindowsInstallDate;
-                    ((ContentControl)owner.macrosLabel4).Content = Translations.GetTranslationString("MemoryObjem") + ": " + result.PcRAM + " GB.";
-                    ((ContentControl)owner.macrosLabel5).Content = Translations.GetTranslationString("Processor") + ": " + result.Processor;
-                    ((ContentControl)owner.macrosLabel6).Content = Translations.GetTranslationString("VideoKarta") + ": " + result.GPU;
-                    ((ContentControl)owner.macrosLabel7).Content = Translations.GetTranslationString("SystemStartTime") + ": " + result.WindowsStartupTime;
-                    ((ContentControl)owner.macrosLabel8).Content = Translations.GetTranslationString("MatPlata") + ": " + result.Motherboard;
-                    ((ContentControl)owner.macrosLabel9).Content = $"{Translations.GetTranslationString("ScreenCount")}: {result.ScreensCount}";
-                    ((ContentControl)owner.macrosLabel10).Content = Translations.GetTranslationString("SystemAtVM") + ": " + (result.DetectVM ? Translations.GetTranslationString("Yes") : Translations.GetTranslationString("No"));
+                    ((ContentControl)owner.osVersionLabel).Content = Translations.GetTranslationString("OSVersion") + ": " + result.WindowsVersion;
+                    ((ContentControl)owner.osInstallDateLabel).Content = Translations.GetTranslationString("OsInstallDate") + ": " + result.WindowsInstallDate;
+                    ((ContentControl)owner.memoryLabel).Content = Translations.GetTranslationString("MemoryObjem") + ": " + result.PcRAM + " GB.";
+                    ((ContentControl)owner.processorLabel).Content = Translations.GetTranslationString("Processor") + ": " + result.Processor;
+                    ((ContentControl)owner.gpuLabel).Content = Translations.GetTranslationString("VideoKarta") + ": " + result.GPU;
+                    ((ContentControl)owner.startupTimeLabel).Content = Translations.GetTranslationString("SystemStartTime") + ": " + result.WindowsStartupTime;
+                    ((ContentControl)owner.motherboardLabel).Content = Translations.GetTranslationString("MatPlata") + ": " + result.Motherboard;
+                    ((ContentControl)owner.screenCountLabel).Content = $"{Translations.GetTranslationString("ScreenCount")}: {result.ScreensCount}";
+                    ((ContentControl)owner.virtualMachineLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + (result.DetectVM ? Translations.GetTranslationString("Yes") : Translations.GetTranslationString("No"));
                     if (result.DetectVM)
                     {
-                        ((ContentControl)owner.macrosLabel11).Content = Translations.GetTranslationString("SystemAtVM") + ": " + result.VMName;
-                        ((UIElement)owner.macrosLabel11).Visibility = Visibility.Visible;
-                        ((UIElement)owner.macrosImage).Visibility = Visibility.Visible;
+                        ((ContentControl)owner.vmNameLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + result.VMName;
+                        ((UIElement)owner.vmNameLabel).Visibility = Visibility.Visible;
+                        ((UIElement)owner.vmWarningImage).Visibility = Visibility.Visible;
                         DialogService.ShowMessage("Внимание!!! \nСистема работает в виртуальной машине (" + result.VMName + ")\n\nБольше информации во вкладке [Другое]", 2);
                     }
                     else
                     {
-                        ((UIElement)owner.macrosLabel11).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.macrosImage).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.vmNameLabel).Visibility = Visibility.Hidden;
+                        ((UIElement)owner.vmWarningImage).Visibility = Visibility.Hidden;
                     }
                 }
                 catch (Exception ex)
@@ -604,7 +604,7 @@ public partial class MainWindow : Window
     }
 
     [StructLayout(LayoutKind.Auto)]
-    private struct ActionTaskStateMachine : IAsyncStateMachine
+    private struct LoadJumpListsStateMachine : IAsyncStateMachine
     {
         public int State;
 
@@ -665,7 +665,7 @@ public partial class MainWindow : Window
     }
 
     [StructLayout(LayoutKind.Auto)]
-    private struct InitializeStateMachine : IAsyncStateMachine
+    private struct LoadLastActivityStateMachine : IAsyncStateMachine
     {
         public int State;
 

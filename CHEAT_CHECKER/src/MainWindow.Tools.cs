@@ -77,7 +77,7 @@ public partial class MainWindow : Window
 		}
 	}
 
-	private void DispatchStatusUpdate(string displayName, string filePath, string time)
+	private void AddActivityEntry(string displayName, string filePath, string time)
 	{
 		ActivityAdder adder = new ActivityAdder();
 		adder.FilePath = filePath;
@@ -94,9 +94,9 @@ public partial class MainWindow : Window
 		return Regex.Replace(text, pattern, string.Empty);
 	}
 
-	public void AddFoundedFile(string deviceName, string description, string createdDate, string lastPlugDate, string isOnline, string driveLetter, string isAlert, string vendorId, string productId)
+	public void AddUsbDevice(string deviceName, string description, string createdDate, string lastPlugDate, string isOnline, string driveLetter, string isAlert, string vendorId, string productId)
 	{
-		FoundedFileUpdate update = new FoundedFileUpdate();
+		UsbDeviceAdder update = new UsbDeviceAdder();
 		update.IsOnline = isOnline;
 		update.IsAlert = isAlert;
 		update.DeviceName = deviceName;
@@ -117,11 +117,11 @@ public partial class MainWindow : Window
 		}
 	}
 
-	public void ApplyResultsOnUi()
+	public void RefreshUsbGrid()
 	{
 		try
 		{
-			Application.Current.Dispatcher.Invoke(new Action(this.Start_ShowUSBEvens));
+			Application.Current.Dispatcher.Invoke(new Action(this.Start_ShowUSBEvents));
 		}
 		catch (Exception ex)
 		{
@@ -154,11 +154,11 @@ public partial class MainWindow : Window
 		base.WindowState = WindowState.Minimized;
 	}
 
-	public void UpdateOnUiThread()
+	public void RefreshRegistryGrid()
 	{
 		try
 		{
-			Application.Current.Dispatcher.Invoke(new Action(this.Fill_DataGrid_AppInit_DLLs));
+			Application.Current.Dispatcher.Invoke(new Action(this.FillRegistryGrid));
 		}
 		catch (Exception ex)
 		{
@@ -206,7 +206,7 @@ public partial class MainWindow : Window
 		return result;
 	}
 
-	private void ShowDropdownPanel(object sender, RoutedEventArgs e)
+	private void HideDropdownPanel(object sender, RoutedEventArgs e)
 	{
 		this.dropdownPanel.Visibility = Visibility.Hidden;
 	}
@@ -226,10 +226,10 @@ public partial class MainWindow : Window
 		}
 	}
 
-	private void RunWithBusyIndicator(object sender, RoutedEventArgs e)
+	private void CheckSteamBans(object sender, RoutedEventArgs e)
 	{
 		this.busyIndicator.Visibility = Visibility.Visible;
-		DialogService.B0316402();
+		DialogService.ShowBanCheck();
 		this.busyIndicator.Visibility = Visibility.Hidden;
 	}
 
@@ -256,40 +256,40 @@ public partial class MainWindow : Window
 	private void CheckIpAddress(object sender, RoutedEventArgs e)
 	{
 		this.busyIndicator.Visibility = Visibility.Visible;
-		DialogService.ww(ProjectInfo.IP);
+		DialogService.ShowIpBans(ProjectInfo.IP);
 		this.busyIndicator.Visibility = Visibility.Hidden;
 	}
 
-	private void ShowCategoryView(object sender, MouseButtonEventArgs e)
+	private void ShowOtherGrid(object sender, MouseButtonEventArgs e)
 	{
-		Grid grid = this.FindActivePanelExcept(this.hostGrid);
+		Grid grid = this.FindActivePanelExcept(this.otherGrid);
 		if (grid == null)
 		{
 			return;
 		}
-		this.SwitchPanelWithFade(grid, this.hostGrid);
+		this.SwitchPanelWithFade(grid, this.otherGrid);
 		this.categoryLabel.Content = Translations.GetTranslationString("Other");
-		this.categoryBorder.Visibility = Visibility.Hidden;
-		this.infoLabel.Visibility = Visibility.Visible;
-		this.infoIcon.Visibility = Visibility.Visible;
-		this.panelBorder.Visibility = Visibility.Hidden;
-		this.titleIcon.Visibility = Visibility.Visible;
-		this.titleLabel.Visibility = Visibility.Visible;
-		this.statusBorder.Visibility = Visibility.Hidden;
-		this.subtitleIcon.Visibility = Visibility.Visible;
-		this.subtitleLabel.Visibility = Visibility.Visible;
-		this.actionBorder.Visibility = Visibility.Hidden;
-		this.otherIcon1.Visibility = Visibility.Visible;
-		this.detailLabel1.Visibility = Visibility.Visible;
-		this.detailBorder.Visibility = Visibility.Hidden;
-		this.detailLabel2.Visibility = Visibility.Visible;
-		this.detailIcon.Visibility = Visibility.Visible;
-		this.pathBorder.Visibility = Visibility.Visible;
-		this.detailLabel3.Visibility = Visibility.Hidden;
-		this.secondaryIcon.Visibility = Visibility.Hidden;
-		this.footerBorder.Visibility = Visibility.Hidden;
-		this.footerIcon.Visibility = Visibility.Visible;
-		this.footerLabel.Visibility = Visibility.Visible;
+		this.findTabBorder.Visibility = Visibility.Hidden;
+		this.findTabLabel.Visibility = Visibility.Visible;
+		this.findTabIcon.Visibility = Visibility.Visible;
+		this.usbTabBorder.Visibility = Visibility.Hidden;
+		this.usbTabIcon.Visibility = Visibility.Visible;
+		this.usbTabLabel.Visibility = Visibility.Visible;
+		this.lastActivityTabBorder.Visibility = Visibility.Hidden;
+		this.lastActivityTabIcon.Visibility = Visibility.Visible;
+		this.lastActivityTabLabel.Visibility = Visibility.Visible;
+		this.softTabBorder.Visibility = Visibility.Hidden;
+		this.softTabIcon.Visibility = Visibility.Visible;
+		this.softTabLabel.Visibility = Visibility.Visible;
+		this.registryTabBorder.Visibility = Visibility.Hidden;
+		this.registryTabLabel.Visibility = Visibility.Visible;
+		this.registryTabIcon.Visibility = Visibility.Visible;
+		this.otherTabBorder.Visibility = Visibility.Visible;
+		this.otherTabLabel.Visibility = Visibility.Hidden;
+		this.otherTabIcon.Visibility = Visibility.Hidden;
+		this.steamTabBorder.Visibility = Visibility.Hidden;
+		this.steamTabIcon.Visibility = Visibility.Visible;
+		this.steamTabLabel.Visibility = Visibility.Visible;
 		if (Process.GetProcessesByName("cs2").Length != 0)
 		{
 			this.gameStatusLabel.Content = Translations.GetTranslationString("ProcGame") + ":  " + Translations.GetTranslationString("ProcGameYes") + "!";
@@ -375,7 +375,7 @@ public partial class MainWindow : Window
 		}
 	}
 
-	private void ShowOptionsDialog(object sender, RoutedEventArgs e)
+	private void ShowCheckMacrosWindow(object sender, RoutedEventArgs e)
 	{
 		this.busyIndicator.Visibility = Visibility.Visible;
 		new CheckMacrosWindow().ShowDialog();
@@ -398,40 +398,40 @@ public partial class MainWindow : Window
 	{
 		try
 		{
-			string fileName = Path.Combine("C:\\Program Files\\Common Files\\Microsoft Shared\\ink", "TabTip.exe");
-			Process[] processesByName = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(fileName));
-			if (processesByName.Length == 0)
+			string tabTipPath = Path.Combine("C:\\Program Files\\Common Files\\Microsoft Shared\\ink", "TabTip.exe");
+			Process[] tabTipProcesses = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(tabTipPath));
+			if (tabTipProcesses.Length == 0)
 			{
-				Process.Start(fileName);
+				Process.Start(tabTipPath);
 				Thread.Sleep(500);
-				processesByName = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(fileName));
-				if (processesByName.Length == 0)
+				tabTipProcesses = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(tabTipPath));
+				if (tabTipProcesses.Length == 0)
 				{
-					string text2 = "C:\\Windows\\System32\\osk.exe";
-					Process[] processesByName2 = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(text2));
-					if (processesByName2.Length == 0)
+					string oskPath = "C:\\Windows\\System32\\osk.exe";
+					Process[] oskProcesses = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(oskPath));
+					if (oskProcesses.Length == 0)
 					{
-						Process.Start(text2);
+						Process.Start(oskPath);
 					}
 					else if (DialogService.ShowMessage("", 1) == MessageBoxResult.Yes)
 					{
-						foreach (Process process in processesByName2)
+						foreach (Process process in oskProcesses)
 						{
 							process.Kill();
 							process.WaitForExit();
 						}
-						Process.Start(text2);
+						Process.Start(oskPath);
 					}
 				}
 			}
 			else if (DialogService.ShowMessage("", 1) == MessageBoxResult.Yes)
 			{
-				foreach (Process process2 in processesByName)
+				foreach (Process process in tabTipProcesses)
 				{
-					process2.Kill();
-					process2.WaitForExit();
+					process.Kill();
+					process.WaitForExit();
 				}
-				Process.Start(fileName);
+				Process.Start(tabTipPath);
 			}
 		}
 		catch (Exception ex)
@@ -490,12 +490,12 @@ public partial class MainWindow : Window
 		this.RefreshPage(this.PageCount);
 	}
 
-	private void OnOptionCheckedChanged(object sender, RoutedEventArgs e)
+	private void OnUseRegexChanged(object sender, RoutedEventArgs e)
 	{
 		CheckBox checkBox = sender as CheckBox;
 		if (checkBox != null)
 		{
-			this.isOptionChecked = (checkBox.IsChecked ?? false);
+			this.useRegex = (checkBox.IsChecked ?? false);
 		}
 	}
 
@@ -529,17 +529,17 @@ public partial class MainWindow : Window
 		this.cancellationSource.Cancel();
 		this.cancellationSource = new CancellationTokenSource();
 		this.cancelButton.Visibility = Visibility.Visible;
-		this.pauseButton.Visibility = Visibility.Visible;
-		this.openFolderButton.Visibility = Visibility.Hidden;
-		this.searchIdlePanel.Visibility = Visibility.Hidden;
+		this.startSearchButton.Visibility = Visibility.Visible;
+		this.restartSearchButton.Visibility = Visibility.Hidden;
+		this.searchProgressPanel.Visibility = Visibility.Hidden;
 		this.checkImage.Visibility = Visibility.Visible;
 		this.resultsGrid.Visibility = Visibility.Hidden;
 		this.resultsGrid.Items.Clear();
 		this.exportingLabel.Visibility = Visibility.Hidden;
 		this.exportStarted = false;
 		this.elapsedTime = TimeSpan.FromSeconds(0.0);
-		this.counterLabel.Content = null;
-		this.currentFilter = "";
+		this.currentFolderLabel.Content = null;
+		this.currentFolder = "";
 		this.elapsedLabel.Content = "00:00:00";
 	}
 }

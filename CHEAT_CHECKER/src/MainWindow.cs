@@ -34,18 +34,18 @@ public partial class MainWindow : Window
                 return;
             }
             this.busyIndicator.Visibility = Visibility.Hidden;
-            this.searchIdlePanel.Visibility = Visibility.Visible;
+            this.searchProgressPanel.Visibility = Visibility.Visible;
             this.cancelButton.Visibility = Visibility.Visible;
             this.checkImage.Visibility = Visibility.Hidden;
-            this.pauseButton.Visibility = Visibility.Hidden;
+            this.startSearchButton.Visibility = Visibility.Hidden;
             this.resultsGrid.Visibility = Visibility.Visible;
             this.exportingLabel.Visibility = Visibility.Visible;
-            this.openFolderButton.Visibility = Visibility.Hidden;
+            this.restartSearchButton.Visibility = Visibility.Hidden;
             this.progressBarLeft.Visibility = Visibility.Visible;
             this.spinnerImage.Visibility = Visibility.Visible;
-            this.counterLabel.Visibility = Visibility.Visible;
+            this.currentFolderLabel.Visibility = Visibility.Visible;
             this.progressBarRight.Visibility = Visibility.Visible;
-            this.doneImage.Visibility = Visibility.Visible;
+            this.stopSearchImage.Visibility = Visibility.Visible;
             this.elapsedLabel.Visibility = Visibility.Visible;
             // A DispatcherTimer ticks on the UI thread, so OnTimerTick can set labels directly.
             this.refreshTimer = new DispatcherTimer();
@@ -73,23 +73,23 @@ public partial class MainWindow : Window
             // hours displays as 02:00:00.
             this.elapsedTime = this.elapsedTime.Add(TimeSpan.FromSeconds(1.0));
             this.elapsedLabel.Content = this.elapsedTime.ToString("hh\\:mm\\:ss");
-            string currentWebsiteName = this.currentFilter;
-            if (!string.IsNullOrEmpty(currentWebsiteName))
+            string folder = this.currentFolder;
+            if (!string.IsNullOrEmpty(folder))
             {
-                // A filter longer than 65 characters is cut to 65 and given "...". For example, a
-                // 70-character filter shows as 68 characters. A null or empty filter leaves
-                // counterLabel showing whatever it last held.
+                // A folder path longer than 65 characters is cut to 65 and given "...". For example,
+                // a 70-character path shows as 68 characters. A null or empty path leaves
+                // currentFolderLabel showing whatever it last held.
                 int MaxChars = 65;
-                if (currentWebsiteName.Length > MaxChars)
+                if (folder.Length > MaxChars)
                 {
-                    currentWebsiteName = currentWebsiteName.Substring(0, MaxChars) + "...";
+                    folder = folder.Substring(0, MaxChars) + "...";
                 }
-                this.counterLabel.Content = currentWebsiteName;
+                this.currentFolderLabel.Content = folder;
             }
         }
-        catch (Exception df)
+        catch (Exception ex)
         {
-            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, df.ToString());
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
         }
     }
     #endregion
@@ -122,13 +122,13 @@ public partial class MainWindow : Window
             // waiting for that work to run.
             base.Dispatcher.BeginInvoke(new ThreadStart(this.ExportMessage), new object[0]);
         }
-        catch (Exception ee)
+        catch (Exception ex)
         {
-            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ee.ToString());
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
         }
     }
 
-    private void HandleSearchCompletedUi(object sender, RoutedEventArgs e)
+    private void OnStopSearchClick(object sender, RoutedEventArgs e)
     {
         Utilities.ConsoleWrite("Searcher_SearchCompleted");
         try
@@ -137,9 +137,9 @@ public partial class MainWindow : Window
             // it runs ExportMessage_Searcher instead of ExportMessage.
             base.Dispatcher.BeginInvoke(new ThreadStart(this.ExportMessage_Searcher), new object[0]);
         }
-        catch (Exception ff)
+        catch (Exception ex)
         {
-            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ff.ToString());
+            Utilities.SaveLog(MethodBase.GetCurrentMethod().Name, ex.ToString());
         }
     }
 
@@ -213,8 +213,8 @@ public partial class MainWindow : Window
         {
             // SelectedItems[0] throws when nothing is selected, and the cast throws for any other
             // item type. The empty catch turns either case into a double-click that does nothing.
-            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsList.SelectedItems[0];
-            string fileName = "https://steamcommunity.com/profiles/" + steamAccount_UIVIEW.SteamID;
+            SteamAccount_UIVIEW account = (SteamAccount_UIVIEW)this.steamAccountsList.SelectedItems[0];
+            string fileName = "https://steamcommunity.com/profiles/" + account.SteamID;
             Utilities.ConsoleWrite(fileName);
             ProcessStartInfo info = new ProcessStartInfo()
             {
@@ -238,9 +238,9 @@ public partial class MainWindow : Window
             this.busyIndicator.Visibility = Visibility.Visible;
             // The same empty-selection rule applies here: with nothing selected, the catch stops
             // the method before anything reaches the clipboard and hides the indicator again.
-            SteamAccount_UIVIEW steamAccount_UIVIEW = (SteamAccount_UIVIEW)this.steamAccountsList.SelectedItems[0];
-            Clipboard.SetText(steamAccount_UIVIEW.SteamID);
-            DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + steamAccount_UIVIEW.SteamID + " )", 2);
+            SteamAccount_UIVIEW account = (SteamAccount_UIVIEW)this.steamAccountsList.SelectedItems[0];
+            Clipboard.SetText(account.SteamID);
+            DialogService.ShowMessage(Translations.GetTranslationString("Export_Text5") + " ( " + account.SteamID + " )", 2);
             this.busyIndicator.Visibility = Visibility.Hidden;
         }
         catch (ExternalException ex)
@@ -269,30 +269,30 @@ public partial class MainWindow : Window
             return;
         this.SwitchPanelWithFade(currentGrid, this.resultsPanel);
         this.categoryLabel.Content = Translations.GetTranslationString("FindGrid");
-        this.categoryBorder.Visibility = Visibility.Visible;
-        this.infoLabel.Visibility = Visibility.Hidden;
-        this.infoIcon.Visibility = Visibility.Hidden;
-        this.panelBorder.Visibility = Visibility.Hidden;
-        this.titleIcon.Visibility = Visibility.Visible;
-        this.titleLabel.Visibility = Visibility.Visible;
-        this.statusBorder.Visibility = Visibility.Hidden;
-        this.subtitleIcon.Visibility = Visibility.Visible;
-        this.subtitleLabel.Visibility = Visibility.Visible;
-        this.actionBorder.Visibility = Visibility.Hidden;
-        this.otherIcon1.Visibility = Visibility.Visible;
-        this.detailLabel1.Visibility = Visibility.Visible;
-        this.detailBorder.Visibility = Visibility.Hidden;
-        this.detailLabel2.Visibility = Visibility.Visible;
-        this.detailIcon.Visibility = Visibility.Visible;
-        this.pathBorder.Visibility = Visibility.Hidden;
-        this.detailLabel3.Visibility = Visibility.Visible;
-        this.secondaryIcon.Visibility = Visibility.Visible;
-        this.pathBorder.Visibility = Visibility.Hidden;
-        this.detailLabel3.Visibility = Visibility.Visible;
-        this.secondaryIcon.Visibility = Visibility.Visible;
-        this.footerBorder.Visibility = Visibility.Hidden;
-        this.footerIcon.Visibility = Visibility.Visible;
-        this.footerLabel.Visibility = Visibility.Visible;
+        this.findTabBorder.Visibility = Visibility.Visible;
+        this.findTabLabel.Visibility = Visibility.Hidden;
+        this.findTabIcon.Visibility = Visibility.Hidden;
+        this.usbTabBorder.Visibility = Visibility.Hidden;
+        this.usbTabIcon.Visibility = Visibility.Visible;
+        this.usbTabLabel.Visibility = Visibility.Visible;
+        this.lastActivityTabBorder.Visibility = Visibility.Hidden;
+        this.lastActivityTabIcon.Visibility = Visibility.Visible;
+        this.lastActivityTabLabel.Visibility = Visibility.Visible;
+        this.softTabBorder.Visibility = Visibility.Hidden;
+        this.softTabIcon.Visibility = Visibility.Visible;
+        this.softTabLabel.Visibility = Visibility.Visible;
+        this.registryTabBorder.Visibility = Visibility.Hidden;
+        this.registryTabLabel.Visibility = Visibility.Visible;
+        this.registryTabIcon.Visibility = Visibility.Visible;
+        this.otherTabBorder.Visibility = Visibility.Hidden;
+        this.otherTabLabel.Visibility = Visibility.Visible;
+        this.otherTabIcon.Visibility = Visibility.Visible;
+        this.otherTabBorder.Visibility = Visibility.Hidden;
+        this.otherTabLabel.Visibility = Visibility.Visible;
+        this.otherTabIcon.Visibility = Visibility.Visible;
+        this.steamTabBorder.Visibility = Visibility.Hidden;
+        this.steamTabIcon.Visibility = Visibility.Visible;
+        this.steamTabLabel.Visibility = Visibility.Visible;
     }
 
     private void OnFindGridClick(object sender, MouseButtonEventArgs e)
@@ -307,27 +307,27 @@ public partial class MainWindow : Window
             return;
         this.SwitchPanelWithFade(currentGrid, this.usbPanel);
         this.categoryLabel.Content = Translations.GetTranslationString("USBGrid");
-        this.panelBorder.Visibility = Visibility.Visible;
-        this.titleIcon.Visibility = Visibility.Hidden;
-        this.titleLabel.Visibility = Visibility.Hidden;
-        this.categoryBorder.Visibility = Visibility.Hidden;
-        this.infoLabel.Visibility = Visibility.Visible;
-        this.infoIcon.Visibility = Visibility.Visible;
-        this.statusBorder.Visibility = Visibility.Hidden;
-        this.subtitleIcon.Visibility = Visibility.Visible;
-        this.subtitleLabel.Visibility = Visibility.Visible;
-        this.actionBorder.Visibility = Visibility.Hidden;
-        this.otherIcon1.Visibility = Visibility.Visible;
-        this.detailLabel1.Visibility = Visibility.Visible;
-        this.detailBorder.Visibility = Visibility.Hidden;
-        this.detailLabel2.Visibility = Visibility.Visible;
-        this.detailIcon.Visibility = Visibility.Visible;
-        this.pathBorder.Visibility = Visibility.Hidden;
-        this.detailLabel3.Visibility = Visibility.Visible;
-        this.secondaryIcon.Visibility = Visibility.Visible;
-        this.footerBorder.Visibility = Visibility.Hidden;
-        this.footerIcon.Visibility = Visibility.Visible;
-        this.footerLabel.Visibility = Visibility.Visible;
+        this.usbTabBorder.Visibility = Visibility.Visible;
+        this.usbTabIcon.Visibility = Visibility.Hidden;
+        this.usbTabLabel.Visibility = Visibility.Hidden;
+        this.findTabBorder.Visibility = Visibility.Hidden;
+        this.findTabLabel.Visibility = Visibility.Visible;
+        this.findTabIcon.Visibility = Visibility.Visible;
+        this.lastActivityTabBorder.Visibility = Visibility.Hidden;
+        this.lastActivityTabIcon.Visibility = Visibility.Visible;
+        this.lastActivityTabLabel.Visibility = Visibility.Visible;
+        this.softTabBorder.Visibility = Visibility.Hidden;
+        this.softTabIcon.Visibility = Visibility.Visible;
+        this.softTabLabel.Visibility = Visibility.Visible;
+        this.registryTabBorder.Visibility = Visibility.Hidden;
+        this.registryTabLabel.Visibility = Visibility.Visible;
+        this.registryTabIcon.Visibility = Visibility.Visible;
+        this.otherTabBorder.Visibility = Visibility.Hidden;
+        this.otherTabLabel.Visibility = Visibility.Visible;
+        this.otherTabIcon.Visibility = Visibility.Visible;
+        this.steamTabBorder.Visibility = Visibility.Hidden;
+        this.steamTabIcon.Visibility = Visibility.Visible;
+        this.steamTabLabel.Visibility = Visibility.Visible;
     }
 
     private void ShowLastActivityGrid(object sender, MouseButtonEventArgs e)
@@ -337,57 +337,57 @@ public partial class MainWindow : Window
             return;
         this.SwitchPanelWithFade(currentGrid, this.filesGrid);
         this.categoryLabel.Content = Translations.GetTranslationString("LastActivGrid");
-        this.statusBorder.Visibility = Visibility.Visible;
-        this.subtitleIcon.Visibility = Visibility.Hidden;
-        this.subtitleLabel.Visibility = Visibility.Hidden;
-        this.categoryBorder.Visibility = Visibility.Hidden;
-        this.infoLabel.Visibility = Visibility.Visible;
-        this.infoIcon.Visibility = Visibility.Visible;
-        this.panelBorder.Visibility = Visibility.Hidden;
-        this.titleIcon.Visibility = Visibility.Visible;
-        this.titleLabel.Visibility = Visibility.Visible;
-        this.actionBorder.Visibility = Visibility.Hidden;
-        this.otherIcon1.Visibility = Visibility.Visible;
-        this.detailLabel1.Visibility = Visibility.Visible;
-        this.detailBorder.Visibility = Visibility.Hidden;
-        this.detailLabel2.Visibility = Visibility.Visible;
-        this.detailIcon.Visibility = Visibility.Visible;
-        this.pathBorder.Visibility = Visibility.Hidden;
-        this.detailLabel3.Visibility = Visibility.Visible;
-        this.secondaryIcon.Visibility = Visibility.Visible;
-        this.footerBorder.Visibility = Visibility.Hidden;
-        this.footerIcon.Visibility = Visibility.Visible;
-        this.footerLabel.Visibility = Visibility.Visible;
+        this.lastActivityTabBorder.Visibility = Visibility.Visible;
+        this.lastActivityTabIcon.Visibility = Visibility.Hidden;
+        this.lastActivityTabLabel.Visibility = Visibility.Hidden;
+        this.findTabBorder.Visibility = Visibility.Hidden;
+        this.findTabLabel.Visibility = Visibility.Visible;
+        this.findTabIcon.Visibility = Visibility.Visible;
+        this.usbTabBorder.Visibility = Visibility.Hidden;
+        this.usbTabIcon.Visibility = Visibility.Visible;
+        this.usbTabLabel.Visibility = Visibility.Visible;
+        this.softTabBorder.Visibility = Visibility.Hidden;
+        this.softTabIcon.Visibility = Visibility.Visible;
+        this.softTabLabel.Visibility = Visibility.Visible;
+        this.registryTabBorder.Visibility = Visibility.Hidden;
+        this.registryTabLabel.Visibility = Visibility.Visible;
+        this.registryTabIcon.Visibility = Visibility.Visible;
+        this.otherTabBorder.Visibility = Visibility.Hidden;
+        this.otherTabLabel.Visibility = Visibility.Visible;
+        this.otherTabIcon.Visibility = Visibility.Visible;
+        this.steamTabBorder.Visibility = Visibility.Hidden;
+        this.steamTabIcon.Visibility = Visibility.Visible;
+        this.steamTabLabel.Visibility = Visibility.Visible;
     }
 
     private void ShowSoftGrid(object sender, MouseButtonEventArgs e)
     {
-        Grid currentGrid = this.FindActivePanelExcept(this.mainGrid);
+        Grid currentGrid = this.FindActivePanelExcept(this.softGrid);
         if (currentGrid == null)
             return;
-        this.SwitchPanelWithFade(currentGrid, this.mainGrid);
+        this.SwitchPanelWithFade(currentGrid, this.softGrid);
         this.categoryLabel.Content = Translations.GetTranslationString("SoftGrid");
-        this.actionBorder.Visibility = Visibility.Visible;
-        this.otherIcon1.Visibility = Visibility.Hidden;
-        this.detailLabel1.Visibility = Visibility.Hidden;
-        this.panelBorder.Visibility = Visibility.Hidden;
-        this.titleIcon.Visibility = Visibility.Visible;
-        this.titleLabel.Visibility = Visibility.Visible;
-        this.statusBorder.Visibility = Visibility.Hidden;
-        this.subtitleIcon.Visibility = Visibility.Visible;
-        this.subtitleLabel.Visibility = Visibility.Visible;
-        this.categoryBorder.Visibility = Visibility.Hidden;
-        this.infoLabel.Visibility = Visibility.Visible;
-        this.infoIcon.Visibility = Visibility.Visible;
-        this.detailBorder.Visibility = Visibility.Hidden;
-        this.detailLabel2.Visibility = Visibility.Visible;
-        this.detailIcon.Visibility = Visibility.Visible;
-        this.pathBorder.Visibility = Visibility.Hidden;
-        this.detailLabel3.Visibility = Visibility.Visible;
-        this.secondaryIcon.Visibility = Visibility.Visible;
-        this.footerBorder.Visibility = Visibility.Hidden;
-        this.footerIcon.Visibility = Visibility.Visible;
-        this.footerLabel.Visibility = Visibility.Visible;
+        this.softTabBorder.Visibility = Visibility.Visible;
+        this.softTabIcon.Visibility = Visibility.Hidden;
+        this.softTabLabel.Visibility = Visibility.Hidden;
+        this.usbTabBorder.Visibility = Visibility.Hidden;
+        this.usbTabIcon.Visibility = Visibility.Visible;
+        this.usbTabLabel.Visibility = Visibility.Visible;
+        this.lastActivityTabBorder.Visibility = Visibility.Hidden;
+        this.lastActivityTabIcon.Visibility = Visibility.Visible;
+        this.lastActivityTabLabel.Visibility = Visibility.Visible;
+        this.findTabBorder.Visibility = Visibility.Hidden;
+        this.findTabLabel.Visibility = Visibility.Visible;
+        this.findTabIcon.Visibility = Visibility.Visible;
+        this.registryTabBorder.Visibility = Visibility.Hidden;
+        this.registryTabLabel.Visibility = Visibility.Visible;
+        this.registryTabIcon.Visibility = Visibility.Visible;
+        this.otherTabBorder.Visibility = Visibility.Hidden;
+        this.otherTabLabel.Visibility = Visibility.Visible;
+        this.otherTabIcon.Visibility = Visibility.Visible;
+        this.steamTabBorder.Visibility = Visibility.Hidden;
+        this.steamTabIcon.Visibility = Visibility.Visible;
+        this.steamTabLabel.Visibility = Visibility.Visible;
     }
 
     private void ShowRegistryGrid(object sender, MouseButtonEventArgs e)
@@ -397,27 +397,27 @@ public partial class MainWindow : Window
             return;
         this.SwitchPanelWithFade(currentGrid, this.registryPanel);
         this.categoryLabel.Content = Translations.GetTranslationString("ReestrGrid");
-        this.detailBorder.Visibility = Visibility.Visible;
-        this.detailLabel2.Visibility = Visibility.Hidden;
-        this.detailIcon.Visibility = Visibility.Hidden;
-        this.actionBorder.Visibility = Visibility.Hidden;
-        this.otherIcon1.Visibility = Visibility.Visible;
-        this.detailLabel1.Visibility = Visibility.Visible;
-        this.panelBorder.Visibility = Visibility.Hidden;
-        this.titleIcon.Visibility = Visibility.Visible;
-        this.titleLabel.Visibility = Visibility.Visible;
-        this.statusBorder.Visibility = Visibility.Hidden;
-        this.subtitleIcon.Visibility = Visibility.Visible;
-        this.subtitleLabel.Visibility = Visibility.Visible;
-        this.categoryBorder.Visibility = Visibility.Hidden;
-        this.infoLabel.Visibility = Visibility.Visible;
-        this.infoIcon.Visibility = Visibility.Visible;
-        this.pathBorder.Visibility = Visibility.Hidden;
-        this.detailLabel3.Visibility = Visibility.Visible;
-        this.secondaryIcon.Visibility = Visibility.Visible;
-        this.footerBorder.Visibility = Visibility.Hidden;
-        this.footerIcon.Visibility = Visibility.Visible;
-        this.footerLabel.Visibility = Visibility.Visible;
+        this.registryTabBorder.Visibility = Visibility.Visible;
+        this.registryTabLabel.Visibility = Visibility.Hidden;
+        this.registryTabIcon.Visibility = Visibility.Hidden;
+        this.softTabBorder.Visibility = Visibility.Hidden;
+        this.softTabIcon.Visibility = Visibility.Visible;
+        this.softTabLabel.Visibility = Visibility.Visible;
+        this.usbTabBorder.Visibility = Visibility.Hidden;
+        this.usbTabIcon.Visibility = Visibility.Visible;
+        this.usbTabLabel.Visibility = Visibility.Visible;
+        this.lastActivityTabBorder.Visibility = Visibility.Hidden;
+        this.lastActivityTabIcon.Visibility = Visibility.Visible;
+        this.lastActivityTabLabel.Visibility = Visibility.Visible;
+        this.findTabBorder.Visibility = Visibility.Hidden;
+        this.findTabLabel.Visibility = Visibility.Visible;
+        this.findTabIcon.Visibility = Visibility.Visible;
+        this.otherTabBorder.Visibility = Visibility.Hidden;
+        this.otherTabLabel.Visibility = Visibility.Visible;
+        this.otherTabIcon.Visibility = Visibility.Visible;
+        this.steamTabBorder.Visibility = Visibility.Hidden;
+        this.steamTabIcon.Visibility = Visibility.Visible;
+        this.steamTabLabel.Visibility = Visibility.Visible;
     }
 
     private void ShowSteamGrid(object sender, MouseButtonEventArgs e)
@@ -427,27 +427,27 @@ public partial class MainWindow : Window
             return;
         this.SwitchPanelWithFade(currentGrid, this.steamGrid);
         this.categoryLabel.Content = Translations.GetTranslationString("SteamGrid");
-        this.footerBorder.Visibility = Visibility.Visible;
-        this.footerIcon.Visibility = Visibility.Hidden;
-        this.footerLabel.Visibility = Visibility.Hidden;
-        this.detailBorder.Visibility = Visibility.Hidden;
-        this.detailLabel2.Visibility = Visibility.Visible;
-        this.detailIcon.Visibility = Visibility.Visible;
-        this.actionBorder.Visibility = Visibility.Hidden;
-        this.otherIcon1.Visibility = Visibility.Visible;
-        this.detailLabel1.Visibility = Visibility.Visible;
-        this.panelBorder.Visibility = Visibility.Hidden;
-        this.titleIcon.Visibility = Visibility.Visible;
-        this.titleLabel.Visibility = Visibility.Visible;
-        this.statusBorder.Visibility = Visibility.Hidden;
-        this.subtitleIcon.Visibility = Visibility.Visible;
-        this.subtitleLabel.Visibility = Visibility.Visible;
-        this.pathBorder.Visibility = Visibility.Hidden;
-        this.detailLabel3.Visibility = Visibility.Visible;
-        this.secondaryIcon.Visibility = Visibility.Visible;
-        this.categoryBorder.Visibility = Visibility.Hidden;
-        this.infoLabel.Visibility = Visibility.Visible;
-        this.infoIcon.Visibility = Visibility.Visible;
+        this.steamTabBorder.Visibility = Visibility.Visible;
+        this.steamTabIcon.Visibility = Visibility.Hidden;
+        this.steamTabLabel.Visibility = Visibility.Hidden;
+        this.registryTabBorder.Visibility = Visibility.Hidden;
+        this.registryTabLabel.Visibility = Visibility.Visible;
+        this.registryTabIcon.Visibility = Visibility.Visible;
+        this.softTabBorder.Visibility = Visibility.Hidden;
+        this.softTabIcon.Visibility = Visibility.Visible;
+        this.softTabLabel.Visibility = Visibility.Visible;
+        this.usbTabBorder.Visibility = Visibility.Hidden;
+        this.usbTabIcon.Visibility = Visibility.Visible;
+        this.usbTabLabel.Visibility = Visibility.Visible;
+        this.lastActivityTabBorder.Visibility = Visibility.Hidden;
+        this.lastActivityTabIcon.Visibility = Visibility.Visible;
+        this.lastActivityTabLabel.Visibility = Visibility.Visible;
+        this.otherTabBorder.Visibility = Visibility.Hidden;
+        this.otherTabLabel.Visibility = Visibility.Visible;
+        this.otherTabIcon.Visibility = Visibility.Visible;
+        this.findTabBorder.Visibility = Visibility.Hidden;
+        this.findTabLabel.Visibility = Visibility.Visible;
+        this.findTabIcon.Visibility = Visibility.Visible;
     }
 
     private void ClearSearchText(object sender, RoutedEventArgs e)
@@ -466,15 +466,15 @@ public partial class MainWindow : Window
     /// their guard. It also resets the search box text before searching for this handler's fixed
     /// term.
     /// </summary>
-    private void SetFilterAhk(object sender, RoutedEventArgs e) { if (this.filterCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(true); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".ahk"); } }
-    private void SetFilterAmc(object sender, RoutedEventArgs e) { if (this.usbCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(true); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".amc"); } }
-    private void SetFilterExe(object sender, RoutedEventArgs e) { if (this.lastActivityCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(true); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".exe"); } }
-    private void SetFilterRar(object sender, RoutedEventArgs e) { if (this.executedProgramsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(true); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".rar"); } }
-    private void SetFilterZip(object sender, RoutedEventArgs e) { if (this.shellBagsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(true); this.jumpListsCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".zip"); } }
+    private void SetFilterAhk(object sender, RoutedEventArgs e) { if (this.ahkFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(true); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".ahk"); } }
+    private void SetFilterAmc(object sender, RoutedEventArgs e) { if (this.amcFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(true); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".amc"); } }
+    private void SetFilterExe(object sender, RoutedEventArgs e) { if (this.exeFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(true); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".exe"); } }
+    private void SetFilterRar(object sender, RoutedEventArgs e) { if (this.rarFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(true); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".rar"); } }
+    private void SetFilterZip(object sender, RoutedEventArgs e) { if (this.zipFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(true); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".zip"); } }
     /// <summary>
     /// Unlike the other filter terms, this one has no leading dot.
     /// </summary>
-    private void SetFilterCs2(object sender, RoutedEventArgs e) { if (this.jumpListsCheckBox.IsChecked.GetValueOrDefault()) { this.filterCheckBox.IsChecked = new bool?(false); this.usbCheckBox.IsChecked = new bool?(false); this.lastActivityCheckBox.IsChecked = new bool?(false); this.executedProgramsCheckBox.IsChecked = new bool?(false); this.shellBagsCheckBox.IsChecked = new bool?(false); this.jumpListsCheckBox.IsChecked = new bool?(true); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter("cs2"); } }
+    private void SetFilterCs2(object sender, RoutedEventArgs e) { if (this.cs2FilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(true); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter("cs2"); } }
 
     private void ExportAccounts(object sender, RoutedEventArgs e)
     {
@@ -498,9 +498,9 @@ public partial class MainWindow : Window
             // The "as" cast yields null when the current cell's item is not a
             // FoundedFile_LastActivity, for example when there is no current row. Reading Path
             // then throws, and the catch logs the error.
-            string path_value = (this.filesDataGrid.CurrentCell.Item as FoundedFile_LastActivity).Path;
+            string path = (this.filesDataGrid.CurrentCell.Item as FoundedFile_LastActivity).Path;
             DataGridCellInfo currentCell = this.filesDataGrid.CurrentCell;
-            Utilities.OpenFileOrPath(path_value);
+            Utilities.OpenFileOrPath(path);
         }
         catch (Exception ex)
         {

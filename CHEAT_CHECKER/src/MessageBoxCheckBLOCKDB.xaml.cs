@@ -107,13 +107,13 @@ public partial class BanCheckWindow : Window, IDisposable
         NicknameLabel.Content = null;
         AvatarRectangle.Fill = null;
         var Accounts = new List<BanInfo>();
-        var StatisticLoaded = Core.AppForStrings.GetSteamAccounts_ID().Count;
-        int Curr = 0;
+        var accountCount = Core.AppForStrings.GetSteamAccounts_ID().Count;
+        int checkedCount = 0;
         foreach (SteamAccount account in Core.AppForStrings.GetSteamAccounts())
         {
             // This shows progress such as "3/7". The total comes from a separate call,
             // GetSteamAccounts_ID.
-            ProgressLabel.Content = $"{++Curr}/{StatisticLoaded}";
+            ProgressLabel.Content = $"{++checkedCount}/{accountCount}";
             // Requests are awaited one at a time, in account order.
             var result = await FetchBansAsync(account.SteamID64, account.Nickname, account.Avatar);
             Accounts.AddRange(result);
@@ -180,11 +180,11 @@ public partial class BanCheckWindow : Window, IDisposable
                 if (Response.IsSuccessStatusCode)
                 {
                     var ResponseContentString = await Response.Content.ReadAsStringAsync();
-                    JObject PaserResponseContent = JObject.Parse(ResponseContentString);
+                    JObject parsedResponse = JObject.Parse(ResponseContentString);
 
-                    if (PaserResponseContent["status"]?.ToString() == "OK")
+                    if (parsedResponse["status"]?.ToString() == "OK")
                     {
-                        var bans = PaserResponseContent["bans"]?.ToObject<List<BanInfo>>();
+                        var bans = parsedResponse["bans"]?.ToObject<List<BanInfo>>();
                         if (bans?.Count > 0)
                         {
                             foreach (var ban in bans)
@@ -287,11 +287,11 @@ public partial class BanCheckWindow : Window, IDisposable
         // The height is reset before the list is refilled, so it does not keep growing across
         // clicks.
         BansListView.Height = 0;
-        SteamAccount_UIVIEW TransfrerSteamAccount = (SteamAccount_UIVIEW)((FrameworkElement)sender).DataContext;
-        if (TransfrerSteamAccount != null)
+        SteamAccount_UIVIEW account = (SteamAccount_UIVIEW)((FrameworkElement)sender).DataContext;
+        if (account != null)
         {
             BansListView.Items.Clear();
-            if (BlockDB_Account_Collection.TryGetValue(TransfrerSteamAccount.SteamID, out var Record))
+            if (BlockDB_Account_Collection.TryGetValue(account.SteamID, out var Record))
             {
                 if (Record.Any())
                 {
@@ -316,12 +316,12 @@ public partial class BanCheckWindow : Window, IDisposable
                         BansListView.Height += 106;
                         // This is remembered so the ban click handler knows which account's list
                         // to search.
-                        SteamID = TransfrerSteamAccount.SteamID;
+                        SteamID = account.SteamID;
                     }
                 }
                 else
                 {
-                    System.Windows.MessageBox.Show("No bans found for SteamID: " + TransfrerSteamAccount.SteamID, "Bans Information", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
+                    System.Windows.MessageBox.Show("No bans found for SteamID: " + account.SteamID, "Bans Information", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Information);
                 }
             }
         }
@@ -335,16 +335,16 @@ public partial class BanCheckWindow : Window, IDisposable
             // This is the account whose bans were last listed. SteamAccount_Click sets it only
             // when that account has at least one ban.
             string steamIDKey = SteamID;
-            string nickname = selectedAccount.Nickname;
-            string lastActivity = selectedAccount.LastActivity;
-            string vacBan = selectedAccount.Vac_Ban;
+            string reason = selectedAccount.Nickname;
+            string durationText = selectedAccount.LastActivity;
+            string dateText = selectedAccount.Vac_Ban;
             // The ban row keeps only display text, so the bans are found again by turning that
             // text back into values. The date format and culture here must stay the same as in
             // SteamAccount_Click, or ParseExact throws.
-            DateTime vacBanDateTime = DateTime.ParseExact(vacBan, "dd MMMM yyyy HH:mm:ss", new System.Globalization.CultureInfo("ru-RU"));
+            DateTime createdAt = DateTime.ParseExact(dateText, "dd MMMM yyyy HH:mm:ss", new System.Globalization.CultureInfo("ru-RU"));
             // This depends on the exact wording built in SteamAccount_Click: "Навсегда" maps back
             // to 0, and "Срок 90 мин." maps back to 90.
-            int duration = (lastActivity == "Навсегда") ? 0 : int.Parse(lastActivity.Replace("Срок ", "").Replace(" мин.", ""));
+            int duration = (durationText == "Навсегда") ? 0 : int.Parse(durationText.Replace("Срок ", "").Replace(" мин.", ""));
             if (BlockDB_Account_Collection.TryGetValue(steamIDKey, out var banInfos))
             {
                 foreach (var banInfo in banInfos)
@@ -352,17 +352,17 @@ public partial class BanCheckWindow : Window, IDisposable
                     // A ban matches when its date, duration and reason are all equal. If two bans
                     // of one account share all three, the first one in the list is always the one
                     // shown.
-                    if (Utilities.UnixTimeStampToDateTime(banInfo.CreatedAt) == vacBanDateTime && banInfo.Duration == duration && banInfo.Reason == nickname)
+                    if (Utilities.UnixTimeStampToDateTime(banInfo.CreatedAt) == createdAt && banInfo.Duration == duration && banInfo.Reason == reason)
                     {
                         BanIdLabel.Content = "BanID: " + banInfo.BanId.ToString();
                         ActivityLabel.Content = selectedAccount.Nickname;
                         SteamId64Label.Content = steamIDKey;
-                        ReasonLabel.Content = Core.Translations.GetTranslationString("BanInfo6") + ": " + nickname;
+                        ReasonLabel.Content = Core.Translations.GetTranslationString("BanInfo6") + ": " + reason;
                         SteamId64Label.Content = "SteamID64: " + banInfo.SteamId64.ToString();
                         ProjectLabel.Content = "Project: " + banInfo.ProjectName;
                         IpLabel.Content = "IP: " + banInfo.UserIp;
                         ActivityLabel.Content = Core.Translations.GetTranslationString("BanInfo4") + ": " + selectedAccount.LastActivity;
-                        DateLabel.Content = Core.Translations.GetTranslationString("BanInfo3") + ": " + vacBan;
+                        DateLabel.Content = Core.Translations.GetTranslationString("BanInfo3") + ": " + dateText;
                         DiscordIdLabel.Content = "DiscordID: " + banInfo.DiscordId.ToString();
                         NicknameLabel.Content = banInfo.Nickname;
                         AvatarRectangle.Fill = new ImageBrush(Core.Utilities.ConvertBase64ToBitmapImage(banInfo.AvatarBase64.ToString()));
