@@ -38,7 +38,7 @@ public partial class CheckMacrosWindow : Window, IDisposable
 
         _timer = new DispatcherTimer();
         _timer.Interval = TimeSpan.FromMilliseconds(50);
-        _timer.Tick += new EventHandler(Timer_Tick);
+        _timer.Tick += Timer_Tick;
 
         whiteSwatch.Visibility = Visibility.Visible;
         redSwatch.Visibility = Visibility.Hidden;

@@ -67,7 +67,7 @@ public partial class MainWindow : Window
 
             // The filtered list is rebuilt through the dispatcher, so the grid is touched on the
             // UI thread.
-            await Dispatcher.InvokeAsync(new Action(filterJob.RefreshActivityList));
+            await Dispatcher.InvokeAsync(filterJob.RefreshActivityList);
         }
         catch (Exception ex)
         {
@@ -98,7 +98,7 @@ public partial class MainWindow : Window
 
         try
         {
-            Dispatcher.Invoke(new Action(ClearDataGrid));
+            Dispatcher.Invoke(ClearDataGrid);
             await LoadFoundFilesAsync();
         }
         catch (Exception ex)
@@ -114,7 +114,7 @@ public partial class MainWindow : Window
         {
             // XML parsing runs off the UI thread. Failures are logged, not rethrown, so the
             // analysis steps that follow still run.
-            await Task.Run(new Action(Parse_ShellBagsView));
+            await Task.Run(Parse_ShellBagsView);
         }
         catch (Exception ex)
         {
@@ -130,7 +130,7 @@ public partial class MainWindow : Window
             foundFilesBatch.ParentWindow = this;
             // Sorting runs on the thread pool. The grid is filled after the await, back on the
             // calling context.
-            foundFilesBatch.Activities = await Task.Run(new Func<List<FoundedFile_LastActivity>>(GetSortedLastActivity));
+            foundFilesBatch.Activities = await Task.Run(GetSortedLastActivity);
             // Entries without an activity time are added after the sorted ones, so they always sit
             // at the end of the grid.
             foundFilesBatch.ExtraActivities = allActivityFiles.Where(DelegateCache.Instance.HasNoActivityTime).ToList();
@@ -145,7 +145,7 @@ public partial class MainWindow : Window
                 filesDataGrid.Items.Add(item);
             }
 
-            Application.Current.Dispatcher.Invoke(new Action(foundFilesBatch.RefreshActivityView));
+            Application.Current.Dispatcher.Invoke(foundFilesBatch.RefreshActivityView);
             // The pages show the sorted rows, then those without a time.
             allActivityFiles = new ObservableCollection<FoundedFile_LastActivity>(foundFilesBatch.Activities.Concat(foundFilesBatch.ExtraActivities));
             // Goes back to the first page, because the item set has just been replaced.
@@ -162,7 +162,7 @@ public partial class MainWindow : Window
     {
         try
         {
-            await Task.Run(new Action(Search_MuiCacheView));
+            await Task.Run(Search_MuiCacheView);
         }
         catch (Exception ex)
         {
@@ -182,7 +182,7 @@ public partial class MainWindow : Window
             refreshTimer.Start();
             // IsSuspiciousFile is the per-file predicate. The shared cancellationSource lets the
             // search be stopped from elsewhere.
-            fileSearcher = new FileSearcherMultiple(fileScanFilter.ScanSettings.SearchPaths, new Func<FileInfo, bool>(fileScanFilter.IsSuspiciousFile), cancellationSource);
+            fileSearcher = new FileSearcherMultiple(fileScanFilter.ScanSettings.SearchPaths, fileScanFilter.IsSuspiciousFile, cancellationSource);
             // Handlers are attached before StartSearchAsync so no found batch or completion is
             // missed.
             fileSearcher.FilesFound += OnFilesFound;
@@ -266,7 +266,7 @@ public partial class MainWindow : Window
     {
         try
         {
-            await Task.Run(new Action(Parse_USBDeview));
+            await Task.Run(Parse_USBDeview);
         }
         catch (Exception ex)
         {

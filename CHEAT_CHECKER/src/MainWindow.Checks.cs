@@ -548,11 +548,10 @@ public partial class MainWindow : Window
     {
         // DateTime.Parse uses the current culture. One non-empty Time that fails to parse throws
         // and no list is returned. Items with an empty Time are left out.
-        var itemswithTime = allActivityFiles
+        return allActivityFiles
             .Where(activity => !string.IsNullOrEmpty(activity.Time)) // Фильтрация по Time
             .OrderByDescending(activity => DateTime.Parse(activity.Time)) // Сортировка по Time
             .ToList();
-        return itemswithTime;
     }
 
     private void Search_MuiCacheView()
@@ -598,12 +597,11 @@ public partial class MainWindow : Window
     private void FillRegistryGrid()
     {
         // Works on a snapshot, so later changes to foundRegistryKeys do not disturb the loop.
-        var filteredList = foundRegistryKeys.ToList();
-        ReestrKey regkey = new ReestrKey();
+        var snapshot = foundRegistryKeys.ToList();
 
         // Cleared first so repeated calls do not duplicate rows.
         registryGrid.Items.Clear();
-        foreach (var item in filteredList) registryGrid.Items.Add(item);
+        foreach (var item in snapshot) registryGrid.Items.Add(item);
 
         registryGrid.Items.Refresh();
     }

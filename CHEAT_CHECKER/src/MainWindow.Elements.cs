@@ -512,8 +512,7 @@ public partial class MainWindow : Window
             registryPanel,
             otherGrid,
             steamGrid
-        }.First((Func<Grid, bool>)(x =>
-            (Visibility)typeof(UIElement).GetProperty("Visibility").GetValue(x) == Visibility.Visible));
+        }.First(x => x.Visibility == Visibility.Visible);
         // A null return means the visible panel is already the one to leave, so callers must check
         // for null before using the result.
         return grid == ElementToRemove ? null : grid;

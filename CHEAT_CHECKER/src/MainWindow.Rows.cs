@@ -554,7 +554,7 @@ public partial class MainWindow : Window
         try
         {
             // Runs on the thread pool. Exceptions are logged, not rethrown to the caller.
-            await Task.Run(new Action(Parse_ExecutedProgramsList));
+            await Task.Run(Parse_ExecutedProgramsList);
         }
         catch (Exception ex)
         {

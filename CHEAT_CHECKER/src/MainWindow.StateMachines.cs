@@ -57,7 +57,7 @@ public partial class MainWindow : Window
                 }
                 result = awaiter.GetResult();
                 AutoDetectContext.DetectedCheats = result;
-                ((DispatcherObject)Application.Current).Dispatcher.Invoke(AutoDetectContext.UpdateAutoDetectList);
+                Application.Current.Dispatcher.Invoke(AutoDetectContext.UpdateAutoDetectList);
             }
             catch (Exception exception)
             {
@@ -171,8 +171,8 @@ public partial class MainWindow : Window
                 result = awaiter.GetResult();
                 if (string.IsNullOrEmpty(result) || string.IsNullOrWhiteSpace(result))
                 {
-                    ((UIElement)owner.nvidiaButton).IsEnabled = false;
-                    ((UIElement)owner.nvidiaButton).Opacity = 0.3;
+                    owner.nvidiaButton.IsEnabled = false;
+                    owner.nvidiaButton.Opacity = 0.3;
                 }
             }
             catch (Exception exception)
@@ -278,42 +278,42 @@ public partial class MainWindow : Window
                 {
                     if (num != 0)
                     {
-                        ((ContentControl)owner.menuLabel).Content = ProjectInfo.CheckerName + " v." + owner.appVersion + " | Developer - It's QualeNia ( contact.qualenia.example )";
-                        ((ContentControl)owner.checkIdLabel).Content = "CID: " + AppForStrings.GetCheckID();
-                        ((UIElement)owner.startLastActivityButton).Visibility = Visibility.Visible;
-                        ((UIElement)owner.usbPanel).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.filesGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.softGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.registryPanel).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.filesProgressGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.otherGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.busyIndicator).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.searchProgressPanel).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.exportingLabel).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.checkImage).Visibility = Visibility.Visible;
-                        ((UIElement)owner.startSearchButton).Visibility = Visibility.Visible;
-                        ((UIElement)owner.startSearchLabel).Visibility = Visibility.Visible;
-                        ((UIElement)owner.filterGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.filesDataGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.resultsGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.registryGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.loadingIcon).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.dropdownPanel).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.steamGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.menuSeparator2).Visibility = Visibility.Visible;
-                        ((UIElement)owner.registryProgressGrid).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.usbTabBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.lastActivityTabBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.softTabBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.registryTabBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.steamTabBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.otherTabBorder).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.filesSeparator).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.findTabRectangle).Visibility = Visibility.Hidden;
+                        owner.menuLabel.Content = ProjectInfo.CheckerName + " v." + owner.appVersion + " | Developer - It's QualeNia ( contact.qualenia.example )";
+                        owner.checkIdLabel.Content = "CID: " + AppForStrings.GetCheckID();
+                        owner.startLastActivityButton.Visibility = Visibility.Visible;
+                        owner.usbPanel.Visibility = Visibility.Hidden;
+                        owner.filesGrid.Visibility = Visibility.Hidden;
+                        owner.softGrid.Visibility = Visibility.Hidden;
+                        owner.registryPanel.Visibility = Visibility.Hidden;
+                        owner.filesProgressGrid.Visibility = Visibility.Hidden;
+                        owner.otherGrid.Visibility = Visibility.Hidden;
+                        owner.busyIndicator.Visibility = Visibility.Hidden;
+                        owner.searchProgressPanel.Visibility = Visibility.Hidden;
+                        owner.exportingLabel.Visibility = Visibility.Hidden;
+                        owner.checkImage.Visibility = Visibility.Visible;
+                        owner.startSearchButton.Visibility = Visibility.Visible;
+                        owner.startSearchLabel.Visibility = Visibility.Visible;
+                        owner.filterGrid.Visibility = Visibility.Hidden;
+                        owner.filesDataGrid.Visibility = Visibility.Hidden;
+                        owner.resultsGrid.Visibility = Visibility.Hidden;
+                        owner.registryGrid.Visibility = Visibility.Hidden;
+                        owner.loadingIcon.Visibility = Visibility.Hidden;
+                        owner.dropdownPanel.Visibility = Visibility.Hidden;
+                        owner.steamGrid.Visibility = Visibility.Hidden;
+                        owner.menuSeparator2.Visibility = Visibility.Visible;
+                        owner.registryProgressGrid.Visibility = Visibility.Hidden;
+                        owner.usbTabBorder.Visibility = Visibility.Hidden;
+                        owner.lastActivityTabBorder.Visibility = Visibility.Hidden;
+                        owner.softTabBorder.Visibility = Visibility.Hidden;
+                        owner.registryTabBorder.Visibility = Visibility.Hidden;
+                        owner.steamTabBorder.Visibility = Visibility.Hidden;
+                        owner.otherTabBorder.Visibility = Visibility.Hidden;
+                        owner.filesSeparator.Visibility = Visibility.Hidden;
+                        owner.findTabRectangle.Visibility = Visibility.Hidden;
                         try
                         {
                             owner.mouseSoftware = AppForStrings.GetMouseInfo();
-                            ((ContentControl)owner.mouseLabel).Content = Translations.GetTranslationString("AutoDetectMouse") + ": " + owner.mouseSoftware.Name;
+                            owner.mouseLabel.Content = Translations.GetTranslationString("AutoDetectMouse") + ": " + owner.mouseSoftware.Name;
                         }
                         catch
                         {
@@ -345,7 +345,7 @@ public partial class MainWindow : Window
                         bitmapImage.BeginInit();
                         bitmapImage.StreamSource = new MemoryStream(result);
                         bitmapImage.EndInit();
-                        ((Shape)owner.logoRectangle).Fill = new ImageBrush
+                        owner.logoRectangle.Fill = new ImageBrush
                         {
                             ImageSource = bitmapImage,
                             Stretch = Stretch.Uniform
@@ -366,24 +366,24 @@ public partial class MainWindow : Window
                     string[] array = ProjectInfo.logoMargin.Split(',');
                     if (array.Length == 4 && double.TryParse(array[0], out var result2) && double.TryParse(array[1], out var result3) && double.TryParse(array[2], out var result4) && double.TryParse(array[3], out var result5))
                     {
-                        ((FrameworkElement)owner.logoRectangle).Margin = new Thickness(result2, result3, result4, result5);
+                        owner.logoRectangle.Margin = new Thickness(result2, result3, result4, result5);
                     }
                     else
                     {
-                        ((FrameworkElement)owner.logoRectangle).Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
+                        owner.logoRectangle.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
                     }
-                    ((FrameworkElement)owner.logoRectangle).Height = ProjectInfo.logoheight;
-                    ((FrameworkElement)owner.logoRectangle).Width = ProjectInfo.logowidth;
+                    owner.logoRectangle.Height = ProjectInfo.logoheight;
+                    owner.logoRectangle.Width = ProjectInfo.logowidth;
                     if (!ProjectInfo.is_show_banner1)
                     {
-                        ((UIElement)owner.banner1Rectangle).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner1TopText).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner1LinkLabel).Visibility = Visibility.Hidden;
+                        owner.banner1Rectangle.Visibility = Visibility.Hidden;
+                        owner.banner1TopText.Visibility = Visibility.Hidden;
+                        owner.banner1LinkLabel.Visibility = Visibility.Hidden;
                     }
                     else
                     {
                         owner.banner1TopText.Text = ProjectInfo.banner1_texttop;
-                        ((ContentControl)owner.banner1LinkLabel).Content = ProjectInfo.banner1_textlink;
+                        owner.banner1LinkLabel.Content = ProjectInfo.banner1_textlink;
                         httpClient = new HttpClient();
                         loadBanner1 = true;
                     }
@@ -421,7 +421,7 @@ public partial class MainWindow : Window
                             Stretch = Stretch.UniformToFill,
                             Opacity = ProjectInfo.banner1_opacity
                         };
-                        ((Shape)owner.banner1Rectangle).Fill = imageBrush;
+                        owner.banner1Rectangle.Fill = imageBrush;
                     }
                     catch (Exception ex)
                     {
@@ -440,16 +440,16 @@ public partial class MainWindow : Window
                 {
                     if (!ProjectInfo.is_show_banner2)
                     {
-                        ((UIElement)owner.banner2Rectangle).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner2TopText).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner2BottomText).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.banner2LinkLabel).Visibility = Visibility.Hidden;
+                        owner.banner2Rectangle.Visibility = Visibility.Hidden;
+                        owner.banner2TopText.Visibility = Visibility.Hidden;
+                        owner.banner2BottomText.Visibility = Visibility.Hidden;
+                        owner.banner2LinkLabel.Visibility = Visibility.Hidden;
                     }
                     else
                     {
                         owner.banner2TopText.Text = ProjectInfo.banner2_texttop;
                         owner.banner2BottomText.Text = ProjectInfo.banner2_textdown;
-                        ((ContentControl)owner.banner2LinkLabel).Content = ProjectInfo.banner2_textlink;
+                        owner.banner2LinkLabel.Content = ProjectInfo.banner2_textlink;
                         httpClient = new HttpClient();
                         loadBanner2 = true;
                     }
@@ -487,7 +487,7 @@ public partial class MainWindow : Window
                             Stretch = Stretch.UniformToFill,
                             Opacity = ProjectInfo.banner2_opacity
                         };
-                        ((Shape)owner.banner2Rectangle).Fill = imageBrush2;
+                        owner.banner2Rectangle.Fill = imageBrush2;
                     }
                     catch (Exception ex)
                     {
@@ -559,26 +559,26 @@ public partial class MainWindow : Window
                         num = (State = -1);
                     }
                     result = awaiter.GetResult();
-                    ((ContentControl)owner.osVersionLabel).Content = Translations.GetTranslationString("OSVersion") + ": " + result.WindowsVersion;
-                    ((ContentControl)owner.osInstallDateLabel).Content = Translations.GetTranslationString("OsInstallDate") + ": " + result.WindowsInstallDate;
-                    ((ContentControl)owner.memoryLabel).Content = Translations.GetTranslationString("MemoryObjem") + ": " + result.PcRAM + " GB.";
-                    ((ContentControl)owner.processorLabel).Content = Translations.GetTranslationString("Processor") + ": " + result.Processor;
-                    ((ContentControl)owner.gpuLabel).Content = Translations.GetTranslationString("VideoKarta") + ": " + result.GPU;
-                    ((ContentControl)owner.startupTimeLabel).Content = Translations.GetTranslationString("SystemStartTime") + ": " + result.WindowsStartupTime;
-                    ((ContentControl)owner.motherboardLabel).Content = Translations.GetTranslationString("MatPlata") + ": " + result.Motherboard;
-                    ((ContentControl)owner.screenCountLabel).Content = $"{Translations.GetTranslationString("ScreenCount")}: {result.ScreensCount}";
-                    ((ContentControl)owner.virtualMachineLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + (result.DetectVM ? Translations.GetTranslationString("Yes") : Translations.GetTranslationString("No"));
+                    owner.osVersionLabel.Content = Translations.GetTranslationString("OSVersion") + ": " + result.WindowsVersion;
+                    owner.osInstallDateLabel.Content = Translations.GetTranslationString("OsInstallDate") + ": " + result.WindowsInstallDate;
+                    owner.memoryLabel.Content = Translations.GetTranslationString("MemoryObjem") + ": " + result.PcRAM + " GB.";
+                    owner.processorLabel.Content = Translations.GetTranslationString("Processor") + ": " + result.Processor;
+                    owner.gpuLabel.Content = Translations.GetTranslationString("VideoKarta") + ": " + result.GPU;
+                    owner.startupTimeLabel.Content = Translations.GetTranslationString("SystemStartTime") + ": " + result.WindowsStartupTime;
+                    owner.motherboardLabel.Content = Translations.GetTranslationString("MatPlata") + ": " + result.Motherboard;
+                    owner.screenCountLabel.Content = $"{Translations.GetTranslationString("ScreenCount")}: {result.ScreensCount}";
+                    owner.virtualMachineLabel.Content = Translations.GetTranslationString("SystemAtVM") + ": " + (result.DetectVM ? Translations.GetTranslationString("Yes") : Translations.GetTranslationString("No"));
                     if (result.DetectVM)
                     {
-                        ((ContentControl)owner.vmNameLabel).Content = Translations.GetTranslationString("SystemAtVM") + ": " + result.VMName;
-                        ((UIElement)owner.vmNameLabel).Visibility = Visibility.Visible;
-                        ((UIElement)owner.vmWarningImage).Visibility = Visibility.Visible;
+                        owner.vmNameLabel.Content = Translations.GetTranslationString("SystemAtVM") + ": " + result.VMName;
+                        owner.vmNameLabel.Visibility = Visibility.Visible;
+                        owner.vmWarningImage.Visibility = Visibility.Visible;
                         DialogService.ShowMessage("Внимание!!! \nСистема работает в виртуальной машине (" + result.VMName + ")\n\nБольше информации во вкладке [Другое]", 2);
                     }
                     else
                     {
-                        ((UIElement)owner.vmNameLabel).Visibility = Visibility.Hidden;
-                        ((UIElement)owner.vmWarningImage).Visibility = Visibility.Hidden;
+                        owner.vmNameLabel.Visibility = Visibility.Hidden;
+                        owner.vmWarningImage.Visibility = Visibility.Hidden;
                     }
                 }
                 catch (Exception ex)

@@ -45,7 +45,7 @@ public partial class MainWindow : Window
 	{
 		get
 		{
-			return (int)Math.Ceiling((double)this.allActivityFiles.Count / (double)this.PageSize);
+			return (int)Math.Ceiling((double)this.allActivityFiles.Count / this.PageSize);
 		}
 	}
 
@@ -84,7 +84,7 @@ public partial class MainWindow : Window
 		adder.DisplayName = displayName;
 		adder.Time = time;
 		adder.ParentWindow = this;
-		Application.Current.Dispatcher.Invoke(new Action(adder.AddActivityEntry));
+		Application.Current.Dispatcher.Invoke(adder.AddActivityEntry);
 	}
 
 	private string RemoveInvalidXmlChars(string text)
@@ -109,7 +109,7 @@ public partial class MainWindow : Window
 		update.ParentWindow = this;
 		try
 		{
-			Application.Current.Dispatcher.Invoke(new Action(update.AddUsbDevice));
+			Application.Current.Dispatcher.Invoke(update.AddUsbDevice);
 		}
 		catch (Exception ex)
 		{
@@ -121,7 +121,7 @@ public partial class MainWindow : Window
 	{
 		try
 		{
-			Application.Current.Dispatcher.Invoke(new Action(this.Start_ShowUSBEvents));
+			Application.Current.Dispatcher.Invoke(this.Start_ShowUSBEvents);
 		}
 		catch (Exception ex)
 		{
@@ -158,7 +158,7 @@ public partial class MainWindow : Window
 	{
 		try
 		{
-			Application.Current.Dispatcher.Invoke(new Action(this.FillRegistryGrid));
+			Application.Current.Dispatcher.Invoke(this.FillRegistryGrid);
 		}
 		catch (Exception ex)
 		{
@@ -181,7 +181,6 @@ public partial class MainWindow : Window
 
 	private static bool EnableDusmService()
 	{
-		bool result;
 		try
 		{
 			using (ServiceController serviceController = new ServiceController("DusmSvc"))
@@ -197,13 +196,12 @@ public partial class MainWindow : Window
 					serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(10.0));
 				}
 			}
-			result = true;
+			return true;
 		}
 		catch
 		{
-			result = false;
+			return false;
 		}
-		return result;
 	}
 
 	private void HideDropdownPanel(object sender, RoutedEventArgs e)

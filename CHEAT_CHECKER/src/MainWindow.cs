@@ -50,7 +50,7 @@ public partial class MainWindow : Window
             // A DispatcherTimer ticks on the UI thread, so OnTimerTick can set labels directly.
             this.refreshTimer = new DispatcherTimer();
             this.refreshTimer.Interval = TimeSpan.FromSeconds(1.0);
-            this.refreshTimer.Tick += new EventHandler(this.OnTimerTick);
+            this.refreshTimer.Tick += this.OnTimerTick;
             this.refreshTimer.Start();
             // The load starts only after the timer is running, so the elapsed clock covers the
             // whole load.
@@ -103,7 +103,7 @@ public partial class MainWindow : Window
             // never interleave their rows.
             lock (lockObject)
             {
-                e.Files.ForEach(new Action<FileInfo>(this.AddFoundFile));
+                e.Files.ForEach(this.AddFoundFile);
             }
         }
         catch (Exception ex)
@@ -120,7 +120,7 @@ public partial class MainWindow : Window
             // BeginInvoke queues ExportMessage on the window's dispatcher, so the
             // completion work touches controls on the UI thread. This handler returns without
             // waiting for that work to run.
-            base.Dispatcher.BeginInvoke(new ThreadStart(this.ExportMessage), new object[0]);
+            base.Dispatcher.BeginInvoke(new Action(this.ExportMessage));
         }
         catch (Exception ex)
         {
@@ -135,7 +135,7 @@ public partial class MainWindow : Window
         {
             // The cancel button goes through the same dispatcher queue as search completion, but
             // it runs ExportMessage_Searcher instead of ExportMessage.
-            base.Dispatcher.BeginInvoke(new ThreadStart(this.ExportMessage_Searcher), new object[0]);
+            base.Dispatcher.BeginInvoke(new Action(this.ExportMessage_Searcher));
         }
         catch (Exception ex)
         {
@@ -466,15 +466,15 @@ public partial class MainWindow : Window
     /// their guard. It also resets the search box text before searching for this handler's fixed
     /// term.
     /// </summary>
-    private void SetFilterAhk(object sender, RoutedEventArgs e) { if (this.ahkFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(true); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".ahk"); } }
-    private void SetFilterAmc(object sender, RoutedEventArgs e) { if (this.amcFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(true); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".amc"); } }
-    private void SetFilterExe(object sender, RoutedEventArgs e) { if (this.exeFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(true); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".exe"); } }
-    private void SetFilterRar(object sender, RoutedEventArgs e) { if (this.rarFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(true); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".rar"); } }
-    private void SetFilterZip(object sender, RoutedEventArgs e) { if (this.zipFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(true); this.cs2FilterCheckBox.IsChecked = new bool?(false); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".zip"); } }
+    private void SetFilterAhk(object sender, RoutedEventArgs e) { if (this.ahkFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = true; this.amcFilterCheckBox.IsChecked = false; this.exeFilterCheckBox.IsChecked = false; this.rarFilterCheckBox.IsChecked = false; this.zipFilterCheckBox.IsChecked = false; this.cs2FilterCheckBox.IsChecked = false; this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".ahk"); } }
+    private void SetFilterAmc(object sender, RoutedEventArgs e) { if (this.amcFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = false; this.amcFilterCheckBox.IsChecked = true; this.exeFilterCheckBox.IsChecked = false; this.rarFilterCheckBox.IsChecked = false; this.zipFilterCheckBox.IsChecked = false; this.cs2FilterCheckBox.IsChecked = false; this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".amc"); } }
+    private void SetFilterExe(object sender, RoutedEventArgs e) { if (this.exeFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = false; this.amcFilterCheckBox.IsChecked = false; this.exeFilterCheckBox.IsChecked = true; this.rarFilterCheckBox.IsChecked = false; this.zipFilterCheckBox.IsChecked = false; this.cs2FilterCheckBox.IsChecked = false; this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".exe"); } }
+    private void SetFilterRar(object sender, RoutedEventArgs e) { if (this.rarFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = false; this.amcFilterCheckBox.IsChecked = false; this.exeFilterCheckBox.IsChecked = false; this.rarFilterCheckBox.IsChecked = true; this.zipFilterCheckBox.IsChecked = false; this.cs2FilterCheckBox.IsChecked = false; this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".rar"); } }
+    private void SetFilterZip(object sender, RoutedEventArgs e) { if (this.zipFilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = false; this.amcFilterCheckBox.IsChecked = false; this.exeFilterCheckBox.IsChecked = false; this.rarFilterCheckBox.IsChecked = false; this.zipFilterCheckBox.IsChecked = true; this.cs2FilterCheckBox.IsChecked = false; this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter(".zip"); } }
     /// <summary>
     /// Unlike the other filter terms, this one has no leading dot.
     /// </summary>
-    private void SetFilterCs2(object sender, RoutedEventArgs e) { if (this.cs2FilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = new bool?(false); this.amcFilterCheckBox.IsChecked = new bool?(false); this.exeFilterCheckBox.IsChecked = new bool?(false); this.rarFilterCheckBox.IsChecked = new bool?(false); this.zipFilterCheckBox.IsChecked = new bool?(false); this.cs2FilterCheckBox.IsChecked = new bool?(true); this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter("cs2"); } }
+    private void SetFilterCs2(object sender, RoutedEventArgs e) { if (this.cs2FilterCheckBox.IsChecked.GetValueOrDefault()) { this.ahkFilterCheckBox.IsChecked = false; this.amcFilterCheckBox.IsChecked = false; this.exeFilterCheckBox.IsChecked = false; this.rarFilterCheckBox.IsChecked = false; this.zipFilterCheckBox.IsChecked = false; this.cs2FilterCheckBox.IsChecked = true; this.searchInTableBox.Text = Translations.GetTranslationString("SearchInTablica") + "..."; this.ApplyFilter("cs2"); } }
 
     private void ExportAccounts(object sender, RoutedEventArgs e)
     {
@@ -499,7 +499,6 @@ public partial class MainWindow : Window
             // FoundedFile_LastActivity, for example when there is no current row. Reading Path
             // then throws, and the catch logs the error.
             string path = (this.filesDataGrid.CurrentCell.Item as FoundedFile_LastActivity).Path;
-            DataGridCellInfo currentCell = this.filesDataGrid.CurrentCell;
             Utilities.OpenFileOrPath(path);
         }
         catch (Exception ex)
