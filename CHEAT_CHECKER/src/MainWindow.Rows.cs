@@ -153,7 +153,7 @@ public partial class MainWindow : Window
                     // The icon check runs only when the name and extension checks found nothing; a
                     // null setting counts as off. The icon is encoded as PNG and compared as exact
                     // Base64 text.
-                    if (!isSuspicious && ScanSettings.FastSearchEnabled.GetValueOrDefault())
+                    if (!isSuspicious && ScanSettings.IconSearchEnabled.GetValueOrDefault())
                     {
                         try
                         {
@@ -174,7 +174,7 @@ public partial class MainWindow : Window
                         }
                     }
 
-                    if (!isSuspicious && ScanSettings.ExtendedSearchEnabled.GetValueOrDefault())
+                    if (!isSuspicious && ScanSettings.SignatureSearchEnabled.GetValueOrDefault())
                     {
                         try
                         {

@@ -33,8 +33,8 @@ public partial class SearchOptionsWindow : Window, IDisposable
             // mode warns and keeps the window open, while ClearButton_Click returns null.
             this.Options = new SearchOptions
             {
-                  FastSearchEnabled = new bool?(value: false),
-                  ExtendedSearchEnabled = new bool?(value: false),
+                  IconSearchEnabled = false,
+                  SignatureSearchEnabled = false,
                   SearchPaths = new List<string>()
             };
             this.FastSearchButton.Content = Translations.GetTranslationString("Choose");
@@ -102,8 +102,7 @@ public partial class SearchOptionsWindow : Window, IDisposable
             this.DriveListView.Items.Refresh();
             // Drives is read once in the constructor, so a drive attached after the window opened
             // is not listed.
-            DriveInfo[] drives = this.Drives;
-            foreach (DriveInfo drive in drives)
+            foreach (DriveInfo drive in this.Drives)
             {
                   try
                   {
@@ -133,8 +132,7 @@ public partial class SearchOptionsWindow : Window, IDisposable
                                     Choose = choose
                               };
                               this.DriveListView.Items.Add(item);
-                              ListView driveListView = this.DriveListView;
-                              driveListView.Height += 90.0;
+                              this.DriveListView.Height += 90.0;
                         }
                   }
                   catch (IOException ex)
@@ -163,8 +161,7 @@ public partial class SearchOptionsWindow : Window, IDisposable
             // throws, the previous selection is left as it was.
             string[] directories = Directory.GetDirectories(Path.GetPathRoot(Environment.SystemDirectory));
             this.Options.SearchPaths.Clear();
-            string[] array = directories;
-            foreach (string directory in array)
+            foreach (string directory in directories)
             {
                   DirectoryInfo info = new DirectoryInfo(directory);
                   
@@ -232,7 +229,7 @@ public partial class SearchOptionsWindow : Window, IDisposable
             {
                   // GetValueOrDefault maps an indeterminate (null) check state to false, so the
                   // flag is always true or false.
-                  this.Options.ExtendedSearchEnabled = new bool?(checkBox.IsChecked.GetValueOrDefault());
+                  this.Options.SignatureSearchEnabled = checkBox.IsChecked.GetValueOrDefault();
             }
       }
 
@@ -241,8 +238,8 @@ public partial class SearchOptionsWindow : Window, IDisposable
             CheckBox checkBox = sender as CheckBox;
             if (checkBox != null)
             {
-                  // Same mapping as the extended-search flag: null counts as false.
-                  this.Options.FastSearchEnabled = new bool?(checkBox.IsChecked.GetValueOrDefault());
+                  // Same mapping as the signature-search flag: null counts as false.
+                  this.Options.IconSearchEnabled = checkBox.IsChecked.GetValueOrDefault();
             }
       }
 
@@ -257,8 +254,7 @@ public partial class SearchOptionsWindow : Window, IDisposable
             }
             // Each chosen path is written to the log before the window closes. Options remains
             // readable by the caller after Close.
-            string[] array = this.Options.SearchPaths.ToArray();
-            foreach (string path in array)
+            foreach (string path in this.Options.SearchPaths)
             {
                   Utilities.SaveLog("1", path);
             }
@@ -287,9 +283,9 @@ public partial class SearchOptionsWindow : Window, IDisposable
       {
             private List<string> _searchPaths;
 
-            private bool? _fastSearchEnabled;
+            private bool? _iconSearchEnabled;
 
-            private bool? _extendedSearchEnabled;
+            private bool? _signatureSearchEnabled;
 
             public List<string> SearchPaths
             {
@@ -303,27 +299,27 @@ public partial class SearchOptionsWindow : Window, IDisposable
                   }
             }
 
-            public bool? FastSearchEnabled
+            public bool? IconSearchEnabled
             {
                   get
                   {
-                        return this._fastSearchEnabled;
+                        return this._iconSearchEnabled;
                   }
                   set
                   {
-                        this._fastSearchEnabled = value;
+                        this._iconSearchEnabled = value;
                   }
             }
 
-            public bool? ExtendedSearchEnabled
+            public bool? SignatureSearchEnabled
             {
                   get
                   {
-                        return this._extendedSearchEnabled;
+                        return this._signatureSearchEnabled;
                   }
                   set
                   {
-                        this._extendedSearchEnabled = value;
+                        this._signatureSearchEnabled = value;
                   }
             }
       }
