@@ -434,7 +434,7 @@ public partial class MainWindow : Window
         busyIndicator.Visibility = Visibility.Visible;
         using var settingsDialog = new SettingsDialog();
         settingsDialog.ToggleButton_Discord.IsChecked = CHEAT_CHECKER.Properties.Settings.Default.EnabledDiscordRTC;
-        settingsDialog.ToggleButton_steam.IsChecked = CHEAT_CHECKER.Properties.Settings.Default.EnabledAvatarCache;
+        settingsDialog.ToggleButton_AvatarCache.IsChecked = CHEAT_CHECKER.Properties.Settings.Default.EnabledAvatarCache;
         settingsDialog.ShowDialog();
         busyIndicator.Visibility = Visibility.Hidden;
     }

@@ -50,15 +50,15 @@ public partial class BanCheckWindow : Window, IDisposable
         public string Nickname { get; set; }
     }
 
-    private bool success;
+    private bool anyBanFound;
 
     /// <summary>
     /// The last failure of a ban request; shown once every account has been checked.
     /// </summary>
     private Exception fetchError;
 
-    private string SteamID = null;
-    private List<string> IsAddedFromSteamID = new List<string>();
+    private string listedSteamId = null;
+    private List<string> addedSteamIds = new List<string>();
 
     /// <summary>
     /// This is keyed by SteamID64 as text, the same key the account rows store.
@@ -106,7 +106,7 @@ public partial class BanCheckWindow : Window, IDisposable
         DiscordIdLabel.Content = null;
         NicknameLabel.Content = null;
         AvatarRectangle.Fill = null;
-        var Accounts = new List<BanInfo>();
+        var allBans = new List<BanInfo>();
         var accountCount = Core.AppForStrings.GetSteamAccounts_ID().Count;
         int checkedCount = 0;
         foreach (SteamAccount account in Core.AppForStrings.GetSteamAccounts())
@@ -116,7 +116,7 @@ public partial class BanCheckWindow : Window, IDisposable
             ProgressLabel.Content = $"{++checkedCount}/{accountCount}";
             // Requests are awaited one at a time, in account order.
             var result = await FetchBansAsync(account.SteamID64, account.Nickname, account.Avatar);
-            Accounts.AddRange(result);
+            allBans.AddRange(result);
             // Only accounts with at least one ban are listed. The check stops an account that is
             // returned twice from showing twice.
             if (!CheckListIsAdded(account.SteamID64))
@@ -135,7 +135,7 @@ public partial class BanCheckWindow : Window, IDisposable
                     // outer ScrollViewer does the scrolling. 70 is the 62-high template plus
                     // spacing, and the height starts at 0 in the XAML.
                     AccountsListView.Height += 70;
-                    IsAddedFromSteamID.Add(account.SteamID64);
+                    addedSteamIds.Add(account.SteamID64);
                 }
             }
             // Every account gets an entry here, including those with no bans, which get an empty
@@ -207,7 +207,7 @@ public partial class BanCheckWindow : Window, IDisposable
                                 };
                                 // This is set only when some account has a ban.
                                 // CheckElementVisible then picks which layout to show.
-                                success = true;
+                                anyBanFound = true;
                                 bansInfo.Add(banInfo);
                             }
                         }
@@ -241,7 +241,7 @@ public partial class BanCheckWindow : Window, IDisposable
     /// </summary>
     private void CheckElementVisible()
     {
-        if (success)
+        if (anyBanFound)
         {
             LoadingImage.Visibility = Visibility.Collapsed;
             LoadingLabel.Visibility = Visibility.Collapsed;
@@ -291,24 +291,24 @@ public partial class BanCheckWindow : Window, IDisposable
         if (account != null)
         {
             BansListView.Items.Clear();
-            if (BlockDB_Account_Collection.TryGetValue(account.SteamID, out var Record))
+            if (BlockDB_Account_Collection.TryGetValue(account.SteamID, out var bans))
             {
-                if (Record.Any())
+                if (bans.Any())
                 {
-                    foreach (var item in Record)
+                    foreach (var item in bans)
                     {
                         // A duration of 0 is shown as permanent. Any other value is shown in
                         // minutes.
-                        string Duration = item.Duration == 0 ? "Навсегда" : $"Срок {item.Duration} мин.";
+                        string durationText = item.Duration == 0 ? "Навсегда" : $"Срок {item.Duration} мин.";
                         DateTime dateTime = Utilities.UnixTimeStampToDateTime(item.CreatedAt);
                         // This uses Russian month names, for example "05 марта ...", and keeps
                         // whole seconds.
-                        string data = dateTime.ToString("dd MMMM yyyy HH:mm:ss", new System.Globalization.CultureInfo("ru-RU"));
+                        string dateText = dateTime.ToString("dd MMMM yyyy HH:mm:ss", new System.Globalization.CultureInfo("ru-RU"));
                         SteamAccount_UIVIEW blockDBViewInfo = new SteamAccount_UIVIEW()
                         {
                             Nickname = item.Reason,
-                            LastActivity = Duration,
-                            Vac_Ban = data,
+                            LastActivity = durationText,
+                            Vac_Ban = dateText,
                             VisibilityShowBan = System.Windows.Visibility.Visible
                         };
                         BansListView.Items.Add(blockDBViewInfo);
@@ -316,7 +316,7 @@ public partial class BanCheckWindow : Window, IDisposable
                         BansListView.Height += 106;
                         // This is remembered so the ban click handler knows which account's list
                         // to search.
-                        SteamID = account.SteamID;
+                        listedSteamId = account.SteamID;
                     }
                 }
                 else
@@ -334,7 +334,7 @@ public partial class BanCheckWindow : Window, IDisposable
         {
             // This is the account whose bans were last listed. SteamAccount_Click sets it only
             // when that account has at least one ban.
-            string steamIDKey = SteamID;
+            string steamIDKey = listedSteamId;
             string reason = selectedAccount.Nickname;
             string durationText = selectedAccount.LastActivity;
             string dateText = selectedAccount.Vac_Ban;
